@@ -1,0 +1,7 @@
+namespace Inspector.Core.Entities
+{
+    public enum CheckResultType
+    {
+        NotSelected, Yes, No, Skip
+    }
+}

@@ -1,0 +1,21 @@
+using System.Runtime.Serialization;
+
+namespace Inspector.Core.Entities
+{
+    [DataContract]
+    public enum ScheduledTaskStatus
+    {
+        [EnumMember]
+        WaitForExecution = 0,
+        [EnumMember]
+        InProgress = 1,
+        [EnumMember]
+        Done = 2,
+        [EnumMember]
+        NonExecutable = 3,
+        [EnumMember]
+        Missed = 4,
+        [EnumMember]
+        Unavailable = 5,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Inspector.Core.Interfaces
+{
+    public enum BuildType
+    {
+        Debug, Test, Release
+    }
+}

@@ -1,0 +1,17 @@
+using Inspector.Core.Repositories;
+using Core.Utils;
+using JetBrains.Annotations;
+using Inspector.Core.Models;
+using Inspector.Core.Models.Query;
+
+namespace Inspector.Core.ViewModels
+{
+    /// <summary>
+    /// A task is shown either as active or as finished, where missed tasks count as finished.
+    /// </summary>
+    public enum ExecutionTasksViewFilterType
+    {
+        OnlyActive,
+        CompletedAndMissed
+    }
+}

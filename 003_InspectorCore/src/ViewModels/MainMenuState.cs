@@ -1,0 +1,13 @@
+namespace Inspector.Core.ViewModels
+{
+    /// <summary>
+    /// Each value selects one page of the main menu.
+    /// </summary>
+    public enum MainMenuState
+	{
+        Tasks,
+		AuditsListPage,
+		HistoryPage,
+        Employees
+	}
+}

@@ -1,0 +1,80 @@
+using JetBrains.Annotations;
+using Com.Gartarex.Draglistview;
+using Android.Content;
+using Android.Util;
+
+namespace Inspector.Droid.Views.Controls.DragList
+{
+    /// <summary>
+    ///     MvxCross <see cref="DragListView"/> implementation.
+    /// </summary>
+    [UsedImplicitly]
+    public class MvxDragListView : DragListView
+    {
+        #region fields
+
+        /// <summary>
+        ///     The <see cref="MvxDragListContext"/> instance.
+        /// </summary>
+        private readonly MvxDragListContext context = new MvxDragListContext();
+
+        #endregion fields
+
+        #region constructors
+
+        /// <summary>
+        ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
+        /// </summary>
+        /// <param name="p0">P0.</param>
+        /// <param name="p1">P1.</param>
+        /// <param name="p2">P2.</param>
+        public MvxDragListView(Context p0, IAttributeSet p1, int p2)
+            : base(p0, p1, p2)
+        {
+            // Init runs after the base constructor, so the context and callbacks are in place
+            // before any binding sets commands.
+            Init();
+        }
+
+        /// <summary>
+        ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
+        /// </summary>
+        /// <param name="p0">P0.</param>
+        /// <param name="p1">P1.</param>
+        public MvxDragListView(Context p0, IAttributeSet p1)
+            : base(p0, p1)
+        {
+            Init();
+        }
+
+        /// <summary>
+        ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
+        /// </summary>
+        /// <param name="p0">P0.</param>
+        public MvxDragListView(Context p0)
+            : base(p0)
+        {
+            Init();
+        }
+
+        #endregion constructors
+
+        /// <summary>
+        ///     Gets <see cref="MvxDragListContext"/> instance.
+        /// </summary>
+        public MvxDragListContext MvxDragListContext => context;
+
+        /// <summary>
+        ///     Initializes <see cref="MvxDragListView"/> instance.
+        /// </summary>
+        private void Init()
+        {
+            // The listener and callback hold this single context instance, so commands and
+            // predicates set later through MvxDragListContext reach them without being set up
+            // again.
+            MvxDragListContext.Context = Context;
+            SetDragListListener(new MvxDragListListener(MvxDragListContext));
+            SetDragListCallback(new MvxDragListCallback(MvxDragListContext));
+        }
+    }
+}
