@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace Common.Interfaces
+{
+	public interface ISQLiteService
+	{
+		SQLiteConnection GetConnection();
+	}
+}
