@@ -1,0 +1,868 @@
+// Stand-in for the fragments of Xamarin.Android (Android.App.Fragment, DialogFragment, FragmentManager,
+// FragmentTransaction; the Android.Support.V4.App ones share this core): a transaction runs when committed
+// (or when its container exists), fragments follow their activity's lifecycle, and the back stack reverses
+// a transaction.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.App
+{
+	public enum FragmentState
+	{
+		Initializing = 0,
+		Created = 1,
+		ActivityCreated = 2,
+		Started = 3,
+		Resumed = 4,
+	}
+
+	/// <summary>What Android.App.Fragment and Android.Support.V4.App.Fragment have in common.</summary>
+	public abstract class FragmentBase : Java.Lang.Object
+	{
+		protected FragmentBase()
+		{
+		}
+
+		protected FragmentBase(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		internal FragmentManagerBase Manager { get; set; }
+
+		internal FragmentState LifeState { get; private set; }
+
+		internal int ContainerId { get; set; }
+
+		internal Activity HostActivity { get; set; }
+
+		public Bundle Arguments { get; set; }
+
+		public string Tag { get; internal set; }
+
+		public int Id => ContainerId;
+
+		public View View { get; private set; }
+
+		public bool IsAdded => Manager != null && LifeState >= FragmentState.Created && !IsRemoving;
+
+		public bool IsRemoving { get; internal set; }
+
+		public bool IsDetached { get; internal set; }
+
+		public bool IsHidden { get; internal set; }
+
+		public bool IsVisible => IsAdded && !IsHidden && View != null;
+
+		public bool IsResumed => LifeState == FragmentState.Resumed;
+
+		public bool RetainInstance { get; set; }
+
+		public bool HasOptionsMenu { get; private set; }
+
+		public bool UserVisibleHint { get; set; } = true;
+
+		public Android.Content.Context Context => HostActivity;
+
+		public Resources Resources => HostActivity?.Resources ?? DeviceHost.DeviceContext.Resources;
+
+		public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
+
+		public string GetString(int resId) => Resources.GetString(resId);
+
+		public void StartActivity(Intent intent) => HostActivity.StartActivity(intent);
+
+		public void StartActivityForResult(Intent intent, int requestCode) => HostActivity.StartActivityForResult(intent, requestCode);
+
+		public virtual void OnAttach(Android.Content.Context context)
+		{
+			if (context is Activity activity)
+			{
+				OnAttach(activity);
+			}
+		}
+
+		public virtual void OnAttach(Activity activity)
+		{
+		}
+
+		public virtual void OnCreate(Bundle savedInstanceState)
+		{
+		}
+
+		public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+
+		public virtual void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+		}
+
+		public virtual void OnActivityCreated(Bundle savedInstanceState)
+		{
+		}
+
+		public virtual void OnStart()
+		{
+		}
+
+		public virtual void OnResume()
+		{
+		}
+
+		public virtual void OnPause()
+		{
+		}
+
+		public virtual void OnStop()
+		{
+		}
+
+		public virtual void OnDestroyView()
+		{
+		}
+
+		public virtual void OnDestroy()
+		{
+		}
+
+		public virtual void OnDetach()
+		{
+		}
+
+		public virtual void OnSaveInstanceState(Bundle outState)
+		{
+		}
+
+		public virtual void OnHiddenChanged(bool hidden)
+		{
+		}
+
+		public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
+		{
+		}
+
+		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+		{
+		}
+
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+		public virtual void OnConfigurationChanged(Configuration newConfig)
+		{
+		}
+
+		internal virtual void BeforeCreateView()
+		{
+		}
+
+		internal virtual void AfterActivityCreated()
+		{
+		}
+
+		internal virtual void AfterStart()
+		{
+		}
+
+		internal virtual void BeforeStop()
+		{
+		}
+
+		internal virtual void BeforeDestroyView()
+		{
+		}
+
+		internal void MoveToState(FragmentState target)
+		{
+			while (LifeState < target)
+			{
+				switch (LifeState)
+				{
+					case FragmentState.Initializing:
+						OnAttach(HostActivity);
+						OnCreate(null);
+						LifeState = FragmentState.Created;
+						break;
+					case FragmentState.Created:
+						ViewGroup container = null;
+						if (ContainerId != 0)
+						{
+							container = HostActivity.FindViewById(ContainerId) as ViewGroup;
+							if (container == null)
+							{
+								throw new Java.Lang.IllegalArgumentException("No view found for id 0x" + ContainerId.ToString("x")
+									+ " (" + ResourceTable.Lookup(ContainerId)?.Value + ") for fragment " + GetType().Name);
+							}
+						}
+
+						BeforeCreateView();
+						View = OnCreateView(HostActivity.LayoutInflater, container, null);
+						if (View != null)
+						{
+							if (container != null)
+							{
+								if (View.Parent is ViewGroup old)
+								{
+									old.RemoveView(View);
+								}
+
+								container.AddView(View);
+							}
+
+							if (IsHidden)
+							{
+								View.Visibility = ViewStates.Gone;
+							}
+
+							OnViewCreated(View, null);
+						}
+
+						OnActivityCreated(null);
+						LifeState = FragmentState.ActivityCreated;
+						AfterActivityCreated();
+						break;
+					case FragmentState.ActivityCreated:
+						OnStart();
+						LifeState = FragmentState.Started;
+						AfterStart();
+						break;
+					default:
+						OnResume();
+						LifeState = FragmentState.Resumed;
+						break;
+				}
+			}
+
+			while (LifeState > target)
+			{
+				switch (LifeState)
+				{
+					case FragmentState.Resumed:
+						OnPause();
+						LifeState = FragmentState.Started;
+						break;
+					case FragmentState.Started:
+						BeforeStop();
+						OnStop();
+						LifeState = FragmentState.ActivityCreated;
+						break;
+					case FragmentState.ActivityCreated:
+						BeforeDestroyView();
+						OnDestroyView();
+						if (View?.Parent is ViewGroup parent)
+						{
+							parent.RemoveView(View);
+						}
+
+						View = null;
+						LifeState = FragmentState.Created;
+						break;
+					default:
+						OnDestroy();
+						OnDetach();
+						LifeState = FragmentState.Initializing;
+						break;
+				}
+			}
+		}
+
+		public override string ToString() => GetType().Name + (Tag != null ? "{" + Tag + "}" : string.Empty);
+	}
+
+	/// <summary>What the two fragment managers have in common: the added fragments and the back stack.</summary>
+	public abstract class FragmentManagerBase : Java.Lang.Object
+	{
+		internal enum Op
+		{
+			Add,
+			Remove,
+			Show,
+			Hide,
+			Attach,
+			Detach,
+		}
+
+		internal sealed class Operation
+		{
+			public Op Kind;
+			public FragmentBase Fragment;
+			public int ContainerId;
+			public string Tag;
+		}
+
+		internal sealed class Record
+		{
+			public string Name;
+			public readonly List<Operation> Applied = new List<Operation>();
+		}
+
+		readonly List<FragmentBase> added = new List<FragmentBase>();
+		readonly List<Record> backStack = new List<Record>();
+		readonly List<Tuple<List<Operation>, bool, string>> pending = new List<Tuple<List<Operation>, bool, string>>();
+		FragmentState hostState = FragmentState.Initializing;
+		bool executing;
+
+		internal FragmentManagerBase(Activity host)
+		{
+			Host = host;
+			hostState = StateFor(host.State);
+		}
+
+		public Activity Host { get; }
+
+		internal IReadOnlyList<FragmentBase> Added => added;
+
+		public int BackStackEntryCount => backStack.Count;
+
+		public event EventHandler BackStackChanged;
+
+		static FragmentState StateFor(ActivityState state)
+		{
+			switch (state)
+			{
+				case ActivityState.Created:
+				case ActivityState.Stopped:
+					return FragmentState.ActivityCreated;
+				case ActivityState.Started:
+				case ActivityState.Paused:
+					return FragmentState.Started;
+				case ActivityState.Resumed:
+					return FragmentState.Resumed;
+				default:
+					return FragmentState.Initializing;
+			}
+		}
+
+		internal FragmentBase FindById(int id)
+		{
+			for (var i = added.Count - 1; i >= 0; i--)
+			{
+				var fragment = added[i];
+				if (fragment.ContainerId == id || fragment.View?.Id == id)
+				{
+					return fragment;
+				}
+			}
+
+			return null;
+		}
+
+		internal FragmentBase FindByTag(string tag)
+		{
+			for (var i = added.Count - 1; i >= 0; i--)
+			{
+				if (added[i].Tag == tag)
+				{
+					return added[i];
+				}
+			}
+
+			return null;
+		}
+
+		internal void Enqueue(List<Operation> operations, bool addToBackStack, string name)
+		{
+			pending.Add(Tuple.Create(operations, addToBackStack, name));
+			ExecutePendingTransactions();
+		}
+
+		/// <summary>Runs the committed transactions whose containers exist now.</summary>
+		public bool ExecutePendingTransactions()
+		{
+			if (executing)
+			{
+				return false;
+			}
+
+			var ran = false;
+			executing = true;
+			try
+			{
+				while (pending.Count > 0)
+				{
+					var next = pending[0];
+					var containerMissing = next.Item1.Any(o => o.Kind == Op.Add && o.ContainerId != 0 && Host.FindViewById(o.ContainerId) == null);
+					if (containerMissing)
+					{
+						break;
+					}
+
+					pending.RemoveAt(0);
+					Apply(next.Item1, next.Item2, next.Item3);
+					ran = true;
+				}
+			}
+			finally
+			{
+				executing = false;
+			}
+
+			return ran;
+		}
+
+		void Apply(List<Operation> operations, bool addToBackStack, string name)
+		{
+			var record = addToBackStack ? new Record { Name = name } : null;
+			foreach (var operation in operations)
+			{
+				var fragment = operation.Fragment;
+				switch (operation.Kind)
+				{
+					case Op.Add:
+						AddFragment(fragment, operation.ContainerId, operation.Tag);
+						record?.Applied.Add(operation);
+						break;
+					case Op.Remove:
+						if (operation.ContainerId != 0 && fragment == null)
+						{
+							foreach (var old in added.Where(f => f.ContainerId == operation.ContainerId).ToList())
+							{
+								RemoveFragment(old, record != null);
+								record?.Applied.Add(new Operation { Kind = Op.Remove, Fragment = old, ContainerId = old.ContainerId, Tag = old.Tag });
+							}
+						}
+						else if (fragment != null && added.Contains(fragment))
+						{
+							record?.Applied.Add(new Operation { Kind = Op.Remove, Fragment = fragment, ContainerId = fragment.ContainerId, Tag = fragment.Tag });
+							RemoveFragment(fragment, record != null);
+						}
+
+						break;
+					case Op.Show:
+					case Op.Hide:
+						SetHidden(fragment, operation.Kind == Op.Hide);
+						record?.Applied.Add(operation);
+						break;
+					case Op.Detach:
+						fragment.IsDetached = true;
+						fragment.MoveToState(FragmentState.Created);
+						record?.Applied.Add(operation);
+						break;
+					case Op.Attach:
+						fragment.IsDetached = false;
+						fragment.MoveToState(hostState);
+						record?.Applied.Add(operation);
+						break;
+				}
+			}
+
+			if (record != null)
+			{
+				backStack.Add(record);
+				BackStackChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		void AddFragment(FragmentBase fragment, int containerId, string tag)
+		{
+			fragment.Manager = this;
+			fragment.HostActivity = Host;
+			fragment.ContainerId = containerId;
+			fragment.Tag = tag ?? fragment.Tag;
+			fragment.IsRemoving = false;
+			if (!added.Contains(fragment))
+			{
+				added.Add(fragment);
+			}
+
+			fragment.MoveToState(hostState);
+		}
+
+		void RemoveFragment(FragmentBase fragment, bool keepInstance)
+		{
+			fragment.IsRemoving = true;
+			added.Remove(fragment);
+			fragment.MoveToState(keepInstance ? FragmentState.Created : FragmentState.Initializing);
+			if (!keepInstance)
+			{
+				fragment.Manager = null;
+			}
+		}
+
+		static void SetHidden(FragmentBase fragment, bool hidden)
+		{
+			if (fragment.IsHidden == hidden)
+			{
+				return;
+			}
+
+			fragment.IsHidden = hidden;
+			if (fragment.View != null)
+			{
+				fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
+			}
+
+			fragment.OnHiddenChanged(hidden);
+		}
+
+		/// <summary>Reverses the last back stack transaction; false when the stack is empty.</summary>
+		public bool PopBackStackImmediate()
+		{
+			ExecutePendingTransactions();
+			if (backStack.Count == 0)
+			{
+				return false;
+			}
+
+			var record = backStack[backStack.Count - 1];
+			backStack.RemoveAt(backStack.Count - 1);
+			for (var i = record.Applied.Count - 1; i >= 0; i--)
+			{
+				var operation = record.Applied[i];
+				switch (operation.Kind)
+				{
+					case Op.Add:
+						RemoveFragment(operation.Fragment, false);
+						break;
+					case Op.Remove:
+						AddFragment(operation.Fragment, operation.ContainerId, operation.Tag);
+						break;
+					case Op.Show:
+						SetHidden(operation.Fragment, true);
+						break;
+					case Op.Hide:
+						SetHidden(operation.Fragment, false);
+						break;
+					case Op.Attach:
+						operation.Fragment.IsDetached = true;
+						operation.Fragment.MoveToState(FragmentState.Created);
+						break;
+					case Op.Detach:
+						operation.Fragment.IsDetached = false;
+						operation.Fragment.MoveToState(hostState);
+						break;
+				}
+			}
+
+			BackStackChanged?.Invoke(this, EventArgs.Empty);
+			return true;
+		}
+
+		public void PopBackStack() => DeviceHost.Post(() => PopBackStackImmediate());
+
+		internal void DispatchState(FragmentState state)
+		{
+			hostState = state;
+			foreach (var fragment in added.ToList())
+			{
+				if (!fragment.IsDetached)
+				{
+					fragment.MoveToState(state);
+				}
+			}
+
+			ExecutePendingTransactions();
+		}
+
+		internal void DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+		{
+			foreach (var fragment in added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList())
+			{
+				fragment.OnCreateOptionsMenu(menu, inflater);
+			}
+		}
+
+		internal bool DispatchOptionsItemSelected(IMenuItem item)
+		{
+			return added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList().Any(f => f.OnOptionsItemSelected(item));
+		}
+	}
+
+	/// <summary>What the two fragment transactions have in common: the operations in order.</summary>
+	public abstract class FragmentTransactionBase : Java.Lang.Object
+	{
+		internal readonly List<FragmentManagerBase.Operation> Operations = new List<FragmentManagerBase.Operation>();
+		readonly FragmentManagerBase manager;
+		bool addToBackStack;
+		string backStackName;
+		bool committed;
+
+		internal FragmentTransactionBase(FragmentManagerBase manager)
+		{
+			this.manager = manager;
+		}
+
+		public int EnterAnimation { get; private set; }
+
+		public int ExitAnimation { get; private set; }
+
+		internal void Op(FragmentManagerBase.Op kind, FragmentBase fragment, int containerId, string tag)
+		{
+			Operations.Add(new FragmentManagerBase.Operation { Kind = kind, Fragment = fragment, ContainerId = containerId, Tag = tag });
+		}
+
+		internal void Replace(int containerViewId, FragmentBase fragment, string tag)
+		{
+			Op(FragmentManagerBase.Op.Remove, null, containerViewId, null);
+			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
+		}
+
+		internal void SetBackStack(string name)
+		{
+			addToBackStack = true;
+			backStackName = name;
+		}
+
+		internal void SetAnimations(int enter, int exit)
+		{
+			EnterAnimation = enter;
+			ExitAnimation = exit;
+		}
+
+		public bool IsAddToBackStackAllowed => true;
+
+		public bool IsEmpty => Operations.Count == 0;
+
+		public int Commit()
+		{
+			if (committed)
+			{
+				throw new Java.Lang.IllegalStateException("commit already called");
+			}
+
+			committed = true;
+			manager.Enqueue(Operations.ToList(), addToBackStack, backStackName);
+			return addToBackStack ? manager.BackStackEntryCount - 1 : -1;
+		}
+
+		public int CommitAllowingStateLoss() => Commit();
+
+		public void CommitNow()
+		{
+			Commit();
+			manager.ExecutePendingTransactions();
+		}
+
+		public void CommitNowAllowingStateLoss() => CommitNow();
+	}
+
+	[Register("android/app/Fragment", DoNotGenerateAcw = true)]
+	public class Fragment : FragmentBase
+	{
+		public Fragment()
+		{
+		}
+
+		protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Activity Activity => HostActivity;
+
+		public FragmentManager FragmentManager => Manager as FragmentManager;
+	}
+
+	[Register("android/app/FragmentManager", DoNotGenerateAcw = true)]
+	public class FragmentManager : FragmentManagerBase
+	{
+		internal FragmentManager(Activity host) : base(host)
+		{
+		}
+
+		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
+
+		public Fragment FindFragmentByTag(string tag) => FindByTag(tag) as Fragment;
+
+		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
+	}
+
+	[Register("android/app/FragmentTransaction", DoNotGenerateAcw = true)]
+	public class FragmentTransaction : FragmentTransactionBase
+	{
+		internal FragmentTransaction(FragmentManager manager) : base(manager)
+		{
+		}
+
+		public FragmentTransaction Add(Fragment fragment, string tag)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
+			return this;
+		}
+
+		public FragmentTransaction Add(int containerViewId, Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
+			return this;
+		}
+
+		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
+			return this;
+		}
+
+		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
+		{
+			Replace(containerViewId, fragment, null);
+			return this;
+		}
+
+		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
+		{
+			base.Replace(containerViewId, fragment, tag);
+			return this;
+		}
+
+		public FragmentTransaction Remove(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Show(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Show, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Hide(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Hide, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Attach(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Attach, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Detach(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Detach, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction AddToBackStack(string name)
+		{
+			SetBackStack(name);
+			return this;
+		}
+
+		public FragmentTransaction SetCustomAnimations(int enter, int exit)
+		{
+			SetAnimations(enter, exit);
+			return this;
+		}
+
+		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
+		{
+			SetAnimations(enter, exit);
+			return this;
+		}
+
+		public FragmentTransaction SetTransition(int transit) => this;
+	}
+
+	[Register("android/app/DialogFragment", DoNotGenerateAcw = true)]
+	public class DialogFragment : Fragment, IDialogInterfaceOnDismissListener, IDialogInterfaceOnCancelListener
+	{
+		bool dismissed;
+		bool viewDestroyed;
+
+		public DialogFragment()
+		{
+		}
+
+		protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Dialog Dialog { get; private set; }
+
+		public bool Cancelable { get; set; } = true;
+
+		public bool ShowsDialog { get; set; } = true;
+
+		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
+
+		public virtual void Show(FragmentManager manager, string tag)
+		{
+			dismissed = false;
+			manager.BeginTransaction().Add(this, tag).Commit();
+		}
+
+		public int Show(FragmentTransaction transaction, string tag)
+		{
+			dismissed = false;
+			transaction.Add(this, tag);
+			return transaction.Commit();
+		}
+
+		public virtual void Dismiss() => DismissInternal();
+
+		public virtual void DismissAllowingStateLoss() => DismissInternal();
+
+		void DismissInternal()
+		{
+			if (dismissed)
+			{
+				return;
+			}
+
+			dismissed = true;
+			Dialog?.Dismiss();
+			if (Manager is FragmentManager manager && manager.Added.Contains(this))
+			{
+				manager.BeginTransaction().Remove(this).CommitAllowingStateLoss();
+			}
+		}
+
+		public virtual void OnDismiss(IDialogInterface dialog)
+		{
+			if (!viewDestroyed)
+			{
+				DismissInternal();
+			}
+		}
+
+		public virtual void OnCancel(IDialogInterface dialog)
+		{
+		}
+
+		internal override void BeforeCreateView()
+		{
+			viewDestroyed = false;
+			if (ShowsDialog)
+			{
+				Dialog = OnCreateDialog(null);
+			}
+		}
+
+		internal override void AfterActivityCreated()
+		{
+			if (Dialog == null)
+			{
+				return;
+			}
+
+			if (View != null)
+			{
+				Dialog.SetContentView(View);
+			}
+
+			Dialog.SetCancelable(Cancelable);
+			Dialog.SetOnDismissListener(this);
+			Dialog.SetOnCancelListener(this);
+		}
+
+		internal override void AfterStart() => Dialog?.Show();
+
+		internal override void BeforeStop() => Dialog?.Hide();
+
+		internal override void BeforeDestroyView()
+		{
+			viewDestroyed = true;
+			if (Dialog != null)
+			{
+				Dialog.Dismiss();
+				Dialog = null;
+			}
+		}
+	}
+}

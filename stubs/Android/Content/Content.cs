@@ -1,0 +1,597 @@
+// Stand-in for the Android.Content API of Xamarin.Android (Context, ContextWrapper, Intent, dialog interfaces,
+// Resources, Configuration, package-manager enums) plus Android.Net.Uri: plain objects, and a start request
+// goes to the in-process device (Android.App.DeviceHost).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.Content
+{
+	[Register("android/content/Context", DoNotGenerateAcw = true)]
+	public abstract class Context : Java.Lang.Object
+	{
+		public const string LayoutInflaterService = "layout_inflater";
+		public const string InputMethodService = "input_method";
+		public const string ConnectivityService = "connectivity";
+		public const string NotificationService = "notification";
+		public const string WindowService = "window";
+
+		protected Context()
+		{
+		}
+
+		protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public abstract Context ApplicationContext { get; }
+
+		public abstract Resources Resources { get; }
+
+		public abstract string PackageName { get; }
+
+		public abstract void StartActivity(Intent intent);
+
+		public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
+
+		public abstract Java.Lang.Object GetSystemService(string name);
+
+		public string GetString(int resId) => Resources.GetString(resId);
+
+		public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
+
+		public virtual void SendBroadcast(Intent intent) => DeviceHost.Broadcast(intent);
+	}
+
+	/// <summary>The device's own context: resources, services and activity starts.</summary>
+	internal sealed class ContextImpl : Context
+	{
+		readonly Resources resources = new Resources();
+
+		public override Context ApplicationContext => DeviceHost.Application ?? (Context)this;
+
+		public override Resources Resources => resources;
+
+		public override string PackageName => DeviceHost.PackageName;
+
+		public override void StartActivity(Intent intent) => DeviceHost.RequestStart(intent, null);
+
+		public override Java.Lang.Object GetSystemService(string name)
+		{
+			return name == LayoutInflaterService ? new LayoutInflater(this) : null;
+		}
+	}
+
+	[Register("android/content/ContextWrapper", DoNotGenerateAcw = true)]
+	public class ContextWrapper : Context
+	{
+		Context baseContext;
+
+		public ContextWrapper(Context @base)
+		{
+			baseContext = @base;
+		}
+
+		protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Context BaseContext => baseContext;
+
+		protected virtual void AttachBaseContext(Context @base)
+		{
+			if (baseContext != null)
+			{
+				throw new Java.Lang.IllegalStateException("Base context already set");
+			}
+
+			baseContext = @base;
+		}
+
+		/// <summary>
+		/// Device entry: runs AttachBaseContext; if an override set no base context, the given one is used.
+		/// </summary>
+		public void PerformAttachBaseContext(Context @base)
+		{
+			AttachBaseContext(@base);
+			if (baseContext == null)
+			{
+				baseContext = @base;
+			}
+		}
+
+		/// <summary>Sets the base context without the AttachBaseContext call (for a context wrapper helper).</summary>
+		public void BindBaseContext(Context @base)
+		{
+			baseContext = @base;
+		}
+
+		Context Base => baseContext ?? DeviceHost.DeviceContext;
+
+		public override Context ApplicationContext => Base.ApplicationContext;
+
+		public override Resources Resources => Base.Resources;
+
+		public override string PackageName => Base.PackageName;
+
+		public override void StartActivity(Intent intent) => Base.StartActivity(intent);
+
+		public override Java.Lang.Object GetSystemService(string name)
+		{
+			if (name == LayoutInflaterService)
+			{
+				return new LayoutInflater(this);
+			}
+
+			return Base.GetSystemService(name);
+		}
+	}
+
+	[Flags]
+	public enum ActivityFlags
+	{
+		ClearTask = 0x8000,
+		NewTask = 0x10000000,
+		ClearTop = 0x4000000,
+		SingleTop = 0x20000000,
+		NoHistory = 0x40000000,
+		ReorderToFront = 0x20000,
+		NoAnimation = 0x10000,
+	}
+
+	[Register("android/content/Intent", DoNotGenerateAcw = true)]
+	public class Intent : Java.Lang.Object
+	{
+		public const string ActionMain = "android.intent.action.MAIN";
+		public const string ActionView = "android.intent.action.VIEW";
+		public const string ActionSend = "android.intent.action.SEND";
+		public const string ActionPick = "android.intent.action.PICK";
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string ExtraText = "android.intent.extra.TEXT";
+		public const string ExtraSubject = "android.intent.extra.SUBJECT";
+		public const string ExtraEmail = "android.intent.extra.EMAIL";
+
+		readonly List<string> categories = new List<string>();
+
+		public Intent()
+		{
+		}
+
+		public Intent(string action)
+		{
+			Action = action;
+		}
+
+		public Intent(string action, Android.Net.Uri uri)
+		{
+			Action = action;
+			Data = uri;
+		}
+
+		public Intent(Context packageContext, Type type)
+		{
+			ComponentType = type;
+		}
+
+		public Intent(Intent other)
+		{
+			Action = other.Action;
+			Data = other.Data;
+			ComponentType = other.ComponentType;
+			Flags = other.Flags;
+			categories.AddRange(other.categories);
+			if (other.Extras != null)
+			{
+				Extras = new Bundle(other.Extras);
+			}
+		}
+
+		/// <summary>The activity class the intent names (Intent(Context, Type) / SetClass).</summary>
+		public Type ComponentType { get; set; }
+
+		public string Action { get; set; }
+
+		public Android.Net.Uri Data { get; set; }
+
+		public string Type { get; set; }
+
+		public ActivityFlags Flags { get; set; }
+
+		public ICollection<string> Categories => categories;
+
+		public Bundle Extras { get; private set; }
+
+		public Intent SetAction(string action)
+		{
+			Action = action;
+			return this;
+		}
+
+		public Intent SetData(Android.Net.Uri data)
+		{
+			Data = data;
+			return this;
+		}
+
+		public Intent SetType(string type)
+		{
+			Type = type;
+			return this;
+		}
+
+		public Intent SetClass(Context packageContext, Type type)
+		{
+			ComponentType = type;
+			return this;
+		}
+
+		public Intent AddFlags(ActivityFlags flags)
+		{
+			Flags |= flags;
+			return this;
+		}
+
+		public Intent SetFlags(ActivityFlags flags)
+		{
+			Flags = flags;
+			return this;
+		}
+
+		public Intent AddCategory(string category)
+		{
+			categories.Add(category);
+			return this;
+		}
+
+		public bool HasCategory(string category) => categories.Contains(category);
+
+		Bundle EnsureExtras() => Extras ?? (Extras = new Bundle());
+
+		public Intent PutExtra(string name, string value)
+		{
+			EnsureExtras().PutString(name, value);
+			return this;
+		}
+
+		public Intent PutExtra(string name, string[] value)
+		{
+			EnsureExtras().PutStringArray(name, value);
+			return this;
+		}
+
+		public Intent PutExtra(string name, int value)
+		{
+			EnsureExtras().PutInt(name, value);
+			return this;
+		}
+
+		public Intent PutExtra(string name, long value)
+		{
+			EnsureExtras().PutLong(name, value);
+			return this;
+		}
+
+		public Intent PutExtra(string name, bool value)
+		{
+			EnsureExtras().PutBoolean(name, value);
+			return this;
+		}
+
+		public Intent PutExtra(string name, Bundle value)
+		{
+			EnsureExtras().PutBundle(name, value);
+			return this;
+		}
+
+		public Intent PutExtras(Bundle extras)
+		{
+			EnsureExtras().PutAll(extras);
+			return this;
+		}
+
+		public bool HasExtra(string name) => Extras != null && Extras.ContainsKey(name);
+
+		public string GetStringExtra(string name) => Extras?.GetString(name);
+
+		public string[] GetStringArrayExtra(string name) => Extras?.GetStringArray(name);
+
+		public int GetIntExtra(string name, int defaultValue) => Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
+
+		public long GetLongExtra(string name, long defaultValue) => Extras == null ? defaultValue : Extras.GetLong(name, defaultValue);
+
+		public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);
+
+		public Bundle GetBundleExtra(string name) => Extras?.GetBundle(name);
+
+		public void RemoveExtra(string name) => Extras?.Remove(name);
+
+		public static Intent CreateChooser(Intent target, string title) => target;
+
+		public override string ToString()
+		{
+			return "Intent { " + (Action != null ? "act=" + Action + " " : string.Empty)
+				+ (Data != null ? "dat=" + Data + " " : string.Empty)
+				+ (ComponentType != null ? "cmp=" + ComponentType.FullName + " " : string.Empty)
+				+ (Flags != 0 ? "flg=0x" + ((int)Flags).ToString("x") + " " : string.Empty) + "}";
+		}
+	}
+
+	public interface IDialogInterface : IJavaObject
+	{
+		void Cancel();
+		void Dismiss();
+	}
+
+	public interface IDialogInterfaceOnClickListener : IJavaObject
+	{
+		void OnClick(IDialogInterface dialog, int which);
+	}
+
+	public interface IDialogInterfaceOnDismissListener : IJavaObject
+	{
+		void OnDismiss(IDialogInterface dialog);
+	}
+
+	public interface IDialogInterfaceOnCancelListener : IJavaObject
+	{
+		void OnCancel(IDialogInterface dialog);
+	}
+
+	public class DialogClickEventArgs : EventArgs
+	{
+		public DialogClickEventArgs(int which) { Which = which; }
+		public int Which { get; }
+	}
+
+	public enum DialogButtonType
+	{
+		Positive = -1,
+		Negative = -2,
+		Neutral = -3,
+	}
+}
+
+namespace Android.Content.PM
+{
+	public enum LaunchMode
+	{
+		Multiple = 0,
+		SingleTop = 1,
+		SingleTask = 2,
+		SingleInstance = 3,
+	}
+
+	public enum Permission
+	{
+		Denied = -1,
+		Granted = 0,
+	}
+
+	public enum ScreenOrientation
+	{
+		Unspecified = -1,
+		Landscape = 0,
+		Portrait = 1,
+		User = 2,
+		Behind = 3,
+		Sensor = 4,
+		Nosensor = 5,
+		FullSensor = 10,
+	}
+
+	[Flags]
+	public enum ConfigChanges
+	{
+		Mcc = 1,
+		Mnc = 2,
+		Locale = 4,
+		Touchscreen = 8,
+		Keyboard = 16,
+		KeyboardHidden = 32,
+		Navigation = 64,
+		Orientation = 128,
+		ScreenLayout = 256,
+		UiMode = 512,
+		ScreenSize = 1024,
+		SmallestScreenSize = 2048,
+		LayoutDirection = 8192,
+		FontScale = 1073741824,
+	}
+}
+
+namespace Android.Content.Res
+{
+	[Register("android/content/res/Configuration", DoNotGenerateAcw = true)]
+	public class Configuration : Java.Lang.Object
+	{
+		public Java.Util.Locale Locale { get; set; } = new Java.Util.Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
+		public Android.Content.Res.Orientation Orientation { get; set; } = Android.Content.Res.Orientation.Portrait;
+		public int ScreenWidthDp { get; set; } = 360;
+		public int ScreenHeightDp { get; set; } = 640;
+	}
+
+	public enum Orientation
+	{
+		Undefined = 0,
+		Portrait = 1,
+		Landscape = 2,
+	}
+
+	[Register("android/content/res/Resources", DoNotGenerateAcw = true)]
+	public class Resources : Java.Lang.Object
+	{
+		public Configuration Configuration { get; } = new Configuration();
+
+		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
+
+		public static Resources System { get; } = new Resources();
+
+		public string GetString(int id) => ResourceTable.GetString(id);
+
+		public string GetString(int id, params Java.Lang.Object[] formatArgs)
+		{
+			return JavaFormat.Format(GetString(id), formatArgs.Select(a => (object)a?.ToString()).ToArray());
+		}
+
+		public string GetText(int id) => GetString(id);
+
+		public string[] GetStringArray(int id) => ResourceTable.GetStringArray(id);
+
+		public Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(ResourceTable.GetColor(id));
+
+		public Android.Graphics.Color GetColor(int id, Resources.Theme theme) => GetColor(id);
+
+		public int GetInteger(int id) => ResourceTable.GetInteger(id);
+
+		public bool GetBoolean(int id) => ResourceTable.GetBoolean(id);
+
+		public float GetDimension(int id) => ResourceTable.GetDimension(id, DisplayMetrics.Density);
+
+		public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
+
+		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.ResourceDrawable(id);
+
+		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Resources.Theme theme) => GetDrawable(id);
+
+		public int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.GetIdentifier(name, defType);
+
+		public string GetResourceEntryName(int id) => ResourceTable.Lookup(id)?.Value;
+
+		public string GetResourceName(int id)
+		{
+			var entry = ResourceTable.Lookup(id);
+			return entry == null ? null : DeviceHost.PackageName + ":" + entry.Value.Key + "/" + entry.Value.Value;
+		}
+
+		public sealed class Theme : Java.Lang.Object
+		{
+		}
+
+		public class NotFoundException : Java.Lang.RuntimeException
+		{
+			public NotFoundException(string message) : base(message) { }
+		}
+	}
+
+	/// <summary>Turns Java's %s / %d / %1$s format into .NET formatting.</summary>
+	internal static class JavaFormat
+	{
+		public static string Format(string format, object[] args)
+		{
+			if (format == null)
+			{
+				return null;
+			}
+
+			var index = 0;
+			return System.Text.RegularExpressions.Regex.Replace(format, @"%(?:(\d+)\$)?[-#+ 0,(]*\d*(?:\.\d+)?([sdfx%])", m =>
+			{
+				if (m.Groups[2].Value == "%")
+				{
+					return "%";
+				}
+
+				var i = m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : index++;
+				return i < args.Length ? Convert.ToString(args[i], System.Globalization.CultureInfo.CurrentCulture) : m.Value;
+			});
+		}
+	}
+}
+
+namespace Java.Util
+{
+	[Register("java/util/Locale", DoNotGenerateAcw = true)]
+	public sealed class Locale : Java.Lang.Object
+	{
+		readonly System.Globalization.CultureInfo culture;
+
+		public Locale(string name)
+		{
+			culture = string.IsNullOrEmpty(name) ? System.Globalization.CultureInfo.InvariantCulture : new System.Globalization.CultureInfo(name.Replace('_', '-'));
+		}
+
+		public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
+
+		public string Language => culture.TwoLetterISOLanguageName;
+
+		public string Country => culture.Name.Contains('-') ? culture.Name.Substring(culture.Name.IndexOf('-') + 1) : string.Empty;
+
+		public override string ToString() => culture.Name.Replace('-', '_');
+	}
+}
+
+namespace Android.Net
+{
+	[Register("android/net/Uri", DoNotGenerateAcw = true)]
+	public sealed class Uri : Java.Lang.Object
+	{
+		readonly string value;
+
+		Uri(string value) { this.value = value; }
+
+		public static Uri Parse(string uriString) => new Uri(uriString);
+
+		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
+
+		public string Scheme => value.Contains(':') ? value.Substring(0, value.IndexOf(':')) : null;
+
+		public string Path => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.AbsolutePath : value;
+
+		public string Host => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.Host : null;
+
+		public override string ToString() => value;
+
+		public override bool Equals(object obj) => obj is Uri other && other.value == value;
+
+		public override int GetHashCode() => value.GetHashCode();
+	}
+}
+
+namespace Java.IO
+{
+	[Register("java/io/File", DoNotGenerateAcw = true)]
+	public class File : Java.Lang.Object
+	{
+		public File(string path) { AbsolutePath = System.IO.Path.GetFullPath(path); }
+
+		public File(File dir, string name) : this(System.IO.Path.Combine(dir.AbsolutePath, name)) { }
+
+		public File(string dir, string name) : this(System.IO.Path.Combine(dir, name)) { }
+
+		public string AbsolutePath { get; }
+
+		public string Path => AbsolutePath;
+
+		public string Name => System.IO.Path.GetFileName(AbsolutePath);
+
+		public bool Exists() => System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
+
+		public bool Mkdirs()
+		{
+			System.IO.Directory.CreateDirectory(AbsolutePath);
+			return true;
+		}
+
+		public bool Delete()
+		{
+			if (System.IO.File.Exists(AbsolutePath))
+			{
+				System.IO.File.Delete(AbsolutePath);
+				return true;
+			}
+
+			return false;
+		}
+
+		public long Length() => System.IO.File.Exists(AbsolutePath) ? new System.IO.FileInfo(AbsolutePath).Length : 0;
+
+		public override string ToString() => AbsolutePath;
+	}
+}

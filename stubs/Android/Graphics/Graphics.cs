@@ -1,0 +1,353 @@
+// Stand-in for Android.Graphics and Android.Graphics.Drawables of Xamarin.Android: colours are values, a
+// bitmap holds its size (read from PNG/JPEG/GIF/BMP headers when decoded) and bytes, drawing is a no-op.
+using System;
+using System.Globalization;
+using Android.Content.Res;
+using Android.Runtime;
+
+namespace Android.Graphics
+{
+	public struct Color : IEquatable<Color>
+	{
+		readonly int argb;
+
+		public Color(int argb) { this.argb = argb; }
+
+		public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255) { }
+
+		public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
+
+		public Color(int r, int g, int b) : this((byte)r, (byte)g, (byte)b) { }
+
+		public Color(int r, int g, int b, int a) : this((byte)r, (byte)g, (byte)b, (byte)a) { }
+
+		public byte A => (byte)((argb >> 24) & 0xff);
+		public byte R => (byte)((argb >> 16) & 0xff);
+		public byte G => (byte)((argb >> 8) & 0xff);
+		public byte B => (byte)(argb & 0xff);
+
+		public int ToArgb() => argb;
+
+		public static Color Black => new Color(unchecked((int)0xff000000));
+		public static Color White => new Color(unchecked((int)0xffffffff));
+		public static Color Gray => new Color(unchecked((int)0xff888888));
+		public static Color LightGray => new Color(unchecked((int)0xffcccccc));
+		public static Color DarkGray => new Color(unchecked((int)0xff444444));
+		public static Color Red => new Color(unchecked((int)0xffff0000));
+		public static Color Green => new Color(unchecked((int)0xff00ff00));
+		public static Color Blue => new Color(unchecked((int)0xff0000ff));
+		public static Color Yellow => new Color(unchecked((int)0xffffff00));
+		public static Color Transparent => new Color(0);
+
+		public static Color ParseColor(string colorString)
+		{
+			if (colorString.StartsWith("#", StringComparison.Ordinal))
+			{
+				return new Color(ResourceTable.ParseColor(colorString));
+			}
+
+			var property = typeof(Color).GetProperty(colorString, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.IgnoreCase);
+			if (property == null)
+			{
+				throw new Java.Lang.IllegalArgumentException("Unknown color");
+			}
+
+			return (Color)property.GetValue(null);
+		}
+
+		public static int Argb(int alpha, int red, int green, int blue) => (alpha << 24) | (red << 16) | (green << 8) | blue;
+
+		public static int Rgb(int red, int green, int blue) => Argb(255, red, green, blue);
+
+		public bool Equals(Color other) => argb == other.argb;
+
+		public override bool Equals(object obj) => obj is Color other && Equals(other);
+
+		public override int GetHashCode() => argb;
+
+		public static bool operator ==(Color a, Color b) => a.argb == b.argb;
+
+		public static bool operator !=(Color a, Color b) => a.argb != b.argb;
+
+		public static implicit operator int(Color color) => color.argb;
+
+		public override string ToString() => "#" + ((uint)argb).ToString("x8", CultureInfo.InvariantCulture);
+	}
+
+	[Register("android/graphics/Bitmap", DoNotGenerateAcw = true)]
+	public sealed class Bitmap : Java.Lang.Object
+	{
+		internal Bitmap(int width, int height, Config config, byte[] data)
+		{
+			Width = width;
+			Height = height;
+			GetConfig = config;
+			Data = data;
+		}
+
+		public int Width { get; }
+
+		public int Height { get; }
+
+		public Config GetConfig { get; }
+
+		/// <summary>The encoded bytes this bitmap was decoded from (null for a created one).</summary>
+		public byte[] Data { get; }
+
+		public bool IsRecycled { get; private set; }
+
+		public void Recycle() => IsRecycled = true;
+
+		public static Bitmap CreateBitmap(int width, int height, Config config)
+		{
+			if (width <= 0 || height <= 0)
+			{
+				throw new Java.Lang.IllegalArgumentException("width and height must be > 0");
+			}
+
+			return new Bitmap(width, height, config, null);
+		}
+
+		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight, src.GetConfig, src.Data);
+
+		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+		{
+			if (Data == null)
+			{
+				return false;
+			}
+
+			stream.Write(Data, 0, Data.Length);
+			return true;
+		}
+
+		public sealed class Config : Java.Lang.Object
+		{
+			Config(string name) { Name = name; }
+
+			public string Name { get; }
+
+			public static Config Argb8888 { get; } = new Config("ARGB_8888");
+			public static Config Rgb565 { get; } = new Config("RGB_565");
+			public static Config Alpha8 { get; } = new Config("ALPHA_8");
+
+			public override string ToString() => Name;
+		}
+
+		public sealed class CompressFormat : Java.Lang.Object
+		{
+			CompressFormat(string name) { Name = name; }
+
+			public string Name { get; }
+
+			public static CompressFormat Jpeg { get; } = new CompressFormat("JPEG");
+			public static CompressFormat Png { get; } = new CompressFormat("PNG");
+			public static CompressFormat Webp { get; } = new CompressFormat("WEBP");
+		}
+	}
+
+	public static class BitmapFactory
+	{
+		[Register("android/graphics/BitmapFactory$Options", DoNotGenerateAcw = true)]
+		public sealed class Options : Java.Lang.Object
+		{
+			public bool InJustDecodeBounds { get; set; }
+			public int InSampleSize { get; set; }
+			public int OutWidth { get; set; }
+			public int OutHeight { get; set; }
+			public Bitmap.Config InPreferredConfig { get; set; }
+		}
+
+		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
+
+		/// <summary>
+		/// Reads the image size from the header; scaled by InSampleSize; null for data that is no image
+		/// (or when only bounds are asked for, as Android does).
+		/// </summary>
+		public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+		{
+			var bytes = new byte[length];
+			Array.Copy(data, offset, bytes, 0, length);
+			if (!ImageHeader.TryReadSize(bytes, out var width, out var height))
+			{
+				return null;
+			}
+
+			var sample = opts == null || opts.InSampleSize < 1 ? 1 : opts.InSampleSize;
+			width = Math.Max(1, width / sample);
+			height = Math.Max(1, height / sample);
+			if (opts != null)
+			{
+				opts.OutWidth = width;
+				opts.OutHeight = height;
+				if (opts.InJustDecodeBounds)
+				{
+					return null;
+				}
+			}
+
+			return new Bitmap(width, height, opts?.InPreferredConfig ?? Bitmap.Config.Argb8888, bytes);
+		}
+
+		public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
+
+		public static Bitmap DecodeFile(string pathName, Options opts)
+		{
+			if (!System.IO.File.Exists(pathName))
+			{
+				return null;
+			}
+
+			var bytes = System.IO.File.ReadAllBytes(pathName);
+			return DecodeByteArray(bytes, 0, bytes.Length, opts);
+		}
+	}
+
+	internal static class ImageHeader
+	{
+		public static bool TryReadSize(byte[] b, out int width, out int height)
+		{
+			width = height = 0;
+			if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
+			{
+				width = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
+				height = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
+				return width > 0 && height > 0;
+			}
+
+			if (b.Length >= 10 && b[0] == 'G' && b[1] == 'I' && b[2] == 'F')
+			{
+				width = b[6] | (b[7] << 8);
+				height = b[8] | (b[9] << 8);
+				return width > 0 && height > 0;
+			}
+
+			if (b.Length >= 26 && b[0] == 'B' && b[1] == 'M')
+			{
+				width = BitConverter.ToInt32(b, 18);
+				height = Math.Abs(BitConverter.ToInt32(b, 22));
+				return width > 0 && height > 0;
+			}
+
+			if (b.Length >= 4 && b[0] == 0xff && b[1] == 0xd8)
+			{
+				var i = 2;
+				while (i + 9 < b.Length)
+				{
+					if (b[i] != 0xff)
+					{
+						return false;
+					}
+
+					var marker = b[i + 1];
+					var segment = (b[i + 2] << 8) | b[i + 3];
+					if (marker >= 0xc0 && marker <= 0xcf && marker != 0xc4 && marker != 0xc8 && marker != 0xcc)
+					{
+						height = (b[i + 5] << 8) | b[i + 6];
+						width = (b[i + 7] << 8) | b[i + 8];
+						return width > 0 && height > 0;
+					}
+
+					i += 2 + segment;
+				}
+			}
+
+			return false;
+		}
+	}
+
+	[Register("android/graphics/Canvas", DoNotGenerateAcw = true)]
+	public sealed class Canvas : Java.Lang.Object
+	{
+		public Canvas() { }
+
+		public Canvas(Bitmap bitmap) { Bitmap = bitmap; }
+
+		public Bitmap Bitmap { get; }
+
+		public void DrawColor(Color color) { }
+	}
+
+	public static class PorterDuff
+	{
+		public sealed class Mode : Java.Lang.Object
+		{
+			Mode(string name) { Name = name; }
+
+			public string Name { get; }
+
+			public static Mode SrcIn { get; } = new Mode("SRC_IN");
+			public static Mode SrcAtop { get; } = new Mode("SRC_ATOP");
+			public static Mode Multiply { get; } = new Mode("MULTIPLY");
+			public static Mode Clear { get; } = new Mode("CLEAR");
+		}
+	}
+}
+
+namespace Android.Graphics.Drawables
+{
+	[Register("android/graphics/drawable/Drawable", DoNotGenerateAcw = true)]
+	public abstract class Drawable : Java.Lang.Object
+	{
+		protected Drawable()
+		{
+		}
+
+		protected Drawable(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Color? ColorFilter { get; private set; }
+
+		public virtual Drawable Mutate() => this;
+
+		public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color;
+
+		public void ClearColorFilter() => ColorFilter = null;
+
+		public int Alpha { get; set; } = 255;
+
+		/// <summary>A drawable for a layout value: "#rrggbb" gives a colour, "@drawable/x" a resource.</summary>
+		public static Drawable FromReference(string value)
+		{
+			value = ResourceTable.ResolveText(value);
+			if (value.StartsWith("#", StringComparison.Ordinal))
+			{
+				return new ColorDrawable(new Color(ResourceTable.ParseColor(value)));
+			}
+
+			if (value.StartsWith("@color/", StringComparison.Ordinal))
+			{
+				return new ColorDrawable(new Color(ResourceTable.ParseColor(value)));
+			}
+
+			return new ResourceDrawable(ResourceTable.ResolveId(value, false));
+		}
+	}
+
+	[Register("android/graphics/drawable/ColorDrawable", DoNotGenerateAcw = true)]
+	public class ColorDrawable : Drawable
+	{
+		public ColorDrawable(Color color) { Color = color; }
+
+		public Color Color { get; set; }
+	}
+
+	[Register("android/graphics/drawable/BitmapDrawable", DoNotGenerateAcw = true)]
+	public class BitmapDrawable : Drawable
+	{
+		public BitmapDrawable(Resources res, Bitmap bitmap) { Bitmap = bitmap; }
+
+		public Bitmap Bitmap { get; }
+	}
+
+	/// <summary>A drawable that stands for a drawable resource (by its id).</summary>
+	public sealed class ResourceDrawable : Drawable
+	{
+		public ResourceDrawable(int resourceId) { ResourceId = resourceId; }
+
+		public int ResourceId { get; }
+
+		public override string ToString() => ResourceTable.Lookup(ResourceId)?.Value ?? "#" + ResourceId;
+	}
+}

@@ -1,0 +1,142 @@
+// Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, the
+// device gets a player id, and a host can deliver a notification tap through OneSignal.Current.
+using System;
+using System.Collections.Generic;
+
+namespace Com.OneSignal.Abstractions
+{
+	public delegate void NotificationOpened(OSNotificationOpenedResult result);
+
+	public delegate void NotificationReceived(OSNotification notification);
+
+	public delegate void IdsAvailableCallback(string playerID, string pushToken);
+
+	public enum OSInFocusDisplayOption
+	{
+		None,
+		InAppAlert,
+		Notification,
+	}
+
+	public sealed class OSNotificationPayload
+	{
+		public string notificationID;
+		public string title;
+		public string body;
+		public Dictionary<string, object> additionalData;
+	}
+
+	public sealed class OSNotification
+	{
+		public OSNotificationPayload payload;
+		public bool isAppInFocus;
+		public bool shown;
+	}
+
+	public enum OSNotificationActionType
+	{
+		Opened,
+		ActionTaken,
+	}
+
+	public sealed class OSNotificationAction
+	{
+		public string actionID;
+		public OSNotificationActionType type;
+	}
+
+	public sealed class OSNotificationOpenedResult
+	{
+		public OSNotificationAction action;
+		public OSNotification notification;
+	}
+
+	public interface IOneSignal
+	{
+		Builder StartInit(string appId);
+		void IdsAvailable(IdsAvailableCallback callback);
+		void SetSubscription(bool enable);
+		void SendTag(string key, string value);
+		void DeleteTag(string key);
+	}
+
+	public sealed class Builder
+	{
+		readonly OneSignalDevice owner;
+
+		internal Builder(OneSignalDevice owner, string appId)
+		{
+			this.owner = owner;
+			owner.AppId = appId;
+		}
+
+		public Builder HandleNotificationOpened(NotificationOpened handler)
+		{
+			owner.Opened = handler;
+			return this;
+		}
+
+		public Builder HandleNotificationReceived(NotificationReceived handler)
+		{
+			owner.Received = handler;
+			return this;
+		}
+
+		public Builder InFocusDisplaying(OSInFocusDisplayOption display) => this;
+
+		public void EndInit() => owner.Initialized = true;
+	}
+
+	/// <summary>The device side of the push SDK: one player id, the app's handlers, tags.</summary>
+	public sealed class OneSignalDevice : IOneSignal
+	{
+		internal NotificationOpened Opened;
+		internal NotificationReceived Received;
+
+		public string AppId { get; internal set; }
+
+		public bool Initialized { get; internal set; }
+
+		public bool Subscribed { get; private set; } = true;
+
+		public string PlayerId { get; } = Guid.NewGuid().ToString();
+
+		public IDictionary<string, string> Tags { get; } = new Dictionary<string, string>();
+
+		public Builder StartInit(string appId) => new Builder(this, appId);
+
+		public void IdsAvailable(IdsAvailableCallback callback) => callback?.Invoke(Initialized && Subscribed ? PlayerId : null, null);
+
+		public void SetSubscription(bool enable) => Subscribed = enable;
+
+		public void SendTag(string key, string value) => Tags[key] = value;
+
+		public void DeleteTag(string key) => Tags.Remove(key);
+
+		/// <summary>Host entry: a notification arrives (received handler) and the user taps it (opened handler).</summary>
+		public void DeliverAndOpen(string title, string body, Dictionary<string, object> data = null)
+		{
+			var notification = new OSNotification
+			{
+				payload = new OSNotificationPayload { notificationID = Guid.NewGuid().ToString(), title = title, body = body, additionalData = data },
+				shown = true,
+			};
+			Received?.Invoke(notification);
+			Opened?.Invoke(new OSNotificationOpenedResult { notification = notification, action = new OSNotificationAction { type = OSNotificationActionType.Opened } });
+		}
+	}
+}
+
+namespace Com.OneSignal
+{
+	using Com.OneSignal.Abstractions;
+
+	public static class OneSignal
+	{
+		static readonly OneSignalDevice device = new OneSignalDevice();
+
+		public static IOneSignal Current => device;
+
+		public static OneSignalDevice Device => device;
+	}
+}

@@ -1,0 +1,194 @@
+// Stand-in for the Android.OS API of Xamarin.Android (Bundle, Build, SystemClock, Handler, Looper): a Bundle is
+// a key/value map, and a Handler posts to the device's UI queue (Android.App.DeviceHost).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Runtime;
+
+namespace Android.OS
+{
+	[Register("android/os/Bundle", DoNotGenerateAcw = true)]
+	public sealed class Bundle : Java.Lang.Object
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public Bundle()
+		{
+		}
+
+		public Bundle(Bundle other)
+		{
+			PutAll(other);
+		}
+
+		public ICollection<string> KeySet() => values.Keys.ToList();
+
+		public int Size() => values.Count;
+
+		public bool IsEmpty => values.Count == 0;
+
+		public bool ContainsKey(string key) => values.ContainsKey(key);
+
+		public void Remove(string key) => values.Remove(key);
+
+		public void Clear() => values.Clear();
+
+		public void PutAll(Bundle other)
+		{
+			if (other == null)
+			{
+				return;
+			}
+
+			foreach (var pair in other.values)
+			{
+				values[pair.Key] = pair.Value;
+			}
+		}
+
+		public Java.Lang.Object Get(string key)
+		{
+			values.TryGetValue(key, out var value);
+			switch (value)
+			{
+				case null: return null;
+				case Java.Lang.Object o: return o;
+				case string s: return new Java.Lang.String(s);
+				case int i: return new Java.Lang.Integer(i);
+				case bool b: return new Java.Lang.Boolean(b);
+				default: return new Java.Lang.String(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
+
+		T Read<T>(string key, T defaultValue) => values.TryGetValue(key, out var value) && value is T t ? t : defaultValue;
+
+		public void PutString(string key, string value) => values[key] = value;
+		public string GetString(string key) => Read<string>(key, null);
+		public string GetString(string key, string defaultValue) => Read(key, defaultValue);
+		public void PutStringArray(string key, string[] value) => values[key] = value;
+		public string[] GetStringArray(string key) => Read<string[]>(key, null);
+		public void PutInt(string key, int value) => values[key] = value;
+		public int GetInt(string key) => Read(key, 0);
+		public int GetInt(string key, int defaultValue) => Read(key, defaultValue);
+		public void PutLong(string key, long value) => values[key] = value;
+		public long GetLong(string key) => Read(key, 0L);
+		public long GetLong(string key, long defaultValue) => Read(key, defaultValue);
+		public void PutBoolean(string key, bool value) => values[key] = value;
+		public bool GetBoolean(string key) => Read(key, false);
+		public bool GetBoolean(string key, bool defaultValue) => Read(key, defaultValue);
+		public void PutDouble(string key, double value) => values[key] = value;
+		public double GetDouble(string key) => Read(key, 0d);
+		public void PutFloat(string key, float value) => values[key] = value;
+		public float GetFloat(string key) => Read(key, 0f);
+		public void PutBundle(string key, Bundle value) => values[key] = value;
+		public Bundle GetBundle(string key) => Read<Bundle>(key, null);
+		public void PutParcelable(string key, IParcelable value) => values[key] = value;
+		public IParcelable GetParcelable(string key) => Read<IParcelable>(key, null);
+		public void PutIntArray(string key, int[] value) => values[key] = value;
+		public int[] GetIntArray(string key) => Read<int[]>(key, null);
+
+		public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(p => p.Key + "=" + p.Value)) + "}]";
+	}
+
+	public interface IParcelable : IJavaObject
+	{
+	}
+
+	public enum BuildVersionCodes
+	{
+		Base = 1,
+		Donut = 4,
+		Eclair = 5,
+		Froyo = 8,
+		Gingerbread = 9,
+		Honeycomb = 11,
+		IceCreamSandwich = 14,
+		JellyBean = 16,
+		JellyBeanMr1 = 17,
+		JellyBeanMr2 = 18,
+		Kitkat = 19,
+		Lollipop = 21,
+		LollipopMr1 = 22,
+		M = 23,
+		N = 24,
+		NMr1 = 25,
+		O = 26,
+		OMr1 = 27,
+		P = 28,
+	}
+
+	public static class Build
+	{
+		public static string Manufacturer => "Stand-in";
+		public static string Model => "Console device";
+		public static string Device => "console";
+		public static string Brand => "generic";
+
+		public static class VERSION
+		{
+			public static BuildVersionCodes SdkInt => BuildVersionCodes.OMr1;
+			public static string Release => "8.1.0";
+			public static int Sdk => (int)SdkInt;
+		}
+	}
+
+	public static class SystemClock
+	{
+		/// <summary>Milliseconds since the machine started, as the Android call gives.</summary>
+		public static long ElapsedRealtime() => Environment.TickCount64;
+
+		public static long UptimeMillis() => Environment.TickCount64;
+
+		public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
+	}
+
+	[Register("android/os/Looper", DoNotGenerateAcw = true)]
+	public sealed class Looper : Java.Lang.Object
+	{
+		static readonly Looper main = new Looper();
+
+		public static Looper MainLooper => main;
+
+		public static Looper MyLooper() => DeviceHost.IsUiThread ? main : null;
+
+		public Java.Lang.Thread Thread => null;
+	}
+
+	[Register("android/os/Handler", DoNotGenerateAcw = true)]
+	public class Handler : Java.Lang.Object
+	{
+		public Handler()
+		{
+		}
+
+		public Handler(Looper looper)
+		{
+		}
+
+		public bool Post(Action action)
+		{
+			DeviceHost.Post(action);
+			return true;
+		}
+
+		public bool Post(Java.Lang.IRunnable runnable)
+		{
+			DeviceHost.Post(runnable.Run);
+			return true;
+		}
+
+		public bool PostDelayed(Action action, long delayMillis)
+		{
+			DeviceHost.PostDelayed(action, delayMillis);
+			return true;
+		}
+	}
+}
+
+namespace Java.Lang
+{
+	public sealed class Thread
+	{
+	}
+}

@@ -1,0 +1,1024 @@
+// Stand-in for the Android Support library parts of Xamarin.Android (V4 fragments and FragmentActivity,
+// DrawerLayout, GravityCompat, V7 AppCompatActivity, ActionBar, Toolbar, ActionMode, ActionBarDrawerToggle,
+// AppCompat widgets, Design NavigationView/FloatingActionButton/TextInputLayout): state kept as on a device, with
+// host entry points for the taps (navigation click, drawer item, action-mode item).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Support.V4.App
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/v4/app/Fragment", DoNotGenerateAcw = true)]
+	public class Fragment : FragmentBase
+	{
+		public Fragment()
+		{
+		}
+
+		protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public FragmentActivity Activity => HostActivity as FragmentActivity;
+
+		public FragmentManager FragmentManager => Manager as FragmentManager;
+	}
+
+	[Register("android/support/v4/app/FragmentManager", DoNotGenerateAcw = true)]
+	public class FragmentManager : FragmentManagerBase
+	{
+		internal FragmentManager(Android.App.Activity host) : base(host)
+		{
+		}
+
+		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
+
+		public Fragment FindFragmentByTag(string tag) => FindByTag(tag) as Fragment;
+
+		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
+	}
+
+	[Register("android/support/v4/app/FragmentTransaction", DoNotGenerateAcw = true)]
+	public class FragmentTransaction : FragmentTransactionBase
+	{
+		internal FragmentTransaction(FragmentManager manager) : base(manager)
+		{
+		}
+
+		public FragmentTransaction Add(Fragment fragment, string tag)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
+			return this;
+		}
+
+		public FragmentTransaction Add(int containerViewId, Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
+			return this;
+		}
+
+		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
+		{
+			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
+			return this;
+		}
+
+		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
+		{
+			Replace(containerViewId, fragment, null);
+			return this;
+		}
+
+		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
+		{
+			base.Replace(containerViewId, fragment, tag);
+			return this;
+		}
+
+		public FragmentTransaction Remove(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Show(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Show, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Hide(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Hide, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Attach(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Attach, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction Detach(Fragment fragment)
+		{
+			Op(FragmentManagerBase.Op.Detach, fragment, 0, null);
+			return this;
+		}
+
+		public FragmentTransaction AddToBackStack(string name)
+		{
+			SetBackStack(name);
+			return this;
+		}
+
+		public FragmentTransaction SetCustomAnimations(int enter, int exit)
+		{
+			SetAnimations(enter, exit);
+			return this;
+		}
+
+		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
+		{
+			SetAnimations(enter, exit);
+			return this;
+		}
+
+		public FragmentTransaction SetTransition(int transit) => this;
+	}
+
+	[Register("android/support/v4/app/FragmentActivity", DoNotGenerateAcw = true)]
+	public class FragmentActivity : Android.App.Activity
+	{
+		FragmentManager supportFragmentManager;
+
+		public FragmentActivity()
+		{
+		}
+
+		protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public FragmentManager SupportFragmentManager
+		{
+			get
+			{
+				if (supportFragmentManager == null)
+				{
+					supportFragmentManager = new FragmentManager(this);
+					AddFragmentManager(supportFragmentManager);
+				}
+
+				return supportFragmentManager;
+			}
+		}
+
+		/// <summary>Pops the fragment back stack first; with none left, finishes.</summary>
+		public override void OnBackPressed()
+		{
+			if (supportFragmentManager != null && supportFragmentManager.PopBackStackImmediate())
+			{
+				return;
+			}
+
+			base.OnBackPressed();
+		}
+	}
+
+	public static class ActivityCompat
+	{
+		public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
+
+		public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
+	}
+}
+
+namespace Android.Support.V4.Content
+{
+	using View = Android.Views.View;
+
+	public static class ContextCompat
+	{
+		public static Android.Graphics.Color GetColor(Context context, int id) => context.Resources.GetColor(id);
+
+		public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
+
+		public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) => Android.Content.PM.Permission.Granted;
+	}
+}
+
+namespace Android.Support.V4.View
+{
+	using View = Android.Views.View;
+
+	public static class GravityCompat
+	{
+		public const int Start = (int)GravityFlags.Start;
+		public const int End = (int)GravityFlags.End;
+	}
+}
+
+namespace Android.Support.V4.Widget
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/v4/widget/DrawerLayout", DoNotGenerateAcw = true)]
+	public class DrawerLayout : ViewGroup
+	{
+		readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
+		readonly HashSet<View> open = new HashSet<View>();
+
+		public DrawerLayout(Context context) : base(context) { }
+		public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+		protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public const int LockModeUnlocked = 0;
+		public const int LockModeLockedClosed = 1;
+		public const int LockModeLockedOpen = 2;
+
+		public interface IDrawerListener : IJavaObject
+		{
+			void OnDrawerClosed(View drawerView);
+			void OnDrawerOpened(View drawerView);
+			void OnDrawerSlide(View drawerView, float slideOffset);
+			void OnDrawerStateChanged(int newState);
+		}
+
+		public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
+
+		public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
+
+		public void SetDrawerListener(IDrawerListener listener)
+		{
+			listeners.Clear();
+			if (listener != null)
+			{
+				listeners.Add(listener);
+			}
+		}
+
+		public int DrawerLockMode { get; private set; }
+
+		public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
+
+		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
+
+		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
+
+		static int Side(int gravity) => gravity & 7;
+
+		/// <summary>The drawer child on a side (by its layout_gravity), or null.</summary>
+		public View FindDrawer(int gravity)
+		{
+			for (var i = 0; i < ChildCount; i++)
+			{
+				var child = GetChildAt(i);
+				var childGravity = child.LayoutParameters?.Gravity ?? 0;
+				if (childGravity != 0 && Side(childGravity) == Side(gravity))
+				{
+					return child;
+				}
+			}
+
+			return null;
+		}
+
+		public void OpenDrawer(int gravity)
+		{
+			var drawer = FindDrawer(gravity);
+			if (drawer == null)
+			{
+				throw new Java.Lang.IllegalArgumentException("No drawer view found with gravity " + (Side(gravity) == 3 ? "LEFT" : "RIGHT"));
+			}
+
+			OpenDrawer(drawer);
+		}
+
+		public void OpenDrawer(View drawerView)
+		{
+			if (!open.Add(drawerView))
+			{
+				return;
+			}
+
+			foreach (var listener in listeners.ToList())
+			{
+				listener.OnDrawerSlide(drawerView, 1);
+				listener.OnDrawerOpened(drawerView);
+				listener.OnDrawerStateChanged(0);
+			}
+
+			DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawerView));
+		}
+
+		public void CloseDrawer(int gravity)
+		{
+			var drawer = FindDrawer(gravity);
+			if (drawer != null)
+			{
+				CloseDrawer(drawer);
+			}
+		}
+
+		public void CloseDrawer(View drawerView)
+		{
+			if (!open.Remove(drawerView))
+			{
+				return;
+			}
+
+			foreach (var listener in listeners.ToList())
+			{
+				listener.OnDrawerSlide(drawerView, 0);
+				listener.OnDrawerClosed(drawerView);
+				listener.OnDrawerStateChanged(0);
+			}
+
+			DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawerView));
+		}
+
+		public void CloseDrawers()
+		{
+			foreach (var drawer in open.ToList())
+			{
+				CloseDrawer(drawer);
+			}
+		}
+
+		public bool IsDrawerOpen(int drawerGravity)
+		{
+			var drawer = FindDrawer(drawerGravity);
+			return drawer != null && open.Contains(drawer);
+		}
+
+		public bool IsDrawerOpen(View drawer) => open.Contains(drawer);
+
+		public class DrawerOpenedEventArgs : EventArgs
+		{
+			public DrawerOpenedEventArgs(View drawerView) { DrawerView = drawerView; }
+			public View DrawerView { get; }
+		}
+
+		public class DrawerClosedEventArgs : EventArgs
+		{
+			public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
+			public View DrawerView { get; }
+		}
+	}
+
+	[Register("android/support/v4/widget/SwipeRefreshLayout", DoNotGenerateAcw = true)]
+	public class SwipeRefreshLayout : ViewGroup
+	{
+		public SwipeRefreshLayout(Context context) : base(context) { }
+		public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public bool Refreshing { get; set; }
+
+		public event EventHandler Refresh;
+
+		/// <summary>Host entry: the pull-down gesture.</summary>
+		public void PerformRefresh()
+		{
+			Refreshing = true;
+			Refresh?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	[Register("android/support/v4/widget/NestedScrollView", DoNotGenerateAcw = true)]
+	public class NestedScrollView : FrameLayout
+	{
+		public NestedScrollView(Context context) : base(context) { }
+		public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+}
+
+namespace Android.Support.V7.View
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/v7/view/ActionMode", DoNotGenerateAcw = true)]
+	public abstract class ActionMode : Java.Lang.Object
+	{
+		public abstract IMenu Menu { get; }
+
+		public abstract MenuInflater MenuInflater { get; }
+
+		public string Title { get; set; }
+
+		public string Subtitle { get; set; }
+
+		public Java.Lang.Object Tag { get; set; }
+
+		public abstract void Finish();
+
+		public abstract void Invalidate();
+
+		[Register("android/support/v7/view/ActionMode$Callback", "", "Android.Support.V7.View.ActionMode/ICallbackInvoker")]
+		public interface ICallback : IJavaObject
+		{
+			bool OnActionItemClicked(ActionMode mode, IMenuItem item);
+			bool OnCreateActionMode(ActionMode mode, IMenu menu);
+			void OnDestroyActionMode(ActionMode mode);
+			bool OnPrepareActionMode(ActionMode mode, IMenu menu);
+		}
+	}
+
+	/// <summary>The action mode an AppCompatActivity shows in its action bar.</summary>
+	public sealed class StandaloneActionMode : ActionMode
+	{
+		readonly ICallback callback;
+		readonly Context context;
+		readonly MenuBuilder menu = new MenuBuilder();
+		readonly Action<StandaloneActionMode> finished;
+
+		internal StandaloneActionMode(Context context, ICallback callback, Action<StandaloneActionMode> finished)
+		{
+			this.context = context;
+			this.callback = callback;
+			this.finished = finished;
+		}
+
+		public bool IsFinished { get; private set; }
+
+		public override IMenu Menu => menu;
+
+		public override MenuInflater MenuInflater => new MenuInflater(context);
+
+		internal bool Start() => callback.OnCreateActionMode(this, menu) && (callback.OnPrepareActionMode(this, menu) || true);
+
+		public override void Invalidate() => callback.OnPrepareActionMode(this, menu);
+
+		public override void Finish()
+		{
+			if (IsFinished)
+			{
+				return;
+			}
+
+			IsFinished = true;
+			callback.OnDestroyActionMode(this);
+			finished(this);
+		}
+
+		/// <summary>Host entry: taps an item of the action mode's menu.</summary>
+		public bool PerformItemClicked(int itemId)
+		{
+			var item = menu.FindItem(itemId);
+			return item != null && callback.OnActionItemClicked(this, item);
+		}
+	}
+}
+
+namespace Android.Support.V7.App
+{
+	using View = Android.Views.View;
+
+	/// <summary>The app bar an AppCompatActivity shows (backed by its support Toolbar).</summary>
+	[Register("android/support/v7/app/ActionBar", DoNotGenerateAcw = true)]
+	public class ActionBar : Java.Lang.Object
+	{
+		readonly Android.Support.V7.Widget.Toolbar toolbar;
+		string title;
+
+		internal ActionBar(Android.Support.V7.Widget.Toolbar toolbar)
+		{
+			this.toolbar = toolbar;
+		}
+
+		public string Title
+		{
+			get => toolbar != null ? toolbar.Title : title;
+			set
+			{
+				title = value;
+				if (toolbar != null)
+				{
+					toolbar.Title = value;
+				}
+			}
+		}
+
+		public string Subtitle
+		{
+			get => toolbar?.Subtitle;
+			set
+			{
+				if (toolbar != null)
+				{
+					toolbar.Subtitle = value;
+				}
+			}
+		}
+
+		public bool DisplayHomeAsUpEnabled { get; private set; }
+
+		public bool DisplayShowHomeEnabled { get; private set; }
+
+		public bool DisplayShowTitleEnabled { get; private set; } = true;
+
+		public bool HomeButtonEnabled { get; private set; }
+
+		public bool IsShowing { get; private set; } = true;
+
+		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
+
+		public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
+
+		public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitleEnabled = showTitle;
+
+		public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
+
+		public void SetHomeAsUpIndicator(int resId)
+		{
+		}
+
+		public void SetTitle(int resId) => Title = toolbar?.Context?.GetString(resId);
+
+		public void Show() => IsShowing = true;
+
+		public void Hide() => IsShowing = false;
+	}
+
+	[Register("android/support/v7/app/AppCompatActivity", DoNotGenerateAcw = true)]
+	public class AppCompatActivity : Android.Support.V4.App.FragmentActivity
+	{
+		public AppCompatActivity()
+		{
+		}
+
+		protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public ActionBar SupportActionBar { get; private set; }
+
+		/// <summary>The action mode now shown (StartSupportActionMode), null when none.</summary>
+		public Android.Support.V7.View.StandaloneActionMode SupportActionMode { get; private set; }
+
+		public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar)
+		{
+			SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
+			if (toolbar != null)
+			{
+				if (toolbar.Title == null)
+				{
+					toolbar.Title = Title;
+				}
+
+				toolbar.NavigationAction = () => PerformOptionsItemSelected(Android.Resource.Id.Home);
+			}
+		}
+
+		internal override void OnTitleChanged(string value)
+		{
+			if (SupportActionBar != null)
+			{
+				SupportActionBar.Title = value;
+			}
+		}
+
+		public Android.Support.V7.View.ActionMode StartSupportActionMode(Android.Support.V7.View.ActionMode.ICallback callback)
+		{
+			SupportActionMode?.Finish();
+			var mode = new Android.Support.V7.View.StandaloneActionMode(this, callback, m =>
+			{
+				if (SupportActionMode == m)
+				{
+					SupportActionMode = null;
+				}
+			});
+			if (!mode.Start())
+			{
+				return null;
+			}
+
+			SupportActionMode = mode;
+			return mode;
+		}
+
+		public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
+
+		/// <summary>The Up button: finishes this activity.</summary>
+		public virtual bool OnSupportNavigateUp()
+		{
+			Finish();
+			return true;
+		}
+
+		/// <summary>The Back key: closes an action mode first.</summary>
+		public override void OnBackPressed()
+		{
+			if (SupportActionMode != null)
+			{
+				SupportActionMode.Finish();
+				return;
+			}
+
+			base.OnBackPressed();
+		}
+
+		public override bool OnOptionsItemSelected(IMenuItem item)
+		{
+			if (base.OnOptionsItemSelected(item))
+			{
+				return true;
+			}
+
+			if (item.ItemId == Android.Resource.Id.Home && SupportActionBar != null && SupportActionBar.DisplayHomeAsUpEnabled)
+			{
+				return OnSupportNavigateUp();
+			}
+
+			return false;
+		}
+	}
+
+	[Register("android/support/v7/app/ActionBarDrawerToggle", DoNotGenerateAcw = true)]
+	public class ActionBarDrawerToggle : Java.Lang.Object, Android.Support.V4.Widget.DrawerLayout.IDrawerListener
+	{
+		readonly Android.Support.V4.Widget.DrawerLayout drawerLayout;
+
+		public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
+			: this(activity, drawerLayout, null, openDrawerContentDescRes, closeDrawerContentDescRes)
+		{
+		}
+
+		public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, Android.Support.V7.Widget.Toolbar toolbar,
+			int openDrawerContentDescRes, int closeDrawerContentDescRes)
+		{
+			this.drawerLayout = drawerLayout;
+			if (toolbar != null)
+			{
+				toolbar.NavigationAction = Toggle;
+			}
+		}
+
+		protected ActionBarDrawerToggle(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public bool DrawerIndicatorEnabled { get; set; } = true;
+
+		/// <summary>0 when the indicator shows the closed state, 1 when open (SyncState sets it).</summary>
+		public float Position { get; private set; }
+
+		void Toggle()
+		{
+			if (drawerLayout == null)
+			{
+				return;
+			}
+
+			if (drawerLayout.IsDrawerOpen(Android.Support.V4.View.GravityCompat.Start))
+			{
+				drawerLayout.CloseDrawer(Android.Support.V4.View.GravityCompat.Start);
+			}
+			else
+			{
+				drawerLayout.OpenDrawer(Android.Support.V4.View.GravityCompat.Start);
+			}
+		}
+
+		public void SyncState() => Position = drawerLayout != null && drawerLayout.IsDrawerOpen(Android.Support.V4.View.GravityCompat.Start) ? 1 : 0;
+
+		public void OnConfigurationChanged(Configuration newConfig) => SyncState();
+
+		public virtual bool OnOptionsItemSelected(IMenuItem item)
+		{
+			if (item != null && item.ItemId == Android.Resource.Id.Home && DrawerIndicatorEnabled)
+			{
+				Toggle();
+				return true;
+			}
+
+			return false;
+		}
+
+		public virtual void OnDrawerClosed(Android.Views.View drawerView) => Position = 0;
+
+		public virtual void OnDrawerOpened(Android.Views.View drawerView) => Position = 1;
+
+		public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset) => Position = slideOffset;
+
+		public virtual void OnDrawerStateChanged(int newState)
+		{
+		}
+	}
+}
+
+namespace Android.Support.V7.Widget
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/v7/widget/Toolbar", DoNotGenerateAcw = true)]
+	public class Toolbar : ViewGroup
+	{
+		public Toolbar(Context context) : base(context) { }
+		public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public Toolbar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected Toolbar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			Title = ResourceTable.ResolveText(attrs.GetAttributeValue(XmlAttributeSet.AppNs, "title") ?? attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "title"));
+			Subtitle = ResourceTable.ResolveText(attrs.GetAttributeValue(XmlAttributeSet.AppNs, "subtitle"));
+		}
+
+		public string Title { get; set; }
+
+		public string Subtitle { get; set; }
+
+		public void SetTitle(int resId) => Title = Context.GetString(resId);
+
+		public IMenu Menu { get; } = new MenuBuilder();
+
+		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
+
+		public event EventHandler NavigationClick;
+
+		public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+
+		/// <summary>What the navigation button does when no NavigationClick handler is set (action bar, drawer toggle).</summary>
+		internal Action NavigationAction { get; set; }
+
+		/// <summary>Host entry: taps the navigation (Up / drawer) button.</summary>
+		public void PerformNavigationClick()
+		{
+			if (NavigationClick != null)
+			{
+				NavigationClick(this, EventArgs.Empty);
+			}
+			else
+			{
+				NavigationAction?.Invoke();
+			}
+		}
+
+		/// <summary>Host entry: taps an item of the toolbar's own menu.</summary>
+		public bool PerformMenuItemClick(int itemId)
+		{
+			var item = Menu.FindItem(itemId);
+			if (item == null)
+			{
+				return false;
+			}
+
+			var args = new MenuItemClickEventArgs(false, item);
+			MenuItemClick?.Invoke(this, args);
+			return args.Handled;
+		}
+
+		public class MenuItemClickEventArgs : EventArgs
+		{
+			public MenuItemClickEventArgs(bool handled, IMenuItem item)
+			{
+				Handled = handled;
+				Item = item;
+			}
+
+			public bool Handled { get; set; }
+			public IMenuItem Item { get; }
+		}
+	}
+
+	[Register("android/support/v7/widget/AppCompatTextView", DoNotGenerateAcw = true)]
+	public class AppCompatTextView : TextView
+	{
+		public AppCompatTextView(Context context) : base(context) { }
+		public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public AppCompatTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatEditText", DoNotGenerateAcw = true)]
+	public class AppCompatEditText : EditText
+	{
+		public AppCompatEditText(Context context) : base(context) { }
+		public AppCompatEditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public AppCompatEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AppCompatEditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatAutoCompleteTextView", DoNotGenerateAcw = true)]
+	public class AppCompatAutoCompleteTextView : AutoCompleteTextView
+	{
+		public AppCompatAutoCompleteTextView(Context context) : base(context) { }
+		public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AppCompatAutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatButton", DoNotGenerateAcw = true)]
+	public class AppCompatButton : Button
+	{
+		public AppCompatButton(Context context) : base(context) { }
+		public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatImageView", DoNotGenerateAcw = true)]
+	public class AppCompatImageView : ImageView
+	{
+		public AppCompatImageView(Context context) : base(context) { }
+		public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AppCompatImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatImageButton", DoNotGenerateAcw = true)]
+	public class AppCompatImageButton : ImageButton
+	{
+		public AppCompatImageButton(Context context) : base(context) { }
+		public AppCompatImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatCheckBox", DoNotGenerateAcw = true)]
+	public class AppCompatCheckBox : CheckBox
+	{
+		public AppCompatCheckBox(Context context) : base(context) { }
+		public AppCompatCheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatRadioButton", DoNotGenerateAcw = true)]
+	public class AppCompatRadioButton : RadioButton
+	{
+		public AppCompatRadioButton(Context context) : base(context) { }
+		public AppCompatRadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public AppCompatRadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AppCompatRadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/AppCompatSpinner", DoNotGenerateAcw = true)]
+	public class AppCompatSpinner : Spinner
+	{
+		public AppCompatSpinner(Context context) : base(context) { }
+		public AppCompatSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/support/v7/widget/SwitchCompat", DoNotGenerateAcw = true)]
+	public class SwitchCompat : CompoundButton
+	{
+		public SwitchCompat(Context context) : base(context) { }
+		public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected SwitchCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/support/v7/widget/CardView", DoNotGenerateAcw = true)]
+	public class CardView : FrameLayout
+	{
+		public CardView(Context context) : base(context) { }
+		public CardView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+}
+
+namespace Android.Support.Design.Widget
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/design/widget/NavigationView", DoNotGenerateAcw = true)]
+	public class NavigationView : FrameLayout
+	{
+		readonly List<Android.Views.View> headers = new List<Android.Views.View>();
+		IOnNavigationItemSelectedListener listener;
+
+		public NavigationView(Context context) : base(context) { }
+		public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public NavigationView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected NavigationView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			var header = attrs.GetAttributeResourceValue(XmlAttributeSet.AppNs, "headerLayout", 0);
+			if (header != 0)
+			{
+				InflateHeaderView(header);
+			}
+
+			var menu = attrs.GetAttributeResourceValue(XmlAttributeSet.AppNs, "menu", 0);
+			if (menu != 0)
+			{
+				InflateMenu(menu);
+			}
+		}
+
+		public IMenu Menu { get; } = new MenuBuilder();
+
+		public int HeaderCount => headers.Count;
+
+		public Android.Views.View GetHeaderView(int index) => headers[index];
+
+		public Android.Views.View InflateHeaderView(int res)
+		{
+			var view = LayoutInflater.From(Context).Inflate(res, this, false);
+			headers.Add(view);
+			AddView(view);
+			return view;
+		}
+
+		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
+
+		public void SetCheckedItem(int id)
+		{
+			foreach (var item in AllItems(Menu))
+			{
+				if (item.IsCheckable || item.ItemId == id)
+				{
+					item.SetChecked(item.ItemId == id);
+				}
+			}
+		}
+
+		static IEnumerable<IMenuItem> AllItems(IMenu menu)
+		{
+			for (var i = 0; i < menu.Size(); i++)
+			{
+				var item = menu.GetItem(i);
+				yield return item;
+				if (item.HasSubMenu)
+				{
+					foreach (var sub in AllItems(item.SubMenu))
+					{
+						yield return sub;
+					}
+				}
+			}
+		}
+
+		public interface IOnNavigationItemSelectedListener : IJavaObject
+		{
+			bool OnNavigationItemSelected(IMenuItem menuItem);
+		}
+
+		public void SetNavigationItemSelectedListener(IOnNavigationItemSelectedListener listener) => this.listener = listener;
+
+		public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
+
+		/// <summary>Host entry: taps a drawer menu item by id.</summary>
+		public bool PerformNavigationItemSelected(int itemId)
+		{
+			var item = Menu.FindItem(itemId);
+			if (item == null || !item.IsVisible || !item.IsEnabled)
+			{
+				return false;
+			}
+
+			var handled = listener?.OnNavigationItemSelected(item) ?? false;
+			var args = new NavigationItemSelectedEventArgs(handled, item);
+			NavigationItemSelected?.Invoke(this, args);
+			return args.Handled;
+		}
+
+		public class NavigationItemSelectedEventArgs : EventArgs
+		{
+			public NavigationItemSelectedEventArgs(bool handled, IMenuItem menuItem)
+			{
+				Handled = handled;
+				MenuItem = menuItem;
+			}
+
+			public bool Handled { get; set; }
+			public IMenuItem MenuItem { get; }
+		}
+	}
+
+	[Register("android/support/design/widget/FloatingActionButton", DoNotGenerateAcw = true)]
+	public class FloatingActionButton : ImageButton
+	{
+		public FloatingActionButton(Context context) : base(context) { }
+		public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected FloatingActionButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public void Show() => Visibility = ViewStates.Visible;
+
+		public void Hide() => Visibility = ViewStates.Gone;
+	}
+
+	[Register("android/support/design/widget/TextInputLayout", DoNotGenerateAcw = true)]
+	public class TextInputLayout : LinearLayout
+	{
+		public TextInputLayout(Context context) : base(context) { }
+		public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+		public string Hint { get; set; }
+
+		public string Error { get; set; }
+
+		public bool ErrorEnabled { get; set; }
+	}
+
+	[Register("android/support/design/widget/TextInputEditText", DoNotGenerateAcw = true)]
+	public class TextInputEditText : Android.Support.V7.Widget.AppCompatEditText
+	{
+		public TextInputEditText(Context context) : base(context) { }
+		public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/support/design/widget/CoordinatorLayout", DoNotGenerateAcw = true)]
+	public class CoordinatorLayout : ViewGroup
+	{
+		public CoordinatorLayout(Context context) : base(context) { }
+		public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/support/design/widget/AppBarLayout", DoNotGenerateAcw = true)]
+	public class AppBarLayout : LinearLayout
+	{
+		public AppBarLayout(Context context) : base(context) { }
+		public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+}

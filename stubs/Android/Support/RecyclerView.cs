@@ -1,0 +1,419 @@
+// Stand-in for Android.Support.V7.Widget.RecyclerView of the Android Support library (adapter, view holders,
+// layout managers, decorations, scroll and touch listeners): the view asks its adapter for a holder per item and
+// binds it whenever the adapter is set or reports a change, and keeps the item views as its children.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Support.V7.Widget
+{
+	using View = Android.Views.View;
+
+	[Register("android/support/v7/widget/RecyclerView", DoNotGenerateAcw = true)]
+	public class RecyclerView : ViewGroup
+	{
+		public const int NoPosition = -1;
+		public const long NoId = -1;
+		public const int Vertical = 1;
+		public const int Horizontal = 0;
+
+		Adapter adapter;
+		LayoutManager layoutManager;
+		readonly List<ViewHolder> holders = new List<ViewHolder>();
+		readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
+		readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
+		readonly List<IOnItemTouchListener> touchListeners = new List<IOnItemTouchListener>();
+
+		public RecyclerView(Context context) : base(context) { }
+		public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+		protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public virtual Adapter GetAdapter() => adapter;
+
+		public virtual void SetAdapter(Adapter newAdapter)
+		{
+			if (adapter == newAdapter)
+			{
+				return;
+			}
+
+			if (adapter != null)
+			{
+				adapter.Detach(this);
+				adapter.OnDetachedFromRecyclerView(this);
+			}
+
+			adapter = newAdapter;
+			if (adapter != null)
+			{
+				adapter.Attach(this);
+				adapter.OnAttachedToRecyclerView(this);
+			}
+
+			Rebind();
+		}
+
+		public void SwapAdapter(Adapter newAdapter, bool removeAndRecycleExistingViews) => SetAdapter(newAdapter);
+
+		public virtual LayoutManager GetLayoutManager() => layoutManager;
+
+		public virtual void SetLayoutManager(LayoutManager layout)
+		{
+			layoutManager = layout;
+			Rebind();
+		}
+
+		public bool HasFixedSize { get; private set; }
+
+		public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
+
+		public IReadOnlyList<ItemDecoration> ItemDecorations => decorations;
+
+		public virtual void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
+
+		public virtual void RemoveItemDecoration(ItemDecoration decor) => decorations.Remove(decor);
+
+		public virtual void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
+
+		public virtual void RemoveOnScrollListener(OnScrollListener listener) => scrollListeners.Remove(listener);
+
+		public virtual void AddOnItemTouchListener(IOnItemTouchListener listener) => touchListeners.Add(listener);
+
+		public virtual void RemoveOnItemTouchListener(IOnItemTouchListener listener) => touchListeners.Remove(listener);
+
+		/// <summary>The holders of the items now shown, in adapter order.</summary>
+		public IReadOnlyList<ViewHolder> ViewHolders => holders;
+
+		public ViewHolder FindViewHolderForAdapterPosition(int position) => holders.FirstOrDefault(h => h.AdapterPosition == position);
+
+		public ViewHolder FindViewHolderForItemId(long id) => holders.FirstOrDefault(h => h.ItemId == id);
+
+		public ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child);
+
+		public int GetChildAdapterPosition(View child) => GetChildViewHolder(child)?.AdapterPosition ?? NoPosition;
+
+		public virtual void ScrollToPosition(int position)
+		{
+			foreach (var listener in scrollListeners.ToList())
+			{
+				listener.OnScrolled(this, 0, 0);
+			}
+		}
+
+		public virtual void SmoothScrollToPosition(int position) => ScrollToPosition(position);
+
+		public virtual void ScrollBy(int x, int y)
+		{
+			foreach (var listener in scrollListeners.ToList())
+			{
+				listener.OnScrolled(this, x, y);
+			}
+		}
+
+		/// <summary>Creates and binds a holder for every adapter item (no recycling), replacing the children.</summary>
+		internal void Rebind()
+		{
+			foreach (var holder in holders)
+			{
+				adapter?.OnViewRecycled(holder);
+			}
+
+			holders.Clear();
+			RemoveAllViews();
+			if (adapter == null || layoutManager == null)
+			{
+				return;
+			}
+
+			var count = adapter.ItemCount;
+			for (var position = 0; position < count; position++)
+			{
+				var viewType = adapter.GetItemViewType(position);
+				var holder = adapter.OnCreateViewHolder(this, viewType);
+				holder.Position = position;
+				holder.ItemViewType = viewType;
+				holder.ItemId = adapter.HasStableIds ? adapter.GetItemId(position) : NoId;
+				holder.Owner = this;
+				adapter.OnBindViewHolder(holder, position);
+				holders.Add(holder);
+				if (holder.ItemView.Parent is ViewGroup old)
+				{
+					old.RemoveView(holder.ItemView);
+				}
+
+				AddView(holder.ItemView);
+			}
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$Adapter", DoNotGenerateAcw = true)]
+		public abstract class Adapter : Java.Lang.Object
+		{
+			readonly List<RecyclerView> owners = new List<RecyclerView>();
+			readonly List<AdapterDataObserver> observers = new List<AdapterDataObserver>();
+			bool hasStableIds;
+
+			protected Adapter()
+			{
+			}
+
+			protected Adapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+			{
+			}
+
+			public abstract int ItemCount { get; }
+
+			public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
+
+			public abstract void OnBindViewHolder(ViewHolder holder, int position);
+
+			public virtual void OnBindViewHolder(ViewHolder holder, int position, IList<Java.Lang.Object> payloads) => OnBindViewHolder(holder, position);
+
+			public virtual int GetItemViewType(int position) => 0;
+
+			public virtual long GetItemId(int position) => NoId;
+
+			public bool HasStableIds
+			{
+				get => hasStableIds;
+				set
+				{
+					if (owners.Count > 0)
+					{
+						throw new Java.Lang.IllegalStateException("Cannot change whether this adapter has stable IDs while the adapter has registered observers.");
+					}
+
+					hasStableIds = value;
+				}
+			}
+
+			public virtual void OnAttachedToRecyclerView(RecyclerView recyclerView)
+			{
+			}
+
+			public virtual void OnDetachedFromRecyclerView(RecyclerView recyclerView)
+			{
+			}
+
+			public virtual void OnViewRecycled(ViewHolder holder)
+			{
+			}
+
+			internal void Attach(RecyclerView owner) => owners.Add(owner);
+
+			internal void Detach(RecyclerView owner) => owners.Remove(owner);
+
+			public void RegisterAdapterDataObserver(AdapterDataObserver observer) => observers.Add(observer);
+
+			public void UnregisterAdapterDataObserver(AdapterDataObserver observer) => observers.Remove(observer);
+
+			void Changed(Action<AdapterDataObserver> notify)
+			{
+				foreach (var observer in observers.ToList())
+				{
+					notify(observer);
+				}
+
+				foreach (var owner in owners.ToList())
+				{
+					owner.Rebind();
+				}
+			}
+
+			public void NotifyDataSetChanged() => Changed(o => o.OnChanged());
+
+			public void NotifyItemChanged(int position) => Changed(o => o.OnItemRangeChanged(position, 1));
+
+			public void NotifyItemRangeChanged(int positionStart, int itemCount) => Changed(o => o.OnItemRangeChanged(positionStart, itemCount));
+
+			public void NotifyItemInserted(int position) => Changed(o => o.OnItemRangeInserted(position, 1));
+
+			public void NotifyItemRangeInserted(int positionStart, int itemCount) => Changed(o => o.OnItemRangeInserted(positionStart, itemCount));
+
+			public void NotifyItemRemoved(int position) => Changed(o => o.OnItemRangeRemoved(position, 1));
+
+			public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Changed(o => o.OnItemRangeRemoved(positionStart, itemCount));
+
+			public void NotifyItemMoved(int fromPosition, int toPosition) => Changed(o => o.OnItemRangeMoved(fromPosition, toPosition, 1));
+		}
+
+		public abstract class AdapterDataObserver : Java.Lang.Object
+		{
+			public virtual void OnChanged()
+			{
+			}
+
+			public virtual void OnItemRangeChanged(int positionStart, int itemCount)
+			{
+			}
+
+			public virtual void OnItemRangeInserted(int positionStart, int itemCount)
+			{
+			}
+
+			public virtual void OnItemRangeRemoved(int positionStart, int itemCount)
+			{
+			}
+
+			public virtual void OnItemRangeMoved(int fromPosition, int toPosition, int itemCount)
+			{
+			}
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$ViewHolder", DoNotGenerateAcw = true)]
+		public abstract class ViewHolder : Java.Lang.Object
+		{
+			protected ViewHolder(View itemView)
+			{
+				if (itemView == null)
+				{
+					throw new Java.Lang.IllegalArgumentException("itemView may not be null");
+				}
+
+				ItemView = itemView;
+			}
+
+			protected ViewHolder(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+			{
+			}
+
+			public View ItemView { get; set; }
+
+			internal RecyclerView Owner { get; set; }
+
+			internal int Position { get; set; } = NoPosition;
+
+			public int AdapterPosition => Position;
+
+			public int LayoutPosition => Position;
+
+			public int OldPosition => NoPosition;
+
+			public int ItemViewType { get; internal set; }
+
+			public long ItemId { get; internal set; } = NoId;
+
+			public bool IsRecyclable { get; set; } = true;
+
+			public void SetIsRecyclable(bool recyclable) => IsRecyclable = recyclable;
+
+			public override string ToString() => "ViewHolder{position=" + Position + " id=" + ItemId + "}";
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$LayoutManager", DoNotGenerateAcw = true)]
+		public abstract class LayoutManager : Java.Lang.Object
+		{
+			protected LayoutManager()
+			{
+			}
+
+			protected LayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+			{
+			}
+
+			public virtual bool CanScrollVertically() => false;
+
+			public virtual bool CanScrollHorizontally() => false;
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$ItemDecoration", DoNotGenerateAcw = true)]
+		public abstract class ItemDecoration : Java.Lang.Object
+		{
+			protected ItemDecoration()
+			{
+			}
+
+			protected ItemDecoration(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+			{
+			}
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$OnScrollListener", DoNotGenerateAcw = true)]
+		public abstract class OnScrollListener : Java.Lang.Object
+		{
+			protected OnScrollListener()
+			{
+			}
+
+			protected OnScrollListener(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+			{
+			}
+
+			public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy)
+			{
+			}
+
+			public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState)
+			{
+			}
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$OnItemTouchListener", "", "Android.Support.V7.Widget.RecyclerView/IOnItemTouchListenerInvoker")]
+		public interface IOnItemTouchListener : IJavaObject
+		{
+			bool OnInterceptTouchEvent(RecyclerView rv, MotionEvent e);
+			void OnTouchEvent(RecyclerView rv, MotionEvent e);
+			void OnRequestDisallowInterceptTouchEvent(bool disallowIntercept);
+		}
+
+		[Register("android/support/v7/widget/RecyclerView$LayoutParams", DoNotGenerateAcw = true)]
+		public new class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+			public LayoutParams(IAttributeSet attrs) : base(attrs) { }
+		}
+	}
+
+	[Register("android/support/v7/widget/LinearLayoutManager", DoNotGenerateAcw = true)]
+	public class LinearLayoutManager : RecyclerView.LayoutManager
+	{
+		public const int Vertical = 1;
+		public const int Horizontal = 0;
+
+		public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
+
+		public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
+		{
+			Orientation = orientation;
+			ReverseLayout = reverseLayout;
+		}
+
+		protected LinearLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public int Orientation { get; set; }
+
+		public bool ReverseLayout { get; set; }
+
+		public override bool CanScrollVertically() => Orientation == Vertical;
+
+		public override bool CanScrollHorizontally() => Orientation == Horizontal;
+	}
+
+	[Register("android/support/v7/widget/GridLayoutManager", DoNotGenerateAcw = true)]
+	public class GridLayoutManager : LinearLayoutManager
+	{
+		public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
+
+		public int SpanCount { get; set; }
+	}
+
+	[Register("android/support/v7/widget/DividerItemDecoration", DoNotGenerateAcw = true)]
+	public class DividerItemDecoration : RecyclerView.ItemDecoration
+	{
+		public const int Vertical = 1;
+		public const int Horizontal = 0;
+
+		public DividerItemDecoration(Context context, int orientation) { Orientation = orientation; }
+
+		public int Orientation { get; set; }
+
+		public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
+
+		public void SetDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
+	}
+}

@@ -1,0 +1,166 @@
+// Stand-in for Android.Text and Android.Text.Method of Xamarin.Android: text values, input filters and the
+// text-change event arguments a TextView raises.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Android.Runtime;
+using Java.Lang;
+
+namespace Android.Text
+{
+	public interface ISpanned : ICharSequence
+	{
+	}
+
+	public interface IEditable : ISpanned
+	{
+		void Clear();
+		IEditable Append(string text);
+	}
+
+	public interface IInputFilter : IJavaObject
+	{
+		ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend);
+	}
+
+	public interface ITextWatcher : IJavaObject
+	{
+		void AfterTextChanged(IEditable s);
+		void BeforeTextChanged(ICharSequence s, int start, int count, int after);
+		void OnTextChanged(ICharSequence s, int start, int before, int count);
+	}
+
+	/// <summary>An immutable or editable piece of text (SpannedString / SpannableStringBuilder).</summary>
+	public class SpannableStringBuilder : Java.Lang.Object, IEditable
+	{
+		string value;
+
+		public SpannableStringBuilder() : this(string.Empty) { }
+
+		public SpannableStringBuilder(string value) { this.value = value ?? string.Empty; }
+
+		public char CharAt(int index) => value[index];
+
+		public int Length() => value.Length;
+
+		public ICharSequence SubSequenceFormatted(int start, int end) => new Java.Lang.String(value.Substring(start, end - start));
+
+		public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
+
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+		public void Clear() => value = string.Empty;
+
+		public IEditable Append(string text)
+		{
+			value += text;
+			return this;
+		}
+
+		public override string ToString() => value;
+	}
+
+	public sealed class SpannedString : SpannableStringBuilder
+	{
+		public SpannedString(string value) : base(value) { }
+	}
+
+	public sealed class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
+	{
+		readonly int max;
+
+		public InputFilterLengthFilter(int max) { this.max = max; }
+
+		public int Max => max;
+
+		public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
+		{
+			var keep = max - (dest.Length() - (dend - dstart));
+			if (keep <= 0)
+			{
+				return new Java.Lang.String(string.Empty);
+			}
+
+			if (keep >= end - start)
+			{
+				return null;
+			}
+
+			return source.SubSequenceFormatted(start, start + keep);
+		}
+	}
+
+	public class TextChangedEventArgs : EventArgs
+	{
+		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+		{
+			Text = text;
+			Start = start;
+			BeforeCount = before;
+			AfterCount = after;
+		}
+
+		public IEnumerable<char> Text { get; }
+		public int Start { get; }
+		public int BeforeCount { get; }
+		public int AfterCount { get; }
+	}
+
+	public class AfterTextChangedEventArgs : EventArgs
+	{
+		public AfterTextChangedEventArgs(IEditable editable) { Editable = editable; }
+
+		public IEditable Editable { get; }
+	}
+
+	[Flags]
+	public enum InputTypes
+	{
+		Null = 0,
+		ClassText = 1,
+		ClassNumber = 2,
+		ClassPhone = 3,
+		ClassDatetime = 4,
+		TextVariationEmailAddress = 32,
+		TextVariationPassword = 128,
+		TextVariationVisiblePassword = 144,
+		TextFlagMultiLine = 131072,
+		TextFlagCapSentences = 16384,
+		NumberFlagSigned = 4096,
+		NumberFlagDecimal = 8192,
+		NumberVariationPassword = 16,
+	}
+
+	public static class TextUtils
+	{
+		public static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
+	}
+}
+
+namespace Android.Text.Method
+{
+	public interface ITransformationMethod : IJavaObject
+	{
+	}
+
+	public interface IKeyListener : IJavaObject
+	{
+	}
+
+	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
+	{
+		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
+	}
+
+	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
+	{
+		public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
+	}
+
+	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
+	{
+		public static DigitsKeyListener GetInstance(string accepted) => new DigitsKeyListener { Accepted = accepted };
+
+		public string Accepted { get; private set; }
+	}
+}

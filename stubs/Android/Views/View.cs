@@ -1,0 +1,770 @@
+// Stand-in for Android.Views.View and ViewGroup of Xamarin.Android: a view keeps its state (id, visibility,
+// enabled, tag, parent/children, layout parameters, listeners) so a host can read the tree and raise clicks;
+// measuring and drawing are no-ops.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.App;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android.Views
+{
+	public enum ViewStates
+	{
+		Visible = 0,
+		Invisible = 4,
+		Gone = 8,
+	}
+
+	public interface IViewParent : IJavaObject
+	{
+		IViewParent Parent { get; }
+	}
+
+	[Register("android/view/View", DoNotGenerateAcw = true)]
+	public class View : Java.Lang.Object
+	{
+		public const int NoId = -1;
+
+		IOnClickListener clickListener;
+		IOnLongClickListener longClickListener;
+		ClickImplementor clickImplementor;
+		LongClickImplementor longClickImplementor;
+		readonly Dictionary<int, Java.Lang.Object> keyedTags = new Dictionary<int, Java.Lang.Object>();
+		bool enabled = true;
+		bool focused;
+
+		public View(Context context)
+		{
+			Context = context;
+		}
+
+		public View(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+		{
+		}
+
+		public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+		{
+		}
+
+		public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
+		{
+			Context = context;
+			if (attrs != null)
+			{
+				OnInflateAttributes(attrs);
+			}
+		}
+
+		protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		internal override void OnJavaConstructed(object[] args)
+		{
+			if (Context == null && args.Length > 0 && args[0] is Context context)
+			{
+				Context = context;
+			}
+
+			if (args.Length > 1 && args[1] is IAttributeSet attrs)
+			{
+				OnInflateAttributes(attrs);
+			}
+		}
+
+		/// <summary>Reads the layout attributes this view understands (what the Java constructor does).</summary>
+		internal virtual void OnInflateAttributes(IAttributeSet attrs)
+		{
+			var id = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "id");
+			if (id != null)
+			{
+				Id = ResourceTable.ResolveId(id, true);
+			}
+
+			var visibility = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "visibility");
+			if (visibility != null)
+			{
+				Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+			}
+
+			var tag = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "tag");
+			if (tag != null)
+			{
+				Tag = new Java.Lang.String(ResourceTable.ResolveText(tag));
+			}
+
+			enabled = attrs.GetAttributeBooleanValue(XmlAttributeSet.AndroidNs, "enabled", enabled);
+			Clickable = attrs.GetAttributeBooleanValue(XmlAttributeSet.AndroidNs, "clickable", Clickable);
+			Focusable = attrs.GetAttributeBooleanValue(XmlAttributeSet.AndroidNs, "focusable", Focusable);
+			ContentDescription = ResourceTable.ResolveText(attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "contentDescription")) ?? ContentDescription;
+			var alpha = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "alpha");
+			if (alpha != null && float.TryParse(alpha, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var a))
+			{
+				Alpha = a;
+			}
+
+			var background = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "background");
+			if (background != null)
+			{
+				Background = Drawable.FromReference(background);
+			}
+		}
+
+		public Context Context { get; internal set; }
+
+		public Resources Resources => Context?.Resources ?? DeviceHost.DeviceContext.Resources;
+
+		public virtual int Id { get; set; } = NoId;
+
+		public virtual Java.Lang.Object Tag { get; set; }
+
+		public Java.Lang.Object GetTag(int key) => keyedTags.TryGetValue(key, out var value) ? value : null;
+
+		public void SetTag(int key, Java.Lang.Object tag) => keyedTags[key] = tag;
+
+		public virtual ViewStates Visibility { get; set; }
+
+		public virtual bool Enabled
+		{
+			get => enabled;
+			set => enabled = value;
+		}
+
+		public bool Clickable { get; set; }
+
+		public bool LongClickable { get; set; }
+
+		public bool Focusable { get; set; }
+
+		public bool FocusableInTouchMode { get; set; }
+
+		public bool Selected { get; set; }
+
+		public bool Activated { get; set; }
+
+		public float Alpha { get; set; } = 1;
+
+		public string ContentDescription { get; set; }
+
+		public bool VerticalScrollBarEnabled { get; set; }
+
+		public bool HorizontalScrollBarEnabled { get; set; }
+
+		public IViewParent Parent { get; internal set; }
+
+		public View RootView
+		{
+			get
+			{
+				View view = this;
+				while (view.Parent is View parent)
+				{
+					view = parent;
+				}
+
+				return view;
+			}
+		}
+
+		public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+		public virtual Drawable Background { get; set; }
+
+		public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
+
+		public void SetBackgroundResource(int resid) => Background = new ResourceDrawable(resid);
+
+		public void SetBackgroundDrawable(Drawable d) => Background = d;
+
+		public int Width { get; protected set; }
+
+		public int Height { get; protected set; }
+
+		public int MeasuredWidth => Width;
+
+		public int MeasuredHeight => Height;
+
+		public int Left { get; protected set; }
+
+		public int Top { get; protected set; }
+
+		public int PaddingLeft { get; private set; }
+
+		public int PaddingTop { get; private set; }
+
+		public int PaddingRight { get; private set; }
+
+		public int PaddingBottom { get; private set; }
+
+		public float TranslationX { get; set; }
+
+		public float TranslationY { get; set; }
+
+		public float Elevation { get; set; }
+
+		public void SetPadding(int left, int top, int right, int bottom)
+		{
+			PaddingLeft = left;
+			PaddingTop = top;
+			PaddingRight = right;
+			PaddingBottom = bottom;
+		}
+
+		/// <summary>True when this view and every parent are visible.</summary>
+		public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
+
+		public bool IsFocused => focused;
+
+		public bool HasFocus => focused;
+
+		public bool RequestFocus()
+		{
+			focused = true;
+			FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+			return true;
+		}
+
+		public void ClearFocus()
+		{
+			if (focused)
+			{
+				focused = false;
+				FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+			}
+		}
+
+		public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+		public View FindViewById(int id) => FindViewTraversal(id);
+
+		public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
+
+		public View FindViewWithTag(Java.Lang.Object tag) => Flatten().FirstOrDefault(v => Equals(v.Tag, tag));
+
+		internal virtual View FindViewTraversal(int id) => id == Id && id != NoId ? this : null;
+
+		/// <summary>This view and every view below it, depth first.</summary>
+		public virtual IEnumerable<View> Flatten()
+		{
+			yield return this;
+		}
+
+		public interface IOnClickListener : IJavaObject
+		{
+			void OnClick(View v);
+		}
+
+		public interface IOnLongClickListener : IJavaObject
+		{
+			bool OnLongClick(View v);
+		}
+
+		public interface IOnTouchListener : IJavaObject
+		{
+			bool OnTouch(View v, MotionEvent e);
+		}
+
+		public void SetOnClickListener(IOnClickListener listener)
+		{
+			if (!Clickable)
+			{
+				Clickable = true;
+			}
+
+			clickListener = listener;
+		}
+
+		public void SetOnLongClickListener(IOnLongClickListener listener)
+		{
+			if (!LongClickable)
+			{
+				LongClickable = true;
+			}
+
+			longClickListener = listener;
+		}
+
+		public bool HasOnClickListeners => clickListener != null;
+
+		public event EventHandler Click
+		{
+			add
+			{
+				if (clickImplementor == null || clickListener != clickImplementor)
+				{
+					clickImplementor = new ClickImplementor(this);
+					SetOnClickListener(clickImplementor);
+				}
+
+				clickImplementor.Handler += value;
+			}
+			remove
+			{
+				if (clickImplementor != null)
+				{
+					clickImplementor.Handler -= value;
+				}
+			}
+		}
+
+		public event EventHandler<LongClickEventArgs> LongClick
+		{
+			add
+			{
+				if (longClickImplementor == null || longClickListener != longClickImplementor)
+				{
+					longClickImplementor = new LongClickImplementor(this);
+					SetOnLongClickListener(longClickImplementor);
+				}
+
+				longClickImplementor.Handler += value;
+			}
+			remove
+			{
+				if (longClickImplementor != null)
+				{
+					longClickImplementor.Handler -= value;
+				}
+			}
+		}
+
+		public event EventHandler<TouchEventArgs> Touch;
+
+		/// <summary>Calls the click listener, as Android's performClick does (whatever Enabled is).</summary>
+		public virtual bool PerformClick()
+		{
+			if (clickListener == null)
+			{
+				return false;
+			}
+
+			clickListener.OnClick(this);
+			return true;
+		}
+
+		public bool CallOnClick() => PerformClick();
+
+		public virtual bool PerformLongClick() => longClickListener != null && longClickListener.OnLongClick(this);
+
+		public bool DispatchTouchEvent(MotionEvent e)
+		{
+			var args = new TouchEventArgs(false, e);
+			Touch?.Invoke(this, args);
+			return args.Handled;
+		}
+
+		public class LongClickEventArgs : EventArgs
+		{
+			public LongClickEventArgs(bool handled) { Handled = handled; }
+			public bool Handled { get; set; }
+		}
+
+		public class FocusChangeEventArgs : EventArgs
+		{
+			public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+			public bool HasFocus { get; }
+		}
+
+		public class TouchEventArgs : EventArgs
+		{
+			public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; }
+		}
+
+		sealed class ClickImplementor : Java.Lang.Object, IOnClickListener
+		{
+			readonly View sender;
+			public EventHandler Handler;
+
+			public ClickImplementor(View sender) { this.sender = sender; }
+
+			public void OnClick(View v) => Handler?.Invoke(sender, EventArgs.Empty);
+		}
+
+		sealed class LongClickImplementor : Java.Lang.Object, IOnLongClickListener
+		{
+			readonly View sender;
+			public EventHandler<LongClickEventArgs> Handler;
+
+			public LongClickImplementor(View sender) { this.sender = sender; }
+
+			public bool OnLongClick(View v)
+			{
+				var args = new LongClickEventArgs(true);
+				Handler?.Invoke(sender, args);
+				return args.Handled;
+			}
+		}
+
+		public void Draw(Canvas canvas)
+		{
+		}
+
+		public void Invalidate()
+		{
+		}
+
+		public void RequestLayout()
+		{
+		}
+
+		public void Measure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+		}
+
+		public void Layout(int l, int t, int r, int b)
+		{
+			Left = l;
+			Top = t;
+			Width = r - l;
+			Height = b - t;
+		}
+
+		public void ScrollTo(int x, int y)
+		{
+		}
+
+		public bool Post(Action action)
+		{
+			DeviceHost.Post(action);
+			return true;
+		}
+
+		public bool PostDelayed(Action action, long delayMillis)
+		{
+			DeviceHost.PostDelayed(action, delayMillis);
+			return true;
+		}
+
+		/// <summary>Called when inflation has added this view's children.</summary>
+		protected virtual void OnFinishInflate()
+		{
+		}
+
+		internal void FinishInflate() => OnFinishInflate();
+
+		protected virtual void OnAttachedToWindow()
+		{
+		}
+
+		protected virtual void OnDetachedFromWindow()
+		{
+		}
+
+		public override string ToString()
+		{
+			var entry = ResourceTable.Lookup(Id);
+			return GetType().Name + (entry != null ? "#" + entry.Value.Value : string.Empty);
+		}
+	}
+
+	[Register("android/view/ViewGroup", DoNotGenerateAcw = true)]
+	public abstract class ViewGroup : View, IViewParent
+	{
+		readonly List<View> children = new List<View>();
+
+		protected ViewGroup(Context context) : base(context)
+		{
+		}
+
+		protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+		}
+
+		protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+		{
+		}
+
+		protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+		{
+		}
+
+		protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		IViewParent IViewParent.Parent => Parent;
+
+		public int ChildCount => children.Count;
+
+		public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+
+		public int IndexOfChild(View child) => children.IndexOf(child);
+
+		public virtual void AddView(View child) => AddView(child, -1);
+
+		public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
+
+		public virtual void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
+
+		public virtual void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
+
+		public virtual void AddView(View child, int index, LayoutParams @params)
+		{
+			if (child.Parent != null)
+			{
+				throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+			}
+
+			child.LayoutParameters = @params;
+			child.Parent = this;
+			if (index < 0 || index > children.Count)
+			{
+				children.Add(child);
+			}
+			else
+			{
+				children.Insert(index, child);
+			}
+
+			OnViewAdded(child);
+		}
+
+		public virtual void RemoveView(View view)
+		{
+			if (children.Remove(view))
+			{
+				view.Parent = null;
+				OnViewRemoved(view);
+			}
+		}
+
+		public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
+
+		public virtual void RemoveAllViews()
+		{
+			foreach (var child in children.ToList())
+			{
+				RemoveView(child);
+			}
+		}
+
+		public virtual void OnViewAdded(View child)
+		{
+		}
+
+		public virtual void OnViewRemoved(View child)
+		{
+		}
+
+		protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+
+		public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new MarginLayoutParams(attrs);
+
+		internal override View FindViewTraversal(int id)
+		{
+			var self = base.FindViewTraversal(id);
+			if (self != null)
+			{
+				return self;
+			}
+
+			foreach (var child in children)
+			{
+				var found = child.FindViewTraversal(id);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+
+			return null;
+		}
+
+		public override IEnumerable<View> Flatten()
+		{
+			yield return this;
+			foreach (var child in children.ToList())
+			{
+				foreach (var view in child.Flatten())
+				{
+					yield return view;
+				}
+			}
+		}
+
+		[Register("android/view/ViewGroup$LayoutParams", DoNotGenerateAcw = true)]
+		public class LayoutParams : Java.Lang.Object
+		{
+			public const int FillParent = -1;
+			public const int MatchParent = -1;
+			public const int WrapContent = -2;
+
+			public LayoutParams(int width, int height)
+			{
+				Width = width;
+				Height = height;
+			}
+
+			public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
+			{
+			}
+
+			public LayoutParams(IAttributeSet attrs)
+			{
+				Width = Size(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_width"));
+				Height = Size(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_height"));
+				Gravity = GravityParser.Parse(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_gravity"));
+				var weight = attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_weight");
+				if (weight != null)
+				{
+					Weight = float.Parse(weight, System.Globalization.CultureInfo.InvariantCulture);
+				}
+			}
+
+			static int Size(string text)
+			{
+				if (text == null || text == "wrap_content")
+				{
+					return WrapContent;
+				}
+
+				if (text == "match_parent" || text == "fill_parent")
+				{
+					return MatchParent;
+				}
+
+				return (int)ResourceTable.ParseDimension(ResourceTable.ResolveText(text), 1);
+			}
+
+			public int Width { get; set; }
+
+			public int Height { get; set; }
+
+			/// <summary>android:layout_gravity (kept on every kind of layout parameters here).</summary>
+			public int Gravity { get; set; }
+
+			public float Weight { get; set; }
+		}
+
+		[Register("android/view/ViewGroup$MarginLayoutParams", DoNotGenerateAcw = true)]
+		public class MarginLayoutParams : LayoutParams
+		{
+			public MarginLayoutParams(int width, int height) : base(width, height)
+			{
+			}
+
+			public MarginLayoutParams(LayoutParams source) : base(source)
+			{
+			}
+
+			public MarginLayoutParams(IAttributeSet attrs) : base(attrs)
+			{
+			}
+
+			public int LeftMargin { get; set; }
+			public int TopMargin { get; set; }
+			public int RightMargin { get; set; }
+			public int BottomMargin { get; set; }
+
+			public void SetMargins(int left, int top, int right, int bottom)
+			{
+				LeftMargin = left;
+				TopMargin = top;
+				RightMargin = right;
+				BottomMargin = bottom;
+			}
+		}
+	}
+
+	[Flags]
+	public enum GravityFlags
+	{
+		NoGravity = 0,
+		Left = 3,
+		Top = 48,
+		Right = 5,
+		Bottom = 80,
+		Center = 17,
+		CenterHorizontal = 1,
+		CenterVertical = 16,
+		Start = 8388611,
+		End = 8388613,
+	}
+
+	internal static class GravityParser
+	{
+		public static int Parse(string text)
+		{
+			if (string.IsNullOrEmpty(text))
+			{
+				return 0;
+			}
+
+			var result = 0;
+			foreach (var part in text.Split('|'))
+			{
+				var name = string.Concat(part.Trim().Split('_').Select(w => w.Length == 0 ? w : char.ToUpperInvariant(w[0]) + w.Substring(1)));
+				if (Enum.TryParse<GravityFlags>(name, out var flag))
+				{
+					result |= (int)flag;
+				}
+			}
+
+			return result;
+		}
+	}
+
+	public static class Gravity
+	{
+		public const int Start = (int)GravityFlags.Start;
+		public const int End = (int)GravityFlags.End;
+		public const int Left = (int)GravityFlags.Left;
+		public const int Right = (int)GravityFlags.Right;
+		public const int Center = (int)GravityFlags.Center;
+	}
+
+	public enum MotionEventActions
+	{
+		Down = 0,
+		Up = 1,
+		Move = 2,
+		Cancel = 3,
+	}
+
+	[Register("android/view/MotionEvent", DoNotGenerateAcw = true)]
+	public sealed class MotionEvent : Java.Lang.Object
+	{
+		MotionEvent(MotionEventActions action, float x, float y)
+		{
+			Action = action;
+			X = x;
+			Y = y;
+		}
+
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
+			=> new MotionEvent(action, x, y);
+
+		public MotionEventActions Action { get; }
+		public float X { get; }
+		public float Y { get; }
+		public float RawX => X;
+		public float RawY => Y;
+
+		public void Recycle()
+		{
+		}
+	}
+
+	[Flags]
+	public enum SoftInput
+	{
+		StateUnspecified = 0,
+		StateUnchanged = 1,
+		StateHidden = 2,
+		StateAlwaysHidden = 3,
+		StateVisible = 4,
+		StateAlwaysVisible = 5,
+		AdjustUnspecified = 0,
+		AdjustResize = 16,
+		AdjustPan = 32,
+		AdjustNothing = 48,
+	}
+}

@@ -1,0 +1,633 @@
+// Stand-in for the adapter views of Xamarin.Android (AdapterView, ListView, ExpandableListView, Spinner,
+// BaseAdapter, BaseExpandableListAdapter, DataSetObserver): a list view asks its adapter for every row when the
+// adapter is set or reports a change and keeps them as its children, so the rows can be read and tapped.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Database;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Database
+{
+	[Register("android/database/DataSetObserver", DoNotGenerateAcw = true)]
+	public abstract class DataSetObserver : Java.Lang.Object
+	{
+		public virtual void OnChanged()
+		{
+		}
+
+		public virtual void OnInvalidated()
+		{
+		}
+	}
+
+	internal sealed class ActionDataSetObserver : DataSetObserver
+	{
+		readonly Action changed;
+
+		public ActionDataSetObserver(Action changed) { this.changed = changed; }
+
+		public override void OnChanged() => changed();
+
+		public override void OnInvalidated() => changed();
+	}
+}
+
+namespace Android.Widget
+{
+	public interface IAdapter : IJavaObject
+	{
+		int Count { get; }
+		bool HasStableIds { get; }
+		bool IsEmpty { get; }
+		int ViewTypeCount { get; }
+		Java.Lang.Object GetItem(int position);
+		long GetItemId(int position);
+		int GetItemViewType(int position);
+		View GetView(int position, View convertView, ViewGroup parent);
+		void RegisterDataSetObserver(DataSetObserver observer);
+		void UnregisterDataSetObserver(DataSetObserver observer);
+	}
+
+	public interface IListAdapter : IAdapter
+	{
+		bool AreAllItemsEnabled();
+		bool IsEnabled(int position);
+	}
+
+	public interface ISpinnerAdapter : IAdapter
+	{
+		View GetDropDownView(int position, View convertView, ViewGroup parent);
+	}
+
+	[Register("android/widget/BaseAdapter", DoNotGenerateAcw = true)]
+	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+	{
+		readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+		protected BaseAdapter()
+		{
+		}
+
+		protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public abstract int Count { get; }
+
+		public abstract Java.Lang.Object GetItem(int position);
+
+		public abstract long GetItemId(int position);
+
+		public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+		public virtual bool HasStableIds => false;
+
+		public virtual bool IsEmpty => Count == 0;
+
+		public virtual int ViewTypeCount => 1;
+
+		public virtual int GetItemViewType(int position) => 0;
+
+		public virtual bool AreAllItemsEnabled() => true;
+
+		public virtual bool IsEnabled(int position) => true;
+
+		public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
+
+		public virtual void RegisterDataSetObserver(DataSetObserver observer) => observers.Add(observer);
+
+		public virtual void UnregisterDataSetObserver(DataSetObserver observer) => observers.Remove(observer);
+
+		public virtual void NotifyDataSetChanged()
+		{
+			foreach (var observer in observers.ToList())
+			{
+				observer.OnChanged();
+			}
+		}
+
+		public virtual void NotifyDataSetInvalidated()
+		{
+			foreach (var observer in observers.ToList())
+			{
+				observer.OnInvalidated();
+			}
+		}
+	}
+
+	public abstract class BaseAdapter<T> : BaseAdapter
+	{
+		protected BaseAdapter()
+		{
+		}
+
+		protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public abstract T this[int position] { get; }
+
+		public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
+	}
+
+	[Register("android/widget/AdapterView", DoNotGenerateAcw = true)]
+	public abstract class AdapterView : ViewGroup
+	{
+		protected AdapterView(Context context) : base(context) { }
+		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public const int InvalidPosition = -1;
+
+		public event EventHandler<ItemClickEventArgs> ItemClick;
+
+		public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+
+		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+		public event EventHandler<NothingSelectedEventArgs> NothingSelected;
+
+		/// <summary>Raises ItemClick for a row (what a tap on it does); true when someone listens.</summary>
+		public virtual bool PerformItemClick(View view, int position, long id)
+		{
+			if (ItemClick == null)
+			{
+				return false;
+			}
+
+			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+			return true;
+		}
+
+		public virtual bool PerformItemLongClick(View view, int position, long id)
+		{
+			var args = new ItemLongClickEventArgs(true, this, view, position, id);
+			ItemLongClick?.Invoke(this, args);
+			return ItemLongClick != null && args.Handled;
+		}
+
+		protected void RaiseItemSelected(View view, int position, long id)
+		{
+			if (position < 0)
+			{
+				NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
+			}
+			else
+			{
+				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+			}
+		}
+
+		public class ItemClickEventArgs : EventArgs
+		{
+			public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+			{
+				Parent = parent;
+				View = view;
+				Position = position;
+				Id = id;
+			}
+
+			public AdapterView Parent { get; }
+			public View View { get; }
+			public int Position { get; }
+			public long Id { get; }
+		}
+
+		public class ItemLongClickEventArgs : ItemClickEventArgs
+		{
+			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			{
+				Handled = handled;
+			}
+
+			public bool Handled { get; set; }
+		}
+
+		public class ItemSelectedEventArgs : ItemClickEventArgs
+		{
+			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			{
+			}
+		}
+
+		public class NothingSelectedEventArgs : EventArgs
+		{
+			public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
+			public AdapterView Parent { get; }
+		}
+	}
+
+	public abstract class AdapterView<T> : AdapterView where T : class, IAdapter
+	{
+		protected AdapterView(Context context) : base(context) { }
+		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public abstract T Adapter { get; set; }
+	}
+
+	public enum ChoiceMode
+	{
+		None = 0,
+		Single = 1,
+		Multiple = 2,
+	}
+
+	[Register("android/widget/ListView", DoNotGenerateAcw = true)]
+	public class ListView : AdapterView<IListAdapter>
+	{
+		IListAdapter adapter;
+		DataSetObserver observer;
+
+		public ListView(Context context) : base(context) { }
+		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public override IListAdapter Adapter
+		{
+			get => adapter;
+			set
+			{
+				if (adapter != null && observer != null)
+				{
+					adapter.UnregisterDataSetObserver(observer);
+				}
+
+				adapter = value;
+				if (adapter != null)
+				{
+					observer = new ActionDataSetObserver(RefreshRows);
+					adapter.RegisterDataSetObserver(observer);
+				}
+
+				RefreshRows();
+			}
+		}
+
+		public ChoiceMode ChoiceMode { get; set; }
+
+		public int CheckedItemPosition { get; private set; } = InvalidPosition;
+
+		public void SetItemChecked(int position, bool value) => CheckedItemPosition = value ? position : InvalidPosition;
+
+		public int DividerHeight { get; set; }
+
+		public View EmptyView { get; set; }
+
+		/// <summary>Asks the adapter for every row again and keeps them as this view's children.</summary>
+		public virtual void RefreshRows()
+		{
+			RemoveAllViews();
+			if (adapter == null)
+			{
+				return;
+			}
+
+			for (var i = 0; i < adapter.Count; i++)
+			{
+				var row = adapter.GetView(i, null, this);
+				if (row != null)
+				{
+					if (row.Parent is ViewGroup old)
+					{
+						old.RemoveView(row);
+					}
+
+					AddView(row);
+				}
+			}
+		}
+
+		/// <summary>Host entry: taps the row at a position.</summary>
+		public bool PerformItemClick(int position)
+		{
+			var row = GetChildAt(position);
+			return PerformItemClick(row, position, adapter?.GetItemId(position) ?? position);
+		}
+
+		public override bool PerformItemClick(View view, int position, long id)
+		{
+			if (ChoiceMode != ChoiceMode.None)
+			{
+				CheckedItemPosition = position;
+			}
+
+			return base.PerformItemClick(view, position, id);
+		}
+	}
+
+	[Register("android/widget/GridView", DoNotGenerateAcw = true)]
+	public class GridView : ListView
+	{
+		public GridView(Context context) : base(context) { }
+		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public int NumColumns { get; set; } = 1;
+	}
+
+	[Register("android/widget/Spinner", DoNotGenerateAcw = true)]
+	public class Spinner : AdapterView<ISpinnerAdapter>
+	{
+		ISpinnerAdapter adapter;
+		int selected = InvalidPosition;
+
+		public Spinner(Context context) : base(context) { }
+		public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public override ISpinnerAdapter Adapter
+		{
+			get => adapter;
+			set
+			{
+				adapter = value;
+				SetSelection(adapter != null && adapter.Count > 0 ? 0 : InvalidPosition);
+			}
+		}
+
+		public int SelectedItemPosition => selected;
+
+		public Java.Lang.Object SelectedItem => selected >= 0 && adapter != null && selected < adapter.Count ? adapter.GetItem(selected) : null;
+
+		public void SetSelection(int position)
+		{
+			if (position == selected)
+			{
+				return;
+			}
+
+			selected = position;
+			RaiseItemSelected(null, position, position < 0 || adapter == null ? InvalidPosition : adapter.GetItemId(position));
+		}
+	}
+
+	public interface IExpandableListAdapter : IJavaObject
+	{
+		int GroupCount { get; }
+		bool HasStableIds { get; }
+		bool IsEmpty { get; }
+		int GetChildrenCount(int groupPosition);
+		Java.Lang.Object GetGroup(int groupPosition);
+		Java.Lang.Object GetChild(int groupPosition, int childPosition);
+		long GetGroupId(int groupPosition);
+		long GetChildId(int groupPosition, int childPosition);
+		View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+		View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+		bool IsChildSelectable(int groupPosition, int childPosition);
+		bool AreAllItemsEnabled();
+		void OnGroupExpanded(int groupPosition);
+		void OnGroupCollapsed(int groupPosition);
+		void RegisterDataSetObserver(DataSetObserver observer);
+		void UnregisterDataSetObserver(DataSetObserver observer);
+	}
+
+	[Register("android/widget/BaseExpandableListAdapter", DoNotGenerateAcw = true)]
+	public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
+	{
+		readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+		protected BaseExpandableListAdapter()
+		{
+		}
+
+		protected BaseExpandableListAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public abstract int GroupCount { get; }
+		public abstract bool HasStableIds { get; }
+		public abstract int GetChildrenCount(int groupPosition);
+		public abstract Java.Lang.Object GetGroup(int groupPosition);
+		public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
+		public abstract long GetGroupId(int groupPosition);
+		public abstract long GetChildId(int groupPosition, int childPosition);
+		public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+		public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+		public abstract bool IsChildSelectable(int groupPosition, int childPosition);
+
+		public virtual bool IsEmpty => GroupCount == 0;
+
+		public virtual bool AreAllItemsEnabled() => true;
+
+		public virtual void OnGroupExpanded(int groupPosition)
+		{
+		}
+
+		public virtual void OnGroupCollapsed(int groupPosition)
+		{
+		}
+
+		public virtual void RegisterDataSetObserver(DataSetObserver observer) => observers.Add(observer);
+
+		public virtual void UnregisterDataSetObserver(DataSetObserver observer) => observers.Remove(observer);
+
+		public virtual void NotifyDataSetChanged()
+		{
+			foreach (var observer in observers.ToList())
+			{
+				observer.OnChanged();
+			}
+		}
+
+		public virtual void NotifyDataSetInvalidated()
+		{
+			foreach (var observer in observers.ToList())
+			{
+				observer.OnInvalidated();
+			}
+		}
+	}
+
+	[Register("android/widget/ExpandableListView", DoNotGenerateAcw = true)]
+	public class ExpandableListView : ListView
+	{
+		IExpandableListAdapter expandableAdapter;
+		DataSetObserver groupObserver;
+		readonly HashSet<int> expanded = new HashSet<int>();
+
+		public ExpandableListView(Context context) : base(context) { }
+		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public ExpandableListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public IExpandableListAdapter ExpandableListAdapter => expandableAdapter;
+
+		public virtual void SetAdapter(IExpandableListAdapter adapter)
+		{
+			if (expandableAdapter != null && groupObserver != null)
+			{
+				expandableAdapter.UnregisterDataSetObserver(groupObserver);
+			}
+
+			expandableAdapter = adapter;
+			expanded.Clear();
+			if (adapter != null)
+			{
+				groupObserver = new ActionDataSetObserver(RefreshRows);
+				adapter.RegisterDataSetObserver(groupObserver);
+			}
+
+			RefreshRows();
+		}
+
+		public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
+
+		public bool ExpandGroup(int groupPosition)
+		{
+			if (!expanded.Add(groupPosition))
+			{
+				return false;
+			}
+
+			expandableAdapter?.OnGroupExpanded(groupPosition);
+			GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
+			RefreshRows();
+			return true;
+		}
+
+		public bool CollapseGroup(int groupPosition)
+		{
+			if (!expanded.Remove(groupPosition))
+			{
+				return false;
+			}
+
+			expandableAdapter?.OnGroupCollapsed(groupPosition);
+			GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(groupPosition));
+			RefreshRows();
+			return true;
+		}
+
+		public override void RefreshRows()
+		{
+			if (expandableAdapter == null)
+			{
+				base.RefreshRows();
+				return;
+			}
+
+			RemoveAllViews();
+			for (var g = 0; g < expandableAdapter.GroupCount; g++)
+			{
+				Add(expandableAdapter.GetGroupView(g, expanded.Contains(g), null, this));
+				if (!expanded.Contains(g))
+				{
+					continue;
+				}
+
+				var count = expandableAdapter.GetChildrenCount(g);
+				for (var c = 0; c < count; c++)
+				{
+					Add(expandableAdapter.GetChildView(g, c, c == count - 1, null, this));
+				}
+			}
+		}
+
+		void Add(View row)
+		{
+			if (row == null)
+			{
+				return;
+			}
+
+			if (row.Parent is ViewGroup old)
+			{
+				old.RemoveView(row);
+			}
+
+			AddView(row);
+		}
+
+		/// <summary>Host entry: taps a group row (raises GroupClick; unhandled, it expands or collapses).</summary>
+		public bool PerformGroupClick(int groupPosition)
+		{
+			var args = new GroupClickEventArgs(false, this, null, groupPosition, expandableAdapter?.GetGroupId(groupPosition) ?? groupPosition);
+			GroupClick?.Invoke(this, args);
+			if (!args.Handled)
+			{
+				if (IsGroupExpanded(groupPosition))
+				{
+					CollapseGroup(groupPosition);
+				}
+				else
+				{
+					ExpandGroup(groupPosition);
+				}
+			}
+
+			return true;
+		}
+
+		/// <summary>Host entry: taps a child row.</summary>
+		public bool PerformChildClick(int groupPosition, int childPosition)
+		{
+			var args = new ChildClickEventArgs(false, this, null, groupPosition, childPosition, expandableAdapter?.GetChildId(groupPosition, childPosition) ?? childPosition);
+			ChildClick?.Invoke(this, args);
+			return args.Handled;
+		}
+
+		public event EventHandler<GroupExpandEventArgs> GroupExpand;
+		public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
+		public event EventHandler<GroupClickEventArgs> GroupClick;
+		public event EventHandler<ChildClickEventArgs> ChildClick;
+
+		public class GroupExpandEventArgs : EventArgs
+		{
+			public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+			public int GroupPosition { get; }
+		}
+
+		public class GroupCollapseEventArgs : EventArgs
+		{
+			public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
+			public int GroupPosition { get; }
+		}
+
+		public class GroupClickEventArgs : EventArgs
+		{
+			public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
+			{
+				Handled = handled;
+				Parent = parent;
+				ClickedView = clickedView;
+				GroupPosition = groupPosition;
+				Id = id;
+			}
+
+			public bool Handled { get; set; }
+			public ExpandableListView Parent { get; }
+			public View ClickedView { get; }
+			public int GroupPosition { get; }
+			public long Id { get; }
+		}
+
+		public class ChildClickEventArgs : EventArgs
+		{
+			public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+			{
+				Handled = handled;
+				Parent = parent;
+				ClickedView = clickedView;
+				GroupPosition = groupPosition;
+				ChildPosition = childPosition;
+				Id = id;
+			}
+
+			public bool Handled { get; set; }
+			public ExpandableListView Parent { get; }
+			public View ClickedView { get; }
+			public int GroupPosition { get; }
+			public int ChildPosition { get; }
+			public long Id { get; }
+		}
+	}
+}

@@ -1,0 +1,756 @@
+// Stand-in for the Android.Widget and Android.Webkit views of Xamarin.Android: each keeps its state (text,
+// checked, progress, image, adapter rows) and raises its events when that state changes, so a host can read
+// and drive the screen; layout and drawing are no-ops.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using Java.Lang;
+
+namespace Android.Widget
+{
+	[Register("android/widget/FrameLayout", DoNotGenerateAcw = true)]
+	public class FrameLayout : ViewGroup
+	{
+		public FrameLayout(Context context) : base(context) { }
+		public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+		protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public new class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(int width, int height, int gravity) : base(width, height) { Gravity = gravity; }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+		}
+	}
+
+	public enum Orientation
+	{
+		Horizontal = 0,
+		Vertical = 1,
+	}
+
+	[Register("android/widget/LinearLayout", DoNotGenerateAcw = true)]
+	public class LinearLayout : ViewGroup
+	{
+		public LinearLayout(Context context) : base(context) { }
+		public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+		protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			Orientation = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "orientation") == "vertical" ? Orientation.Vertical : Orientation.Horizontal;
+		}
+
+		public Orientation Orientation { get; set; }
+
+		public new class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+		}
+	}
+
+	[Register("android/widget/RelativeLayout", DoNotGenerateAcw = true)]
+	public class RelativeLayout : ViewGroup
+	{
+		public RelativeLayout(Context context) : base(context) { }
+		public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/widget/TableLayout", DoNotGenerateAcw = true)]
+	public class TableLayout : LinearLayout
+	{
+		public TableLayout(Context context) : base(context) { }
+		public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/widget/TableRow", DoNotGenerateAcw = true)]
+	public class TableRow : LinearLayout
+	{
+		public TableRow(Context context) : base(context) { }
+		public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/widget/ScrollView", DoNotGenerateAcw = true)]
+	public class ScrollView : FrameLayout
+	{
+		public ScrollView(Context context) : base(context) { }
+		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public bool FullScroll(FocusSearchDirection direction) => true;
+	}
+
+	public enum FocusSearchDirection
+	{
+		Up = 33,
+		Down = 130,
+	}
+
+	[Register("android/widget/HorizontalScrollView", DoNotGenerateAcw = true)]
+	public class HorizontalScrollView : FrameLayout
+	{
+		public HorizontalScrollView(Context context) : base(context) { }
+		public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/widget/Space", DoNotGenerateAcw = true)]
+	public sealed class Space : View
+	{
+		public Space(Context context) : base(context) { }
+		public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/widget/TextView", DoNotGenerateAcw = true)]
+	public class TextView : View
+	{
+		string text = string.Empty;
+		IInputFilter[] filters = new IInputFilter[0];
+		readonly List<ITextWatcher> watchers = new List<ITextWatcher>();
+
+		public TextView(Context context) : base(context) { }
+		public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+		protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			var ns = XmlAttributeSet.AndroidNs;
+			var maxLength = attrs.GetAttributeIntValue(ns, "maxLength", -1);
+			if (maxLength >= 0)
+			{
+				filters = new IInputFilter[] { new InputFilterLengthFilter(maxLength) };
+			}
+
+			Hint = ResourceTable.ResolveText(attrs.GetAttributeValue(ns, "hint")) ?? Hint;
+			var value = attrs.GetAttributeValue(ns, "text");
+			if (value != null)
+			{
+				text = ResourceTable.ResolveText(value);
+			}
+
+			var inputType = attrs.GetAttributeValue(ns, "inputType");
+			if (inputType != null)
+			{
+				foreach (var part in inputType.Split('|'))
+				{
+					switch (part.Trim())
+					{
+						case "number": InputType |= InputTypes.ClassNumber; break;
+						case "numberDecimal": InputType |= InputTypes.ClassNumber | InputTypes.NumberFlagDecimal; break;
+						case "numberSigned": InputType |= InputTypes.ClassNumber | InputTypes.NumberFlagSigned; break;
+						case "phone": InputType |= InputTypes.ClassPhone; break;
+						case "textPassword": InputType |= InputTypes.ClassText | InputTypes.TextVariationPassword; break;
+						case "textEmailAddress": InputType |= InputTypes.ClassText | InputTypes.TextVariationEmailAddress; break;
+						case "textMultiLine": InputType |= InputTypes.ClassText | InputTypes.TextFlagMultiLine; break;
+						default: InputType |= InputTypes.ClassText; break;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The text; setting it runs the input filters (as Android's setText does) and raises
+		/// BeforeTextChanged, TextChanged and AfterTextChanged.
+		/// </summary>
+		public virtual string Text
+		{
+			get => text;
+			set => SetText(value);
+		}
+
+		public ICharSequence TextFormatted
+		{
+			get => new Java.Lang.String(text);
+			set => SetText(value?.ToString());
+		}
+
+		public void SetText(string value)
+		{
+			value = value ?? string.Empty;
+			foreach (var filter in filters)
+			{
+				var result = filter.FilterFormatted(new Java.Lang.String(value), 0, value.Length, new SpannedString(string.Empty), 0, 0);
+				if (result != null)
+				{
+					value = result.ToString();
+				}
+			}
+
+			var old = text;
+			foreach (var watcher in watchers.ToList())
+			{
+				watcher.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, value.Length);
+			}
+
+			BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
+			text = value;
+			foreach (var watcher in watchers.ToList())
+			{
+				watcher.OnTextChanged(new Java.Lang.String(value), 0, old.Length, value.Length);
+			}
+
+			TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
+			var editable = new SpannableStringBuilder(value);
+			foreach (var watcher in watchers.ToList())
+			{
+				watcher.AfterTextChanged(editable);
+			}
+
+			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
+		}
+
+		public void SetText(int resid) => SetText(Resources.GetString(resid));
+
+		public void Append(string value) => SetText(text + value);
+
+		public IEditable EditableText => new SpannableStringBuilder(text);
+
+		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
+
+		public event EventHandler<TextChangedEventArgs> TextChanged;
+
+		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+
+		public void AddTextChangedListener(ITextWatcher watcher) => watchers.Add(watcher);
+
+		public void RemoveTextChangedListener(ITextWatcher watcher) => watchers.Remove(watcher);
+
+		public void SetFilters(IInputFilter[] filters) => this.filters = filters ?? new IInputFilter[0];
+
+		public IInputFilter[] GetFilters() => filters;
+
+		public string Hint { get; set; }
+
+		public string Error { get; set; }
+
+		public InputTypes InputType { get; set; }
+
+		public GravityFlags Gravity { get; set; }
+
+		public float TextSize { get; set; } = 14;
+
+		public int MaxLines { get; set; } = int.MaxValue;
+
+		public Color CurrentTextColor { get; private set; } = Color.Black;
+
+		public void SetTextColor(Color color) => CurrentTextColor = color;
+
+		public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+
+		public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
+
+		public Text.Method.ITransformationMethod TransformationMethod { get; set; }
+
+		public Text.Method.IKeyListener KeyListener { get; set; }
+
+		public void SetKeyListener(Text.Method.IKeyListener listener) => KeyListener = listener;
+
+		public override string ToString() => base.ToString() + " \"" + text + "\"";
+	}
+
+	[Register("android/widget/EditText", DoNotGenerateAcw = true)]
+	public class EditText : TextView
+	{
+		public EditText(Context context) : base(context) { Focusable = true; }
+		public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
+		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Focusable = true; }
+		protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public void SetSelection(int index) => SelectionStart = index;
+
+		public int SelectionStart { get; private set; }
+
+		public void SelectAll() => SelectionStart = 0;
+	}
+
+	[Register("android/widget/AutoCompleteTextView", DoNotGenerateAcw = true)]
+	public class AutoCompleteTextView : EditText
+	{
+		public AutoCompleteTextView(Context context) : base(context) { }
+		public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public AutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected AutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public IListAdapter Adapter { get; set; }
+
+		public void SetAdapter(IListAdapter adapter) => Adapter = adapter;
+
+		public int Threshold { get; set; } = 2;
+
+		public int ListSelection { get; set; } = -1;
+
+		public bool IsPopupShowing { get; private set; }
+
+		public void ShowDropDown() => IsPopupShowing = true;
+
+		public void DismissDropDown() => IsPopupShowing = false;
+
+		public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
+
+		/// <summary>
+		/// Host entry: picks the adapter row at the position, as a tap on the drop-down does: the text
+		/// becomes the row's text, then ItemClick is raised.
+		/// </summary>
+		public void PerformItemClick(int position)
+		{
+			var item = Adapter?.GetItem(position);
+			SetText(item?.ToString() ?? string.Empty);
+			IsPopupShowing = false;
+			ItemClick?.Invoke(this, new AdapterView.ItemClickEventArgs(null, this, position, Adapter?.GetItemId(position) ?? position));
+		}
+	}
+
+	[Register("android/widget/Button", DoNotGenerateAcw = true)]
+	public class Button : TextView
+	{
+		public Button(Context context) : base(context) { Clickable = true; }
+		public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+		public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
+		protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/widget/CompoundButton", DoNotGenerateAcw = true)]
+	public abstract class CompoundButton : Button
+	{
+		bool isChecked;
+		IOnCheckedChangeListener listener;
+
+		protected CompoundButton(Context context) : base(context) { }
+		protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			isChecked = attrs.GetAttributeBooleanValue(XmlAttributeSet.AndroidNs, "checked", false);
+		}
+
+		public virtual bool Checked
+		{
+			get => isChecked;
+			set
+			{
+				if (isChecked == value)
+				{
+					return;
+				}
+
+				isChecked = value;
+				listener?.OnCheckedChanged(this, value);
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+			}
+		}
+
+		public virtual void Toggle() => Checked = !Checked;
+
+		/// <summary>Toggles, then calls the click listener (Android's performClick of a compound button).</summary>
+		public override bool PerformClick()
+		{
+			Toggle();
+			return base.PerformClick();
+		}
+
+		public interface IOnCheckedChangeListener : IJavaObject
+		{
+			void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
+		}
+
+		public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => this.listener = listener;
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+			public bool IsChecked { get; }
+		}
+	}
+
+	[Register("android/widget/CheckBox", DoNotGenerateAcw = true)]
+	public class CheckBox : CompoundButton
+	{
+		public CheckBox(Context context) : base(context) { }
+		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/widget/Switch", DoNotGenerateAcw = true)]
+	public class Switch : CompoundButton
+	{
+		public Switch(Context context) : base(context) { }
+		public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public string TextOn { get; set; }
+		public string TextOff { get; set; }
+	}
+
+	[Register("android/widget/ToggleButton", DoNotGenerateAcw = true)]
+	public class ToggleButton : CompoundButton
+	{
+		public ToggleButton(Context context) : base(context) { }
+		public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	}
+
+	[Register("android/widget/RadioButton", DoNotGenerateAcw = true)]
+	public class RadioButton : CompoundButton
+	{
+		public RadioButton(Context context) : base(context) { }
+		public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public RadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		/// <summary>A radio button only turns on when tapped.</summary>
+		public override void Toggle()
+		{
+			if (!Checked)
+			{
+				Checked = true;
+			}
+		}
+	}
+
+	[Register("android/widget/RadioGroup", DoNotGenerateAcw = true)]
+	public class RadioGroup : LinearLayout
+	{
+		bool updating;
+
+		public RadioGroup(Context context) : base(context) { }
+		public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected RadioGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public int CheckedRadioButtonId { get; private set; } = NoId;
+
+		public override void OnViewAdded(View child)
+		{
+			base.OnViewAdded(child);
+			if (child is RadioButton button)
+			{
+				if (button.Checked)
+				{
+					SetChecked(button.Id);
+				}
+
+				button.CheckedChange += (sender, e) =>
+				{
+					if (e.IsChecked && !updating)
+					{
+						SetChecked(button.Id);
+					}
+				};
+			}
+		}
+
+		public void Check(int id)
+		{
+			if (id != NoId && FindViewById(id) is RadioButton button)
+			{
+				button.Checked = true;
+			}
+			else
+			{
+				SetChecked(id);
+			}
+		}
+
+		public void ClearCheck() => SetChecked(NoId);
+
+		void SetChecked(int id)
+		{
+			updating = true;
+			foreach (var button in Flatten().OfType<RadioButton>())
+			{
+				button.Checked = button.Id == id;
+			}
+
+			updating = false;
+			if (CheckedRadioButtonId != id)
+			{
+				CheckedRadioButtonId = id;
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
+			}
+		}
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(int checkedId) { CheckedId = checkedId; }
+			public int CheckedId { get; }
+		}
+	}
+
+	[Register("android/widget/CheckedTextView", DoNotGenerateAcw = true)]
+	public class CheckedTextView : TextView
+	{
+		public CheckedTextView(Context context) : base(context) { }
+		public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected CheckedTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public bool Checked { get; set; }
+
+		public void Toggle() => Checked = !Checked;
+	}
+
+	[Register("android/widget/ImageView", DoNotGenerateAcw = true)]
+	public class ImageView : View
+	{
+		public ImageView(Context context) : base(context) { }
+		public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		public ImageView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
+		protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			var src = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "src") ?? attrs.GetAttributeValue(XmlAttributeSet.AppNs, "srcCompat");
+			if (src != null)
+			{
+				Drawable = Drawable.FromReference(src);
+			}
+		}
+
+		public Drawable Drawable { get; private set; }
+
+		public Color? ColorFilter { get; private set; }
+
+		public ScaleType ScaleType { get; private set; }
+
+		public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
+
+		public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Resources, bm);
+
+		public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
+
+		public void SetColorFilter(Color color) => ColorFilter = color;
+
+		public void ClearColorFilter() => ColorFilter = null;
+
+		public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
+	}
+
+	public sealed class ScaleType : Java.Lang.Object
+	{
+		ScaleType(string name) { Name = name; }
+
+		public string Name { get; }
+
+		public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
+		public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
+		public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
+		public static ScaleType Center { get; } = new ScaleType("CENTER");
+	}
+
+	[Register("android/widget/ImageButton", DoNotGenerateAcw = true)]
+	public class ImageButton : ImageView
+	{
+		public ImageButton(Context context) : base(context) { Clickable = true; }
+		public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+		public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
+		protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	[Register("android/widget/ProgressBar", DoNotGenerateAcw = true)]
+	public class ProgressBar : View
+	{
+		int progress;
+
+		public ProgressBar(Context context) : base(context) { }
+		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+		protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnInflateAttributes(IAttributeSet attrs)
+		{
+			base.OnInflateAttributes(attrs);
+			Max = attrs.GetAttributeIntValue(XmlAttributeSet.AndroidNs, "max", Max);
+			progress = attrs.GetAttributeIntValue(XmlAttributeSet.AndroidNs, "progress", 0);
+			Indeterminate = attrs.GetAttributeBooleanValue(XmlAttributeSet.AndroidNs, "indeterminate", Indeterminate);
+		}
+
+		public int Max { get; set; } = 100;
+
+		public bool Indeterminate { get; set; }
+
+		public virtual int Progress
+		{
+			get => progress;
+			set
+			{
+				var clamped = System.Math.Max(0, System.Math.Min(Max, value));
+				if (clamped != progress)
+				{
+					progress = clamped;
+					OnProgressRefresh(clamped);
+				}
+			}
+		}
+
+		internal virtual void OnProgressRefresh(int value)
+		{
+		}
+	}
+
+	[Register("android/widget/SeekBar", DoNotGenerateAcw = true)]
+	public class SeekBar : ProgressBar
+	{
+		public SeekBar(Context context) : base(context) { }
+		public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected SeekBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override void OnProgressRefresh(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
+
+		/// <summary>Host entry: the user drags the thumb to a value.</summary>
+		public void PerformUserProgress(int value)
+		{
+			StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
+			var clamped = System.Math.Max(0, System.Math.Min(Max, value));
+			if (clamped != Progress)
+			{
+				base.Progress = clamped;
+			}
+
+			StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
+		}
+
+		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+		public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
+		public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
+
+		public class ProgressChangedEventArgs : EventArgs
+		{
+			public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
+			{
+				SeekBar = seekBar;
+				Progress = progress;
+				FromUser = fromUser;
+			}
+
+			public SeekBar SeekBar { get; }
+			public int Progress { get; }
+			public bool FromUser { get; }
+		}
+
+		public class StartTrackingTouchEventArgs : EventArgs
+		{
+			public StartTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
+			public SeekBar SeekBar { get; }
+		}
+
+		public class StopTrackingTouchEventArgs : EventArgs
+		{
+			public StopTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
+			public SeekBar SeekBar { get; }
+		}
+	}
+
+	[Register("android/widget/RatingBar", DoNotGenerateAcw = true)]
+	public class RatingBar : ProgressBar
+	{
+		public RatingBar(Context context) : base(context) { }
+		public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+		public float Rating { get; set; }
+		public int NumStars { get; set; } = 5;
+	}
+
+	public enum ToastLength
+	{
+		Short = 0,
+		Long = 1,
+	}
+
+	[Register("android/widget/Toast", DoNotGenerateAcw = true)]
+	public sealed class Toast : Java.Lang.Object
+	{
+		Toast(string text) { Text = text; }
+
+		public string Text { get; }
+
+		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
+
+		public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
+
+		public void Show() => Android.App.DeviceHost.ShowToast(Text);
+	}
+}
+
+namespace Android.Webkit
+{
+	[Register("android/webkit/WebView", DoNotGenerateAcw = true)]
+	public class WebView : AbsoluteLayoutBase
+	{
+		public WebView(Context context) : base(context) { }
+		public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public string Url { get; private set; }
+
+		public string LoadedData { get; private set; }
+
+		public WebSettings Settings { get; } = new WebSettings();
+
+		public WebViewClient WebViewClient { get; private set; }
+
+		public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
+
+		public virtual void LoadUrl(string url)
+		{
+			Url = url;
+			WebViewClient?.OnPageFinished(this, url);
+		}
+
+		public void LoadData(string data, string mimeType, string encoding) => LoadedData = data;
+
+		public void Reload() => LoadUrl(Url);
+	}
+
+	/// <summary>The ViewGroup a WebView derives from.</summary>
+	public abstract class AbsoluteLayoutBase : ViewGroup
+	{
+		protected AbsoluteLayoutBase(Context context) : base(context) { }
+		protected AbsoluteLayoutBase(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AbsoluteLayoutBase(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	public sealed class WebSettings : Java.Lang.Object
+	{
+		public bool JavaScriptEnabled { get; set; }
+		public bool BuiltInZoomControls { get; set; }
+		public bool LoadWithOverviewMode { get; set; }
+		public bool UseWideViewPort { get; set; }
+		public bool DomStorageEnabled { get; set; }
+	}
+
+	[Register("android/webkit/WebViewClient", DoNotGenerateAcw = true)]
+	public class WebViewClient : Java.Lang.Object
+	{
+		public virtual void OnPageFinished(WebView view, string url)
+		{
+		}
+
+		public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+	}
+}
