@@ -53,8 +53,8 @@ namespace Inspector.Core
             Mvx.ConstructAndRegisterSingleton<ILoginController, LoginController>();
             Mvx.ConstructAndRegisterSingleton<IShowModalWindowWithDownloadNewAppForAndroidController, ShowModalWindowWithDownloadNewAppForAndroidController>();
 
-            // These resolves construct the singletons on the spot, so the database and stored
-            // session are read during startup.
+            // These resolves return the singletons built above; the database and stored session
+            // are read during startup.
             var entityService = Mvx.Resolve<IEntityService>();
             var appSessionService = Mvx.Resolve<IAppSessionService>();
             var dbService = Mvx.Resolve<IDataBaseService>();

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Common.Extentions;
@@ -100,6 +102,21 @@ namespace Inspector.Core.Controllers
                 CancellationToken.None,
                 TaskContinuationOptions.OnlyOnFaulted,
                 TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        public void RunWithProgressBar<TResult>([NotNull] string text, Func<TResult> backgroundFunc, Action<TResult> onFinished)
+        {
+            RunWithProgressBar(null, text, backgroundFunc, onFinished);
+        }
+
+        /// <summary>
+        /// The text of a ValidationException raised by the background work (e.g. invalid report
+        /// emails), or null when the error has no text meant for the user.
+        /// </summary>
+        [CanBeNull]
+        private static string TryGetErrorTextByException(AggregateException exception)
+        {
+            return exception.Flatten().InnerExceptions.OfType<ValidationException>().FirstOrDefault()?.Message;
         }
     }
 }

@@ -18,9 +18,9 @@ namespace Inspector.Core.Converters
         /// </returns>
         public static string ToSqlFormat(this DateTime date)
         {
-            // Fixed pattern sorts as text in date order, e.g. 2 March 2021 14:05:09.123 gives
-            // "2021-03-02 14:05:09.123"; the current culture still supplies the separators.
-            return date.ToString("yyyy-MM-dd HH:mm:ss.fff");
+            // The pattern sqlite-net stores dates in, so the two compare as text in date order,
+            // e.g. 2 March 2021 14:05:09.123 gives "2021-03-02T14:05:09.123".
+            return date.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff", System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,20 +1,23 @@
 namespace Inspector.Core.Interfaces
 {
+    using System;
+
     using Entities;
 
+    using JetBrains.Annotations;
+
     /// <summary>
-    /// Session state for the signed-in user and the minimum application version.
+    /// Session state for the signed-in user.
     /// </summary>
     public interface IAppSessionService
     {
-        ApplicationVersion MinVersion { get; }
+	    AppProtocol CurrentAppProtocol { get; }
 
-        User User { get; }
-
-        void InitByUser(User user);
-
-        void SetMinVersion(ApplicationVersion version);
-
-        void Logout();
+        [NotNull]
+        Employee User { get; }
+        [CanBeNull]
+        LoginInformation LoginInformation { get; }
+        Guid? ChainId { get; }
+        bool AutorizedInCurrentSession { get; set; }
     }
 }

@@ -23,6 +23,7 @@ namespace Inspector.Core.Interfaces
 		/// The value returned by action is handed to afterAction; onError is optional.
 		/// </summary>
 		void RunWithProgressBar<TResult> (string title, string message, Func<TResult> action, Action<TResult> afterAction, Action <Exception> onError = null);
+		void RunWithProgressBar<TResult> (string text, Func<TResult> backgroundFunc, Action<TResult> onFinished);
 		void RunInUiThread (Action action);
 		void OpenUrl (string url);     
     }

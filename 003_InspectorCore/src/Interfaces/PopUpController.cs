@@ -6,7 +6,8 @@ namespace Inspector.Core.Interfaces
     public enum OSIdiom
     {
         Android,
-        iOS
+        iOS,
+        Phone
     }
 
     /// <summary>

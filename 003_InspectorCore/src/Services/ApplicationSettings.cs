@@ -24,6 +24,7 @@ namespace Inspector.Core.Services
                     ServerUrl = "http://server.audit-host.example";
                     break;
             }
+            ServerUrl = Environment.GetEnvironmentVariable("INSPECTOR_SERVER_URL") ?? ServerUrl;
 
             DataBaseName = osIdiom == OSIdiom.Phone
                 ? $"InspectorDB_{buildType}"

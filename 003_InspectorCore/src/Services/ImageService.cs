@@ -62,7 +62,7 @@ namespace Inspector.Core.Services
             catch (Exception e)
             {
                 Mvx.Error("Error while try to store image.");
-                Mvx.Error(e.ToString);
+                Mvx.Error(e.ToString());
                 throw;
             }
 
@@ -124,7 +124,7 @@ namespace Inspector.Core.Services
                             e =>
                             {
                                 Mvx.Error("Some exception occured while try download image with id = {0}", imageInfo.Id);
-                                Mvx.Error(e.ToString);
+                                Mvx.Error(e.ToString());
                                 tcs.SetResult(null);
                             });
                     }
@@ -132,7 +132,7 @@ namespace Inspector.Core.Services
                 catch (Exception e)
                 {
                     Mvx.Error("Error while try to get image.");
-                    Mvx.Error(e.ToString);
+                    Mvx.Error(e.ToString());
                     tcs.SetResult(null);
                 }
             });
@@ -231,7 +231,7 @@ namespace Inspector.Core.Services
                 catch (Exception e)
                 {
                     Mvx.Error("Can not sync images.");
-                    Mvx.Error(e.ToString);
+                    Mvx.Error(e.ToString());
                 }
                 finally
                 {

@@ -24,7 +24,7 @@ namespace Inspector.Core.Services
 
                 //contain one async operation
                 applicationSettings.BeginInvokeOnMainThread(() => syncController.TrySyncAsync());
-            }, millisecondsInterval:3000000);
+            }, period: 3000000);
         }
     }
 }

@@ -112,7 +112,7 @@ namespace Inspector.Core.Services
                 // current local time.
                 var syncRequest = this.BuildSyncRequest(this.appSessionService.LoginInformation.ChainId,
                                                         this.appSessionService.LoginInformation.AuthorizedEmployeeId,
-                                                        typedPageFilterState.Convert(DateTime.Now),
+                                                        HistoryFilterToDaysConverter.Convert(typedPageFilterState, DateTime.Now),
                                                         intents);
 
                 var syncResult = this.serverCommunicationService.Sync(syncRequest);

@@ -221,14 +221,14 @@ namespace Inspector.Core.ViewModels
         {
             if (checkListRow == null) throw new ArgumentNullException("checkListRow");
 
-            ShowViewModel<CheckListEditViewModel>(new { checkListTemplateId = checkListRow.Template.Id });
+            ShowViewModel<CheckListEditViewModel>(new { checkListId = checkListRow.Template.Id });
         }
 
         protected void EditTask([NotNull] AuditEditTaskRowModel taskRow)
         {
             if (taskRow == null) throw new ArgumentNullException("taskRow");
 
-            ShowViewModel<TaskEditViewModel>(new { taskTemplateId = taskRow.Template.Id });
+            ShowViewModel<TaskEditViewModel>(new { taskId = taskRow.Template.Id });
         }
 
         private void EditAuditToRoleBindings()

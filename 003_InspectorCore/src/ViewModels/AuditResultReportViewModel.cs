@@ -109,14 +109,14 @@ namespace Inspector.Core.ViewModels
         {
             if (CanEditAudit)
             {
-                // Only items of type Task count. Other template types with no selected result do
-                // not block completion.
+                // Only Question tasks count. Other task types with no selected result do not
+                // block completion.
                 var hasNotReadyTasks =
                     businessLogicService.GetProcessedCheckListsWithTasks(ProcessedAudit)
                         .Select(p => p.Value)
                         .Concat()
                         .Any(
-                            c => c.TaskType == TaskTemplateType.Task && c.CheckResult == CheckResultType.NotSelected);
+                            c => c.TaskType == TaskType.Question && c.CheckResult == CheckResultType.NotSelected);
                 if (hasNotReadyTasks)
                 {
                     // If the user picks the continue option, nothing is saved and the audit stays

@@ -88,7 +88,7 @@ namespace Inspector.Core.ViewModels
                 return;
             }
 
-            ShowViewModel<AuditEditViewModel>(new { auditTemplateId = item.AuditTemplate.Id });
+            ShowViewModel<AuditEditViewModel>(new { auditId = item.AuditTemplate.Id });
         }
 
         private void StartAudit([NotNull] AuditTemplateRowModel selectedRow)
@@ -152,8 +152,8 @@ namespace Inspector.Core.ViewModels
                 ShowViewModel<StartAuditViewModel>(new
                 {
                     auditTemplateId = auditTemplate.Id,
-                    processedAuditId = processedAudit.Id,
-                    processedCheckListId = Guid.Empty
+                    existingAuditId = processedAudit.Id,
+                    scheduledId = Guid.Empty
                 });
             }
             else
@@ -168,8 +168,8 @@ namespace Inspector.Core.ViewModels
                 else ShowViewModel<StartAuditViewModel>(new
                 {
                     auditTemplateId = auditTemplate.Id,
-                    processedAuditId = Guid.Empty,
-                    processedCheckListId = Guid.Empty
+                    existingAuditId = Guid.Empty,
+                    scheduledId = Guid.Empty
                 });
             }
         }

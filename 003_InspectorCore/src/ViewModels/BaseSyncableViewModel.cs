@@ -68,7 +68,7 @@ namespace Inspector.Core.ViewModels
                                      // moment.
                                      new Timer(() =>
                                                {
-                                                   if (_applicationSettings.ApplicationIdiom == ApplicationIdiom.Phone)
+                                                   if (_applicationSettings.ApplicationIdiom == OSIdiom.Phone)
                                                    {
                                                        _popUpController.ShowErrorAlert(_synchronizationService.GetCommonSyncErrorText(synResult.Value));
                                                    }

@@ -91,7 +91,7 @@ namespace Inspector.Core.ViewModels
         {
             if (taskRow == null)
                 throw new ArgumentNullException("taskRow");
-            ShowViewModel<TaskEditViewModel>(new { id = taskRow.Template.Id });
+            ShowViewModel<TaskEditViewModel>(new { taskId = taskRow.Template.Id });
         }
 
         /// <summary>
@@ -182,8 +182,8 @@ namespace Inspector.Core.ViewModels
                 new System.Collections.Generic.Dictionary<int, string>()
                 {
                     { (int)TaskType.Question,Resources.QuestionTaskType},
-                    {(int)TaskType.SingleLineText,Resources.SingleLineTextType},
-                    {(int)TaskType.Text,Resources.TextTaskType},
+                    {(int)TaskType.TextSingleLine,Resources.SingleLineTextType},
+                    {(int)TaskType.TextMultipleLine,Resources.TextTaskType},
                     {(int)TaskType.Mark,Resources.MarkTaskType},
                 },
                 (selected) =>

@@ -33,7 +33,7 @@ namespace Inspector.Core.ViewModels
             {
                 return new MvxCommand
                        (
-                           () => { ShowViewModel<PhotoPreviewViewModel>(new { ImageInfo.Id, TaskType }); }
+                           () => { ShowViewModel<PhotoPreviewViewModel>(new { imageInfoId = ImageInfo.Id, taskType = TaskType }); }
                        );
             }
         }

@@ -1,8 +1,4 @@
-using Inspector.Core.Repositories;
-using Core.Utils;
 using JetBrains.Annotations;
-using Inspector.Core.Models;
-using Inspector.Core.Models.Query;
 
 namespace Inspector.Core.ViewModels
 {

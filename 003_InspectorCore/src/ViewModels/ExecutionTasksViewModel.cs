@@ -86,11 +86,11 @@ namespace Inspector.Core.ViewModels
 			DateTime now = DateTime.Now;
 			DateTime now2 = now.ToUniversalTime();
 			Guid currentUserId = this._appSessionService.User.Id;
-			if (this._showType == ExecutionTasksViewFilterType.Active)
+			if (this._showType == ExecutionTasksViewFilterType.OnlyActive)
 			{
 				// Only tasks the current user is assigned to or created are included, whichever
 				// filter is active.
-				List<ExecutionTask> range = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.InProgress || t.Status == ExecutionTaskStatus.New));
+				List<ExecutionTask> range = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.InProgress || t.Status == ExecutionTaskStatus.WaitForExecution));
 				List<ScheduledTask> range2 = this._businessLogicService.ActiveTasks(now2, currentUserId);
 				list.AddRange(range);
 				list.AddRange(range2);
@@ -100,7 +100,7 @@ namespace Inspector.Core.ViewModels
 				// The cutoff is exactly seven days before now, including the time of day. Run at
 				// 10:00, it keeps tasks due at or after 10:00 seven days earlier.
 				DateTime minDate = now.AddDays(-7.0);
-				List<ExecutionTask> range3 = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.Done || t.Status == ExecutionTaskStatus.Missed) && t.DueDate >= minDate);
+				List<ExecutionTask> range3 = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.Done || t.Status == ExecutionTaskStatus.NonExecutable) && t.DueDate >= minDate);
 				List<ScheduledTask> range4 = this._businessLogicService.CompletedAndMissedTasks(now2, currentUserId);
 				list.AddRange(range3);
 				list.AddRange(range4);
@@ -231,7 +231,7 @@ namespace Inspector.Core.ViewModels
 		{
 			base.ShowViewModel<ExecutionTaskEditViewModel>(new
 			{
-				type = GlobalTaskType.Execution
+				taskType = GlobalTaskType.Execution
 			});
 		}
 
@@ -291,10 +291,10 @@ namespace Inspector.Core.ViewModels
 						{
 							ShowViewModel<StartAuditViewModel>(new
 							{
-								templateId = template.Id,
-								auditId = scheduledTaskRowModel.ScheduledTask.ProcessedAuditId ?? Guid.Empty,
+								auditTemplateId = template.Id,
+								existingAuditId = scheduledTaskRowModel.ScheduledTask.ProcessedAuditId ?? Guid.Empty,
 								inspectObjectId = scheduledTaskRowModel.ScheduledTask.SelectedInspectObjectId ?? Guid.Empty,
-								taskId = scheduledTaskRowModel.ScheduledTask.Id
+								scheduledId = scheduledTaskRowModel.ScheduledTask.Id
 							});
 						}
 					}
@@ -302,8 +302,8 @@ namespace Inspector.Core.ViewModels
 					{
 						ShowViewModel<ExecutionTaskEditViewModel>(new
 						{
-							id = scheduledTaskRowModel.ScheduledTask.Id,
-							type = GlobalTaskType.Scheduled
+							taskId = scheduledTaskRowModel.ScheduledTask.Id,
+							taskType = GlobalTaskType.Scheduled
 						});
 					}
 				}
@@ -312,8 +312,8 @@ namespace Inspector.Core.ViewModels
 			{
 				ShowViewModel<ExecutionTaskEditViewModel>(new
 				{
-					id = executionTaskRowModel.ExecutionTask.Id,
-					type = GlobalTaskType.Execution
+					taskId = executionTaskRowModel.ExecutionTask.Id,
+					taskType = GlobalTaskType.Execution
 				});
 			}
 		}

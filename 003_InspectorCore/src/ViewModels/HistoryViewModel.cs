@@ -91,7 +91,7 @@ namespace Inspector.Core.ViewModels
 
         private void ShowProcessedAudit([NotNull] HistoryAuditRowModel row)
         {
-            ShowViewModel<StartAuditViewModel>(Tuple.Create(row.AuditTemplateId, row.ProcessedAuditId));
+            ShowViewModel<StartAuditViewModel>(new { auditTemplateId = row.AuditTemplateId, existingAuditId = row.ProcessedAuditId });
         }
 
         /// <summary>
@@ -377,5 +377,26 @@ namespace Inspector.Core.ViewModels
 
         private bool isNowResume;
         private bool needUpdate;
+    }
+
+    /// <summary>
+    /// Both the calendar-style periods and the rolling day-count periods are listed.
+    /// </summary>
+    public enum HistoryFilterByDateType
+    {
+        Today,
+        ThreeDays,
+        Week,
+        SevenDays,
+        Month,
+        ThirtyDays,
+        Year
+    }
+
+    public enum HistoryGroupingType
+    {
+        ByAudits,
+        ByRestaurants,
+        ByDate
     }
 }

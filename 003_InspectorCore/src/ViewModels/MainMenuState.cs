@@ -6,7 +6,7 @@ namespace Inspector.Core.ViewModels
     public enum MainMenuState
 	{
         Tasks,
-		AuditsListPage,
+		Audits,
 		HistoryPage,
         Employees
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Common.Interfaces;
-using CommonTasks;
 using Inspector.Core.Entities;
 using Inspector.Core.Interfaces;
 using JetBrains.Annotations;

@@ -177,7 +177,7 @@ namespace Inspector.Core.ViewModels
                                                                 // Non-phone devices go to the introduction screen
                                                                 // first; phones go straight to the main menu. Both
                                                                 // clear the back stack.
-                                                                if (_applicationSettings.ApplicationIdiom != ApplicationIdiom.Phone)
+                                                                if (_applicationSettings.ApplicationIdiom != OSIdiom.Phone)
                                                                 {
                                                                     ShowViewModel<IntroductionViewModel>(true);
                                                                 }

@@ -348,12 +348,12 @@ namespace Inspector.Core.ViewModels
             BottomDateInStringView = DueDate.ToLocalTime().ToDateWithoutYear(Resources.Culture);
 
             // Status shown: Missed if overdue; the real status if available or finished; otherwise
-            // Disabled, as for tasks whose start is still ahead.
+            // Unavailable, as for tasks whose start is still ahead.
             ScheduledTaskStatus = IsOverdue
                                       ? ScheduledTaskStatus.Missed
                                       : (AvailableNow || updatedScheduledTask.ScheduledTaskStatus.In(ScheduledTaskStatus.Done, ScheduledTaskStatus.NonExecutable))
                                             ? updatedScheduledTask.Status
-                                            : ScheduledTaskStatus.Disabled;
+                                            : ScheduledTaskStatus.Unavailable;
 
             TaskStatusInStringView = ScheduledTaskStatusConverter.ConvertToString(ScheduledTaskStatus);
             StatusColor = ScheduledTaskStatusConverter.ConvertToColor(ScheduledTaskStatus);

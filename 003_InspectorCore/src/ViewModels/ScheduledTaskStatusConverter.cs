@@ -1,6 +1,5 @@
 using System;
 using Inspector.Core.Entities;
-using Inspector.Core.Resx;
 
 namespace Inspector.Core.ViewModels
 {

@@ -165,8 +165,8 @@ namespace Inspector.Core.ViewModels
             }
             // Runs last so that sites appended above are included when marking duplicate display
             // entries.
-            AvailableInspectObjectsSelectorModels.Set(AvailableInspectObjectsSelectorModels
-                .SetIndexForDuplicates().ToList());
+            AvailableInspectObjectsSelectorModels.Set(BindablePickerRow.SetIndexForDuplicates(AvailableInspectObjectsSelectorModels)
+                .ToList());
         }
 
         private void StartAudit()
@@ -200,7 +200,7 @@ namespace Inspector.Core.ViewModels
                 }
             }
 
-            ShowViewModel<ProrcessingAuditViewModel>(new {auditId = existingAudit.Id});
+            ShowViewModel<ProrcessingAuditViewModel>(new {processedAuditId = existingAudit.Id});
         }
 
         /// <summary>

@@ -1,43 +1,94 @@
-// Stand-in for MvvmCross's Mvx static IoC entry point: a plain type-to-instance registry.
+// Stand-in for MvvmCross's Mvx static entry point: IoC registration/resolution and tracing shortcuts.
 using System;
-using System.Collections.Generic;
+using MvvmCross.Platform.IoC;
+using MvvmCross.Platform.Platform;
 
 namespace MvvmCross.Platform
 {
 	public static class Mvx
 	{
-		static readonly Dictionary<Type, Func<object>> resolvers = new Dictionary<Type, Func<object>>();
-		static readonly object sync = new object();
+		static IMvxIoCProvider Provider { get { return MvxSimpleIoCContainer.Instance; } }
 
 		public static void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class
 		{
-			lock (sync)
-			{
-				resolvers[typeof(TInterface)] = () => instance;
-			}
+			Provider.RegisterSingleton(typeof(TInterface), instance);
+		}
+
+		/// <summary>Lazy form: the constructor runs once, at the first resolve.</summary>
+		public static void RegisterSingleton<TInterface>(Func<TInterface> constructor) where TInterface : class
+		{
+			Provider.RegisterSingleton(typeof(TInterface), () => constructor());
+		}
+
+		/// <summary>Builds the instance now, with its constructor's dependencies resolved from the container.</summary>
+		public static void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
+		{
+			Provider.RegisterSingleton(typeof(TInterface), Provider.IoCConstruct(typeof(TType)));
+		}
+
+		/// <summary>Like ConstructAndRegisterSingleton, but the instance is built at the first resolve.</summary>
+		public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
+		{
+			Provider.RegisterSingleton(typeof(TInterface), () => Provider.IoCConstruct(typeof(TType)));
+		}
+
+		/// <summary>Each resolve builds a new TType.</summary>
+		public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
+		{
+			Provider.RegisterType(typeof(TInterface), () => Provider.IoCConstruct(typeof(TType)));
+		}
+
+		public static void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
+		{
+			Provider.RegisterType(typeof(TInterface), () => constructor());
+		}
+
+		public static bool CanResolve<T>() where T : class
+		{
+			return Provider.CanResolve(typeof(T));
 		}
 
 		public static bool TryResolve<T>(out T resolved) where T : class
 		{
-			Func<object> resolver;
-			lock (sync)
-			{
-				resolvers.TryGetValue(typeof(T), out resolver);
-			}
-
-			resolved = (T)resolver?.Invoke();
+			object instance;
+			Provider.TryResolve(typeof(T), out instance);
+			resolved = (T)instance;
 			return resolved != null;
 		}
 
 		public static T Resolve<T>() where T : class
 		{
-			T resolved;
-			if (!TryResolve(out resolved))
-			{
-				throw new InvalidOperationException("Failed to resolve " + typeof(T).FullName);
-			}
+			return (T)Provider.Resolve(typeof(T));
+		}
 
-			return resolved;
+		public static object Resolve(Type type)
+		{
+			return Provider.Resolve(type);
+		}
+
+		public static T IocConstruct<T>() where T : class
+		{
+			return (T)Provider.IoCConstruct(typeof(T));
+		}
+
+		public static object IocConstruct(Type type)
+		{
+			return Provider.IoCConstruct(type);
+		}
+
+		public static void Trace(string format, params object[] args)
+		{
+			MvxTrace.Trace(format, args);
+		}
+
+		public static void Warning(string format, params object[] args)
+		{
+			MvxTrace.Warning(format, args);
+		}
+
+		public static void Error(string format, params object[] args)
+		{
+			MvxTrace.Error(format, args);
 		}
 	}
 }

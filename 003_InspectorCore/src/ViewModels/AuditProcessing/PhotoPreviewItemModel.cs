@@ -25,7 +25,7 @@ namespace Inspector.Core.ViewModels.AuditProcessing
         public MvxCommand ShowPhotoPreview => new MvxCommand(() =>
         {
             ShowViewModel<PhotoPreviewViewModel>(new {
-                id = ImageInfo.Id, 
+                imageInfoId = ImageInfo.Id, 
                 taskType = GlobalTaskType.Processed
             });
         });

@@ -408,24 +408,24 @@ namespace Inspector.Core.ViewModels.AuditProcessing
 
         public MvxCommand ShowDescriptionCommand => new MvxCommand(() =>
         {
-            ShowViewModel<ProcessedTaskDescriptionViewModel>(new { id = ProcessedTask.Id });
+            ShowViewModel<ProcessedTaskDescriptionViewModel>(new { taskId = ProcessedTask.Id });
         });
 
         public MvxCommand ShowNoteCommand => new MvxCommand(() =>
         {
-            ShowViewModel<ProcessingTaskNoteViewModel>(new { id = ProcessedTask.Id });
+            ShowViewModel<ProcessingTaskNoteViewModel>(new { taskId = ProcessedTask.Id });
         });
 
         public MvxCommand CreateNewExecutionTaskCommand
             => new MvxCommand(
                 () =>
                 {
-                    // Passes Guid.Empty as execTaskId when no execution task is linked.
+                    // Passes Guid.Empty as taskId when no execution task is linked.
                     ShowViewModel<ExecutionTaskEditViewModel>(
                         new
                             {
-                                execTaskId = _bindedExecutionTask?.Id ?? Guid.Empty,
-                                procTaskId = ProcessedTask.Id,
+                                taskId = _bindedExecutionTask?.Id ?? Guid.Empty,
+                                processedTaskId = ProcessedTask.Id,
                                 taskType = GlobalTaskType.Processed
                             });
                 });
@@ -509,7 +509,7 @@ namespace Inspector.Core.ViewModels.AuditProcessing
                         }
                         ProcessedTask.Answer = pair.Value;
                         EntityService.Save(ProcessedTask);
-                    });
+                    }, InputDialogType.Text);
             }
             else if (ProcessedTask.RequirePhoto && PhotoPreviewModels.Count == 0)
             {

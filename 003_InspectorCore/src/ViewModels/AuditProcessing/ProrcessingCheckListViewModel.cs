@@ -132,12 +132,12 @@ namespace Inspector.Core.ViewModels.AuditProcessing
                 return string.Format(Resources.EmployeeNotSelectedInBlock, ProcessedCheckList.Name);
 
             // The index is taken before filtering so numbers match row positions. Mark and
-            // skippable tasks never count; YesNo needs a result other than None, other types a
+            // skippable tasks never count; Question needs a result other than NotSelected, other types a
             // non-blank Answer.
             var tasksWithoutAnswer = Rows.Select(r => r.ProcessedTask).Select((t, i) => new { Task = t, Index = i })
                 .Where(p => p.Task.TaskType != TaskType.Mark && !p.Task.CanSkipTask &&
-                    ((p.Task.TaskType == TaskType.YesNo && p.Task.CheckResult == CheckResultType.None)
-                    || (p.Task.TaskType != TaskType.YesNo && p.Task.Answer.IsNullOrWhiteSpace()))).ToList();
+                    ((p.Task.TaskType == TaskType.Question && p.Task.CheckResult == CheckResultType.NotSelected)
+                    || (p.Task.TaskType != TaskType.Question && p.Task.Answer.IsNullOrWhiteSpace()))).ToList();
 
             if (tasksWithoutAnswer.Any())
             {

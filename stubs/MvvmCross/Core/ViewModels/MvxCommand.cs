@@ -1,0 +1,101 @@
+// Stand-in for MvvmCross's IMvxCommand/MvxCommand/MvxCommand<T>: ICommand over delegates; Execute runs
+// only when CanExecute allows it; CanExecuteChanged is raised on the main thread.
+using System;
+using System.Windows.Input;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Core;
+
+namespace MvvmCross.Core.ViewModels
+{
+	public interface IMvxCommand : ICommand
+	{
+		void RaiseCanExecuteChanged();
+		void Execute();
+		bool CanExecute();
+	}
+
+	public abstract class MvxCommandBase
+	{
+		public event EventHandler CanExecuteChanged;
+
+		public void RaiseCanExecuteChanged()
+		{
+			IMvxMainThreadDispatcher dispatcher;
+			if (Mvx.TryResolve(out dispatcher))
+				dispatcher.RequestMainThreadAction(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty));
+			else
+				CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	public class MvxCommand : MvxCommandBase, IMvxCommand
+	{
+		readonly Action execute;
+		readonly Func<bool> canExecute;
+
+		public MvxCommand(Action execute, Func<bool> canExecute = null)
+		{
+			this.execute = execute;
+			this.canExecute = canExecute;
+		}
+
+		public bool CanExecute(object parameter)
+		{
+			return canExecute == null || canExecute();
+		}
+
+		public bool CanExecute()
+		{
+			return CanExecute(null);
+		}
+
+		public void Execute(object parameter)
+		{
+			if (CanExecute(parameter))
+				execute();
+		}
+
+		public void Execute()
+		{
+			Execute(null);
+		}
+	}
+
+	public class MvxCommand<T> : MvxCommandBase, IMvxCommand
+	{
+		readonly Action<T> execute;
+		readonly Func<T, bool> canExecute;
+
+		public MvxCommand(Action<T> execute, Func<T, bool> canExecute = null)
+		{
+			this.execute = execute;
+			this.canExecute = canExecute;
+		}
+
+		public bool CanExecute(object parameter)
+		{
+			return canExecute == null || canExecute(Cast(parameter));
+		}
+
+		public bool CanExecute()
+		{
+			return CanExecute(null);
+		}
+
+		public void Execute(object parameter)
+		{
+			if (CanExecute(parameter))
+				execute(Cast(parameter));
+		}
+
+		public void Execute()
+		{
+			Execute(null);
+		}
+
+		static T Cast(object parameter)
+		{
+			return parameter == null ? default(T) : (T)parameter;
+		}
+	}
+}
