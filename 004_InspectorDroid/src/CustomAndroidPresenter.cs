@@ -1,5 +1,4 @@
 using Android.Content;
-using Inspector.Core.ViewModels.Helper;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Shared.Presenter;
 using MvvmCross.Platform;

@@ -10,6 +10,8 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Input;
+using Switch = Android.Widget.Switch;
+using Activity = Android.App.Activity;
 
 namespace Inspector.Droid
 {

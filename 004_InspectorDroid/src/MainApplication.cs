@@ -6,7 +6,6 @@ using MvvmCross.Droid.Support.V7.AppCompat;
 using Com.OneSignal;
 using Com.OneSignal.Abstractions;
 using Android.Content;
-using Inspector.Core.Models;
 using MvvmCross.Platform;
 using Inspector.Droid.Views;
 using Inspector.Core.Interfaces;

@@ -45,14 +45,14 @@ namespace Inspector.Droid.ViewModels
         }
 
         /// <summary>
-        /// Saves only dropdown and yes/no rows whose edited answer differs from the stored one.
+        /// Saves only text rows (the types with a save-answer command) whose edited answer differs from the stored one.
         /// ToList snapshots the rows first, so a save command that changes the collection does not
         /// break the enumeration.
         /// </summary>
         private void SaveAnswersResultsIfNeeded()
         {
             CurrentCheckList.Rows
-                .Where(r => r.ProcessedTask.TaskType.In(TaskType.Dropdown, TaskType.Yesno) &&
+                .Where(r => r.ProcessedTask.TaskType.In(TaskType.TextSingleLine, TaskType.TextMultipleLine) &&
                             r.Answer != r.ProcessedTask.Answer)
                 .ToList()
                 .ForEach(t => t.SaveAnswerCommand.Execute());

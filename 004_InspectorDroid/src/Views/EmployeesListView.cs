@@ -1,0 +1,24 @@
+using Android.OS;
+using Android.Views;
+using Inspector.Core.ViewModels;
+using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Droid.Support.V4;
+
+namespace Inspector.Droid.Views
+{
+	/// <summary>
+	/// Employees of the organization: add, edit or delete one. Placed into contentFrame of MainMenuView.
+	/// </summary>
+	[MvxFragment(typeof(MainMenuViewModel), Resource.Id.contentFrame)]
+	public sealed class EmployeesListView
+		: MvxFragment<EmployeesListViewModel>
+	{
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			base.OnCreateView(inflater, container, savedInstanceState);
+
+			return this.BindingInflate(Resource.Layout.EmployeesListView, container, false);
+		}
+	}
+}

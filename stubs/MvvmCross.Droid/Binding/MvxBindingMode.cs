@@ -1,0 +1,12 @@
+// Stands in for MvvmCross.Binding's MvxBindingMode: which way a binding carries values.
+namespace MvvmCross.Binding
+{
+	public enum MvxBindingMode
+	{
+		Default,
+		TwoWay,
+		OneWay,
+		OneTime,
+		OneWayToSource
+	}
+}
