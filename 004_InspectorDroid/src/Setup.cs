@@ -1,4 +1,5 @@
 using Android.Content;
+using Com.OneSignal;
 using Common.Interfaces;
 using Inspector.Core;
 using Inspector.Core.Interfaces;
@@ -50,6 +51,16 @@ namespace Inspector.Droid
             Mvx.ConstructAndRegisterSingleton<ILocaleService, LocaleServiceAndroid>();
             Mvx.ConstructAndRegisterSingleton<IAnalyticService, AnalyticServiceAndroid>();
             Mvx.ConstructAndRegisterSingleton<IPopUpController, PopUpController>();
+        }
+
+        /// <summary>
+        /// The push service exists once the app is built: OneSignal hands it the device's id, which
+        /// it sends to the server after a login.
+        /// </summary>
+        protected override void InitializeLastChance()
+        {
+            base.InitializeLastChance();
+            OneSignal.Current.IdsAvailable((playerId, pushToken) => Mvx.Resolve<IPushService>().KeepDeviceId(playerId));
         }
 
         protected override IMvxViewPresenter CreateViewPresenter()

@@ -1,7 +1,9 @@
 // Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, the
-// device gets a player id, and a host can deliver a notification tap through OneSignal.Current.
+// device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it), and a host
+// can deliver a notification tap through OneSignal.Current.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Com.OneSignal.Abstractions
 {
@@ -99,7 +101,21 @@ namespace Com.OneSignal.Abstractions
 
 		public bool Subscribed { get; private set; } = true;
 
-		public string PlayerId { get; } = Guid.NewGuid().ToString();
+		public string PlayerId { get; } = KeptPlayerId();
+
+		static string KeptPlayerId()
+		{
+			var file = Path.Combine(Environment.GetEnvironmentVariable("INSPECTOR_DEVICE_HOME") ?? "device-home", "onesignal-player-id");
+			if (File.Exists(file))
+			{
+				return File.ReadAllText(file).Trim();
+			}
+
+			var id = Guid.NewGuid().ToString();
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+			File.WriteAllText(file, id);
+			return id;
+		}
 
 		public IDictionary<string, string> Tags { get; } = new Dictionary<string, string>();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -16,7 +17,7 @@ namespace Inspector.Tests.Server
 	/// as a child process on a free loopback port with a temp database, for one test class
 	/// (IClassFixture&lt;ServerFixture&gt;). BaseUrl is what INSPECTOR_SERVER_URL should hold; Dispose stops it.
 	/// </summary>
-	public sealed class ServerFixture : IDisposable
+	public class ServerFixture : IDisposable
 	{
 		public readonly string BaseUrl;
 		public readonly string DataBasePath;
@@ -24,7 +25,12 @@ namespace Inspector.Tests.Server
 		readonly StringBuilder output = new StringBuilder();
 		readonly Process process;
 
-		public ServerFixture()
+		public ServerFixture() : this(null)
+		{
+		}
+
+		/// <summary>Runs the server with these extra environment variables (its settings, e.g. INSPECTOR_SERVER_NEW_APP_VERSION_URL).</summary>
+		protected ServerFixture(IDictionary<string, string> environment)
 		{
 			var dll = FindServerDll();
 			var port = FreePort();
@@ -40,6 +46,8 @@ namespace Inspector.Tests.Server
 			foreach (var arg in new[] { dll, "--port", port.ToString(), "--db", DataBasePath })
 				start.ArgumentList.Add(arg);
 			start.Environment.Remove("ASPNETCORE_URLS");
+			foreach (var setting in environment ?? new Dictionary<string, string>())
+				start.Environment[setting.Key] = setting.Value;
 			process = new Process { StartInfo = start };
 			process.OutputDataReceived += (s, e) => Keep(e.Data);
 			process.ErrorDataReceived += (s, e) => Keep(e.Data);
