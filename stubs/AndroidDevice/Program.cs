@@ -11,6 +11,7 @@
 //   press <button text> | choose <n> | type <text>   answer the open dialog (item n as listed, from 0)
 //   photo <path>        the picture the next camera/gallery request gets
 //   click <view id name> taps a view of the screen (or of the open dialog), e.g. click btnStart
+//   drag <from> <to>    drags a row of the screen's drag list from one position to another
 //   back | menu <item id name> | wait | show | quit
 // Settings: INSPECTOR_DEVICE_HOME (the app's data folder, default ./device-home), INSPECTOR_SERVER_URL (the app's).
 using System;
@@ -252,13 +253,19 @@ namespace AndroidDevice
 					}
 
 					break;
+				case "drag":
+					var drag = rest.Split(' ');
+					var dragList = DeviceHost.TopActivity?.ContentFrame.Flatten().OfType<Com.Gartarex.Draglistview.DragListView>().FirstOrDefault(v => v.IsShown) ?? throw new HostError("no drag list shows");
+					if (drag.Length != 2 || !int.TryParse(drag[0], out var from) || !int.TryParse(drag[1], out var to) || !Com.Gartarex.Draglistview.DragListViewJava.Drag(dragList, from, to))
+						throw new HostError("cannot drag " + rest);
+					break;
 				case "wait":
 					Settle(WaitQuietMs, WaitTimeoutMs);
 					return;
 				case "show":
 					return;
 				default:
-					throw new HostError("unknown command " + parts[0] + " (set, do, press, choose, type, photo, click, back, menu, wait, show, quit)");
+					throw new HostError("unknown command " + parts[0] + " (set, do, press, choose, type, photo, click, drag, back, menu, wait, show, quit)");
 			}
 
 			Settle(StepQuietMs, StepTimeoutMs);
