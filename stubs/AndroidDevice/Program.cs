@@ -615,6 +615,10 @@ namespace AndroidDevice
 					{
 						commands.Add(property.Name);
 					}
+					else if (value is byte[] bytes)
+					{
+						text.Append("   " + property.Name + ": " + bytes.Length + " bytes\n");
+					}
 					else if (value != null && !IsSimple(value.GetType()) && value is IEnumerable list)
 					{
 						var items = list.Cast<object>().ToList();
