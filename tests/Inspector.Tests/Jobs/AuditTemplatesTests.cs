@@ -75,5 +75,42 @@ namespace Inspector.Tests.Jobs
 				Assert.Equal(new[] { "New block", "Fridges", "Cleanliness" }, AuditScreens.Names(AuditScreens.Last(text)));
 			}
 		}
+
+		[Fact]
+		public void ATemplateBoundToRolesAndUnboundKeepsTheBindingsLeftOnTheServer()
+		{
+			var open = new[] { "menu shopping", "do Audits[0].EditAuditCommand", "menu action_role_bindings" };
+			using var device = new Device(server);
+			var text = device.Run(AuditScreens.Register("roles@demo.example").Concat(open).Concat(new[]
+			{
+				"do Rows[1].SelectedCommand", "do Rows[2].SelectedCommand", "back", "menu action_role_bindings", "do Rows[2].SelectedCommand", "back",
+			}).ToArray());
+			Assert.Matches(@"\[0\] Selected=False[^\n]*\n *\[1\] Selected=True[^\n]*\n *\[2\] Selected=True", text);
+
+			// Roles are listed by name: Administrator, Manager, Staff. Manager stays bound, Staff was unbound again.
+			device.Run("show");
+			using var other = new Device(server);
+			var elsewhere = AuditScreens.Last(other.Run(new[] { "set Login roles@demo.example", "set Password secret1", "do LoginCommand" }.Concat(open).ToArray()));
+			Assert.Matches(@"\[0\] Selected=False[^\n]*\n *\[1\] Selected=True[^\n]*\n *\[2\] Selected=False", elsewhere);
+		}
+
+		[Fact]
+		public void ASharedTemplateOfAnotherOrganizationTypeIsTakenIntoTheOrganization()
+		{
+			using var device = new Device(server);
+			var text = device.Run(AuditScreens.Register("shared@demo.example").Concat(new[]
+			{
+				"menu shopping", "do ShowExternalAuditsCommand", "do Rows[0].LoadExternalAuditTemplatesCommand", "do Rows[1].LoadExternalAuditCommand",
+				"press OK", "back", "back", "do Audits[0].EditAuditCommand",
+			}).ToArray());
+
+			Assert.Contains("OrganizationType=\"Restaurant\"", text);
+			Assert.Contains("The external audit was successfully added", text);
+			var list = text.Substring(0, text.LastIndexOf("\n> "));
+			Assert.Equal(new[] { "Opening", "Sales floor" }, AuditScreens.Names(AuditScreens.Last(list)));
+			var edit = AuditScreens.Last(text);
+			Assert.Contains("Name: \"Opening\"", edit);
+			Assert.NotEmpty(AuditScreens.Names(edit));
+		}
 	}
 }
