@@ -20,9 +20,6 @@ namespace Android.App
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public string Theme { get; set; }
-		public bool Debuggable { get; set; }
-		public bool AllowBackup { get; set; }
-		public bool LargeHeap { get; set; }
 		public string Name { get; set; }
 	}
 
@@ -38,20 +35,7 @@ namespace Android.App
 		public string Theme { get; set; }
 		public string Icon { get; set; }
 		public string Name { get; set; }
-		public bool Exported { get; set; }
-		public bool ExcludeFromRecents { get; set; }
-		public bool ClearTaskOnLaunch { get; set; }
 		public ScreenOrientation ScreenOrientation { get; set; }
-		public ConfigChanges ConfigurationChanges { get; set; }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class IntentFilterAttribute : Attribute
-	{
-		public IntentFilterAttribute(string[] actions) { Actions = actions; }
-		public string[] Actions { get; }
-		public string[] Categories { get; set; }
-		public string DataScheme { get; set; }
 	}
 
 	public enum Result
@@ -96,10 +80,6 @@ namespace Android.App
 		}
 
 		public virtual void OnTerminate()
-		{
-		}
-
-		public virtual void OnLowMemory()
 		{
 		}
 
@@ -156,8 +136,6 @@ namespace Android.App
 		{
 		}
 
-		public virtual void SetTheme(int resid) => ThemeResId = resid;
-
 		public int ThemeResId { get; private set; }
 	}
 
@@ -187,8 +165,6 @@ namespace Android.App
 		public bool IsFinishing { get; private set; }
 
 		public bool IsDestroyed => State == ActivityState.Destroyed;
-
-		public bool IsChangingConfigurations => false;
 
 		/// <summary>The activity that asked for a result from this one, and the request code.</summary>
 		internal Activity ResultTarget { get; set; }
@@ -338,8 +314,6 @@ namespace Android.App
 			DeviceHost.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
 		}
 
-		public Permission CheckSelfPermission(string permission) => Permission.Granted;
-
 		public virtual void InvalidateOptionsMenu()
 		{
 			if (OptionsMenu != null)
@@ -401,10 +375,6 @@ namespace Android.App
 			Application?.Dispatch(c => c.OnActivitySaveInstanceState(this, outState));
 		}
 
-		protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)
-		{
-		}
-
 		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
 		{
 		}
@@ -433,10 +403,6 @@ namespace Android.App
 		}
 
 		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
-		{
-		}
-
-		public virtual void OnLowMemory()
 		{
 		}
 
@@ -503,13 +469,9 @@ namespace Android.App
 
 		public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 
-		public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
-
 		public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
 		public void PerformBackPressed() => OnBackPressed();
-
-		public void PerformConfigurationChanged(Configuration newConfig) => OnConfigurationChanged(newConfig);
 
 		/// <summary>Builds the options menu (OnCreateOptionsMenu, then OnPrepareOptionsMenu) and keeps it.</summary>
 		public IMenu PerformCreateOptionsMenu()
@@ -539,9 +501,6 @@ namespace Android.App
 			var item = OptionsMenu?.FindItem(itemId) ?? new MenuItemImpl(itemId, 0, 0, null);
 			return OnOptionsItemSelected(item);
 		}
-
-		public void PerformRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-			=> OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
 		internal void DispatchFragments(FragmentState state)
 		{

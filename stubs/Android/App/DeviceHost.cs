@@ -82,8 +82,6 @@ namespace Android.App
 		/// <summary>Intents for other apps (no activity class): a browser URL, a mail, ...</summary>
 		public static IList<Intent> ExternalIntents => externalIntents;
 
-		public static IList<Intent> Broadcasts => broadcasts;
-
 		/// <summary>Raised (on the UI thread) whenever an activity is started or finished.</summary>
 		public static event Action<Activity> ActivityChanged;
 

@@ -55,10 +55,6 @@ namespace Android.App
 
 		public void SetCancelable(bool flag) => Cancelable = flag;
 
-		public void SetCanceledOnTouchOutside(bool cancel)
-		{
-		}
-
 		public virtual void SetContentView(View view)
 		{
 			content = content ?? new FrameLayout(Context);
@@ -205,25 +201,6 @@ namespace Android.App
 			SingleChoice = singleChoice;
 		}
 
-		/// <summary>The button of a kind (a view whose click presses it), or null when not set.</summary>
-		public Button GetButton(int whichButton)
-		{
-			var kind = (DialogButtonType)whichButton;
-			if (!buttons.ContainsKey(kind))
-			{
-				return null;
-			}
-
-			if (!buttonViews.TryGetValue(kind, out var view))
-			{
-				view = new Button(Context) { Text = buttons[kind].Text };
-				view.Click += (sender, e) => Press(kind);
-				buttonViews[kind] = view;
-			}
-
-			return view;
-		}
-
 		/// <summary>Host entry: presses a button; its handler runs, then the dialog closes.</summary>
 		public bool Press(DialogButtonType whichButton)
 		{
@@ -338,9 +315,6 @@ namespace Android.App
 
 			public Builder SetItems(int itemsId, EventHandler<DialogClickEventArgs> handler) => SetItems(context.Resources.GetStringArray(itemsId), handler);
 
-			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
-				=> Step(d => d.SetItems(items, handler, null, checkedItem, true));
-
 			public virtual AlertDialog Create()
 			{
 				var dialog = new AlertDialog(context);
@@ -385,8 +359,6 @@ namespace Android.App
 		public int Progress { get; set; }
 
 		public ProgressDialogStyle Style { get; private set; }
-
-		public void SetProgressStyle(ProgressDialogStyle style) => Style = style;
 
 		public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false, false);
 

@@ -59,19 +59,11 @@ namespace Android.App
 
 		public bool IsVisible => IsAdded && !IsHidden && View != null;
 
-		public bool IsResumed => LifeState == FragmentState.Resumed;
-
-		public bool RetainInstance { get; set; }
-
 		public bool HasOptionsMenu { get; private set; }
-
-		public bool UserVisibleHint { get; set; } = true;
 
 		public Android.Content.Context Context => HostActivity;
 
 		public Resources Resources => HostActivity?.Resources ?? DeviceHost.DeviceContext.Resources;
-
-		public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
 
 		public string GetString(int resId) => Resources.GetString(resId);
 
@@ -541,8 +533,6 @@ namespace Android.App
 			return true;
 		}
 
-		public void PopBackStack() => DeviceHost.Post(() => PopBackStackImmediate());
-
 		internal void DispatchState(FragmentState state)
 		{
 			hostState = state;
@@ -612,8 +602,6 @@ namespace Android.App
 			ExitAnimation = exit;
 		}
 
-		public bool IsAddToBackStackAllowed => true;
-
 		public bool IsEmpty => Operations.Count == 0;
 
 		public int Commit()
@@ -635,8 +623,6 @@ namespace Android.App
 			Commit();
 			manager.ExecutePendingTransactions();
 		}
-
-		public void CommitNowAllowingStateLoss() => CommitNow();
 	}
 
 	[Register("android/app/Fragment", DoNotGenerateAcw = true)]
@@ -665,8 +651,6 @@ namespace Android.App
 		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
 		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
-
-		public Fragment FindFragmentByTag(string tag) => FindByTag(tag) as Fragment;
 
 		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
 	}
@@ -755,8 +739,6 @@ namespace Android.App
 			SetAnimations(enter, exit);
 			return this;
 		}
-
-		public FragmentTransaction SetTransition(int transit) => this;
 	}
 
 	[Register("android/app/DialogFragment", DoNotGenerateAcw = true)]
@@ -795,8 +777,6 @@ namespace Android.App
 		}
 
 		public virtual void Dismiss() => DismissInternal();
-
-		public virtual void DismissAllowingStateLoss() => DismissInternal();
 
 		void DismissInternal()
 		{

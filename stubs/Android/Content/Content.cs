@@ -16,10 +16,6 @@ namespace Android.Content
 	public abstract class Context : Java.Lang.Object
 	{
 		public const string LayoutInflaterService = "layout_inflater";
-		public const string InputMethodService = "input_method";
-		public const string ConnectivityService = "connectivity";
-		public const string NotificationService = "notification";
-		public const string WindowService = "window";
 
 		protected Context()
 		{
@@ -44,8 +40,6 @@ namespace Android.Content
 		public string GetString(int resId) => Resources.GetString(resId);
 
 		public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
-
-		public virtual void SendBroadcast(Intent intent) => DeviceHost.Broadcast(intent);
 	}
 
 	/// <summary>The device's own context: resources, services and activity starts.</summary>
@@ -80,8 +74,6 @@ namespace Android.Content
 		protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
-
-		public Context BaseContext => baseContext;
 
 		protected virtual void AttachBaseContext(Context @base)
 		{
@@ -149,14 +141,7 @@ namespace Android.Content
 	{
 		public const string ActionMain = "android.intent.action.MAIN";
 		public const string ActionView = "android.intent.action.VIEW";
-		public const string ActionSend = "android.intent.action.SEND";
-		public const string ActionPick = "android.intent.action.PICK";
-		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-		public const string CategoryDefault = "android.intent.category.DEFAULT";
-		public const string ExtraText = "android.intent.extra.TEXT";
-		public const string ExtraSubject = "android.intent.extra.SUBJECT";
-		public const string ExtraEmail = "android.intent.extra.EMAIL";
 
 		readonly List<string> categories = new List<string>();
 
@@ -204,31 +189,11 @@ namespace Android.Content
 
 		public ActivityFlags Flags { get; set; }
 
-		public ICollection<string> Categories => categories;
-
 		public Bundle Extras { get; private set; }
 
 		public Intent SetAction(string action)
 		{
 			Action = action;
-			return this;
-		}
-
-		public Intent SetData(Android.Net.Uri data)
-		{
-			Data = data;
-			return this;
-		}
-
-		public Intent SetType(string type)
-		{
-			Type = type;
-			return this;
-		}
-
-		public Intent SetClass(Context packageContext, Type type)
-		{
-			ComponentType = type;
 			return this;
 		}
 
@@ -249,8 +214,6 @@ namespace Android.Content
 			categories.Add(category);
 			return this;
 		}
-
-		public bool HasCategory(string category) => categories.Contains(category);
 
 		Bundle EnsureExtras() => Extras ?? (Extras = new Bundle());
 
@@ -290,29 +253,9 @@ namespace Android.Content
 			return this;
 		}
 
-		public Intent PutExtras(Bundle extras)
-		{
-			EnsureExtras().PutAll(extras);
-			return this;
-		}
-
-		public bool HasExtra(string name) => Extras != null && Extras.ContainsKey(name);
-
 		public string GetStringExtra(string name) => Extras?.GetString(name);
 
-		public string[] GetStringArrayExtra(string name) => Extras?.GetStringArray(name);
-
-		public int GetIntExtra(string name, int defaultValue) => Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
-
-		public long GetLongExtra(string name, long defaultValue) => Extras == null ? defaultValue : Extras.GetLong(name, defaultValue);
-
-		public bool GetBooleanExtra(string name, bool defaultValue) => Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);
-
-		public Bundle GetBundleExtra(string name) => Extras?.GetBundle(name);
-
 		public void RemoveExtra(string name) => Extras?.Remove(name);
-
-		public static Intent CreateChooser(Intent target, string title) => target;
 
 		public override string ToString()
 		{
@@ -413,8 +356,6 @@ namespace Android.Content.Res
 	{
 		public Java.Util.Locale Locale { get; set; } = new Java.Util.Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
 		public Android.Content.Res.Orientation Orientation { get; set; } = Android.Content.Res.Orientation.Portrait;
-		public int ScreenWidthDp { get; set; } = 360;
-		public int ScreenHeightDp { get; set; } = 640;
 	}
 
 	public enum Orientation
@@ -440,8 +381,6 @@ namespace Android.Content.Res
 			return JavaFormat.Format(GetString(id), formatArgs.Select(a => (object)a?.ToString()).ToArray());
 		}
 
-		public string GetText(int id) => GetString(id);
-
 		public string[] GetStringArray(int id) => ResourceTable.GetStringArray(id);
 
 		public Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(ResourceTable.GetColor(id));
@@ -454,21 +393,11 @@ namespace Android.Content.Res
 
 		public float GetDimension(int id) => ResourceTable.GetDimension(id, DisplayMetrics.Density);
 
-		public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
-
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.ResourceDrawable(id);
 
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Resources.Theme theme) => GetDrawable(id);
 
 		public int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.GetIdentifier(name, defType);
-
-		public string GetResourceEntryName(int id) => ResourceTable.Lookup(id)?.Value;
-
-		public string GetResourceName(int id)
-		{
-			var entry = ResourceTable.Lookup(id);
-			return entry == null ? null : DeviceHost.PackageName + ":" + entry.Value.Key + "/" + entry.Value.Value;
-		}
 
 		public sealed class Theme : Java.Lang.Object
 		{
@@ -519,10 +448,6 @@ namespace Java.Util
 
 		public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
 
-		public string Language => culture.TwoLetterISOLanguageName;
-
-		public string Country => culture.Name.Contains('-') ? culture.Name.Substring(culture.Name.IndexOf('-') + 1) : string.Empty;
-
 		public override string ToString() => culture.Name.Replace('-', '_');
 	}
 }
@@ -537,10 +462,6 @@ namespace Android.Net
 		Uri(string value) { this.value = value; }
 
 		public static Uri Parse(string uriString) => new Uri(uriString);
-
-		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
-
-		public string Scheme => value.Contains(':') ? value.Substring(0, value.IndexOf(':')) : null;
 
 		public string Path => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.AbsolutePath : value;
 
@@ -572,12 +493,6 @@ namespace Java.IO
 		public string Name => System.IO.Path.GetFileName(AbsolutePath);
 
 		public bool Exists() => System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
-
-		public bool Mkdirs()
-		{
-			System.IO.Directory.CreateDirectory(AbsolutePath);
-			return true;
-		}
 
 		public bool Delete()
 		{

@@ -22,7 +22,6 @@ namespace Android.Graphics
 		public Color(int r, int g, int b, int a) : this((byte)r, (byte)g, (byte)b, (byte)a) { }
 
 		public byte A => (byte)((argb >> 24) & 0xff);
-		public byte R => (byte)((argb >> 16) & 0xff);
 		public byte G => (byte)((argb >> 8) & 0xff);
 		public byte B => (byte)(argb & 0xff);
 
@@ -31,13 +30,6 @@ namespace Android.Graphics
 		public static Color Black => new Color(unchecked((int)0xff000000));
 		public static Color White => new Color(unchecked((int)0xffffffff));
 		public static Color Gray => new Color(unchecked((int)0xff888888));
-		public static Color LightGray => new Color(unchecked((int)0xffcccccc));
-		public static Color DarkGray => new Color(unchecked((int)0xff444444));
-		public static Color Red => new Color(unchecked((int)0xffff0000));
-		public static Color Green => new Color(unchecked((int)0xff00ff00));
-		public static Color Blue => new Color(unchecked((int)0xff0000ff));
-		public static Color Yellow => new Color(unchecked((int)0xffffff00));
-		public static Color Transparent => new Color(0);
 
 		public static Color ParseColor(string colorString)
 		{
@@ -56,8 +48,6 @@ namespace Android.Graphics
 		}
 
 		public static int Argb(int alpha, int red, int green, int blue) => (alpha << 24) | (red << 16) | (green << 8) | blue;
-
-		public static int Rgb(int red, int green, int blue) => Argb(255, red, green, blue);
 
 		public bool Equals(Color other) => argb == other.argb;
 
@@ -96,8 +86,6 @@ namespace Android.Graphics
 
 		public bool IsRecycled { get; private set; }
 
-		public void Recycle() => IsRecycled = true;
-
 		public static Bitmap CreateBitmap(int width, int height, Config config)
 		{
 			if (width <= 0 || height <= 0)
@@ -108,19 +96,6 @@ namespace Android.Graphics
 			return new Bitmap(width, height, config, null);
 		}
 
-		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight, src.GetConfig, src.Data);
-
-		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
-		{
-			if (Data == null)
-			{
-				return false;
-			}
-
-			stream.Write(Data, 0, Data.Length);
-			return true;
-		}
-
 		public sealed class Config : Java.Lang.Object
 		{
 			Config(string name) { Name = name; }
@@ -128,8 +103,6 @@ namespace Android.Graphics
 			public string Name { get; }
 
 			public static Config Argb8888 { get; } = new Config("ARGB_8888");
-			public static Config Rgb565 { get; } = new Config("RGB_565");
-			public static Config Alpha8 { get; } = new Config("ALPHA_8");
 
 			public override string ToString() => Name;
 		}
@@ -139,10 +112,6 @@ namespace Android.Graphics
 			CompressFormat(string name) { Name = name; }
 
 			public string Name { get; }
-
-			public static CompressFormat Jpeg { get; } = new CompressFormat("JPEG");
-			public static CompressFormat Png { get; } = new CompressFormat("PNG");
-			public static CompressFormat Webp { get; } = new CompressFormat("WEBP");
 		}
 	}
 
@@ -264,8 +233,6 @@ namespace Android.Graphics
 		public Canvas(Bitmap bitmap) { Bitmap = bitmap; }
 
 		public Bitmap Bitmap { get; }
-
-		public void DrawColor(Color color) { }
 	}
 
 	public static class PorterDuff
@@ -278,7 +245,6 @@ namespace Android.Graphics
 
 			public static Mode SrcIn { get; } = new Mode("SRC_IN");
 			public static Mode SrcAtop { get; } = new Mode("SRC_ATOP");
-			public static Mode Multiply { get; } = new Mode("MULTIPLY");
 			public static Mode Clear { get; } = new Mode("CLEAR");
 		}
 	}
@@ -302,8 +268,6 @@ namespace Android.Graphics.Drawables
 		public virtual Drawable Mutate() => this;
 
 		public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color;
-
-		public void ClearColorFilter() => ColorFilter = null;
 
 		public int Alpha { get; set; } = 255;
 

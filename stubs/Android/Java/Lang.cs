@@ -164,8 +164,6 @@ namespace Java.Lang
 
 		public Boolean(bool value) { this.value = value; }
 
-		public bool BooleanValue() => value;
-
 		public override string ToString() => value ? "true" : "false";
 
 		public override bool Equals(object obj) => obj is Boolean other && other.value == value;

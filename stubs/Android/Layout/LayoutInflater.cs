@@ -106,9 +106,6 @@ namespace Android.Util
 	{
 		public float Density { get; set; } = 2;
 		public float ScaledDensity { get; set; } = 2;
-		public int WidthPixels { get; set; } = 720;
-		public int HeightPixels { get; set; } = 1280;
-		public int DensityDpi { get; set; } = 320;
 	}
 
 	public enum ComplexUnitType
@@ -118,20 +115,11 @@ namespace Android.Util
 		Sp = 2,
 	}
 
-	public static class TypedValue
-	{
-		public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
-			=> unit == ComplexUnitType.Px ? value : value * (unit == ComplexUnitType.Sp ? metrics.ScaledDensity : metrics.Density);
-	}
-
 	/// <summary>Android log: written to standard error.</summary>
 	public static class Log
 	{
 		public static int Debug(string tag, string msg) => Write("D", tag, msg);
-		public static int Info(string tag, string msg) => Write("I", tag, msg);
-		public static int Warn(string tag, string msg) => Write("W", tag, msg);
 		public static int Error(string tag, string msg) => Write("E", tag, msg);
-		public static int Verbose(string tag, string msg) => Write("V", tag, msg);
 
 		static int Write(string level, string tag, string msg)
 		{
@@ -733,12 +721,7 @@ namespace Android
 			public const int Content = 16908290;
 			public const int List = 16908298;
 			public const int Empty = 16908292;
-			public const int Text1 = 16908308;
-			public const int Text2 = 16908309;
 			public const int Title = 16908310;
-			public const int Button1 = 16908313;
-			public const int Button2 = 16908314;
-			public const int Button3 = 16908315;
 			public const int Message = 16908299;
 			public const int Edit = 16908291;
 			public const int Icon = 16908294;
@@ -747,11 +730,6 @@ namespace Android
 
 		public sealed class Layout
 		{
-			public const int SimpleListItem1 = 17367043;
-			public const int SimpleListItem2 = 17367044;
-			public const int SimpleSpinnerItem = 17367048;
-			public const int SimpleSpinnerDropDownItem = 17367049;
-			public const int SimpleDropDownItem1Line = 17367050;
 		}
 
 		public sealed class String

@@ -48,12 +48,6 @@ namespace Microsoft.AppCenter.Analytics
 		static readonly List<KeyValuePair<string, IDictionary<string, string>>> events = new List<KeyValuePair<string, IDictionary<string, string>>>();
 
 		public static IReadOnlyList<KeyValuePair<string, IDictionary<string, string>>> Events => events;
-
-		public static void TrackEvent(string name, IDictionary<string, string> properties = null)
-		{
-			events.Add(new KeyValuePair<string, IDictionary<string, string>>(name, properties));
-			AppCenter.Log("event " + name);
-		}
 	}
 }
 
@@ -65,8 +59,6 @@ namespace Microsoft.AppCenter.Crashes
 	public static class Crashes
 	{
 		static readonly List<Exception> errors = new List<Exception>();
-
-		public static IReadOnlyList<Exception> Errors => errors;
 
 		public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
 		{

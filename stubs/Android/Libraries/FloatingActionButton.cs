@@ -29,10 +29,6 @@ namespace com.refractored.fab
 
 		public void Hide(bool animate) => Visibility = ViewStates.Invisible;
 
-		public void AttachToListView(ListView listView) => AttachedTo = listView;
-
 		public void AttachToRecyclerView(Android.Support.V7.Widget.RecyclerView recyclerView) => AttachedTo = recyclerView;
-
-		public void AttachToScrollView(ScrollView scrollView) => AttachedTo = scrollView;
 	}
 }

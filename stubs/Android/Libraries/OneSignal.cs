@@ -31,7 +31,6 @@ namespace Com.OneSignal.Abstractions
 	public sealed class OSNotification
 	{
 		public OSNotificationPayload payload;
-		public bool isAppInFocus;
 		public bool shown;
 	}
 
@@ -43,7 +42,6 @@ namespace Com.OneSignal.Abstractions
 
 	public sealed class OSNotificationAction
 	{
-		public string actionID;
 		public OSNotificationActionType type;
 	}
 
@@ -77,14 +75,6 @@ namespace Com.OneSignal.Abstractions
 			owner.Opened = handler;
 			return this;
 		}
-
-		public Builder HandleNotificationReceived(NotificationReceived handler)
-		{
-			owner.Received = handler;
-			return this;
-		}
-
-		public Builder InFocusDisplaying(OSInFocusDisplayOption display) => this;
 
 		public void EndInit() => owner.Initialized = true;
 	}
@@ -128,18 +118,6 @@ namespace Com.OneSignal.Abstractions
 		public void SendTag(string key, string value) => Tags[key] = value;
 
 		public void DeleteTag(string key) => Tags.Remove(key);
-
-		/// <summary>Host entry: a notification arrives (received handler) and the user taps it (opened handler).</summary>
-		public void DeliverAndOpen(string title, string body, Dictionary<string, object> data = null)
-		{
-			var notification = new OSNotification
-			{
-				payload = new OSNotificationPayload { notificationID = Guid.NewGuid().ToString(), title = title, body = body, additionalData = data },
-				shown = true,
-			};
-			Received?.Invoke(notification);
-			Opened?.Invoke(new OSNotificationOpenedResult { notification = notification, action = new OSNotificationAction { type = OSNotificationActionType.Opened } });
-		}
 	}
 }
 

@@ -22,8 +22,6 @@ namespace Android.OS
 			PutAll(other);
 		}
 
-		public ICollection<string> KeySet() => values.Keys.ToList();
-
 		public int Size() => values.Count;
 
 		public bool IsEmpty => values.Count == 0;
@@ -77,16 +75,8 @@ namespace Android.OS
 		public void PutBoolean(string key, bool value) => values[key] = value;
 		public bool GetBoolean(string key) => Read(key, false);
 		public bool GetBoolean(string key, bool defaultValue) => Read(key, defaultValue);
-		public void PutDouble(string key, double value) => values[key] = value;
-		public double GetDouble(string key) => Read(key, 0d);
-		public void PutFloat(string key, float value) => values[key] = value;
-		public float GetFloat(string key) => Read(key, 0f);
 		public void PutBundle(string key, Bundle value) => values[key] = value;
 		public Bundle GetBundle(string key) => Read<Bundle>(key, null);
-		public void PutParcelable(string key, IParcelable value) => values[key] = value;
-		public IParcelable GetParcelable(string key) => Read<IParcelable>(key, null);
-		public void PutIntArray(string key, int[] value) => values[key] = value;
-		public int[] GetIntArray(string key) => Read<int[]>(key, null);
 
 		public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(p => p.Key + "=" + p.Value)) + "}]";
 	}
@@ -120,16 +110,12 @@ namespace Android.OS
 
 	public static class Build
 	{
-		public static string Manufacturer => "Stand-in";
-		public static string Model => "Console device";
 		public static string Device => "console";
-		public static string Brand => "generic";
 
 		public static class VERSION
 		{
 			public static BuildVersionCodes SdkInt => BuildVersionCodes.OMr1;
 			public static string Release => "8.1.0";
-			public static int Sdk => (int)SdkInt;
 		}
 	}
 
@@ -138,8 +124,6 @@ namespace Android.OS
 		/// <summary>Milliseconds since the machine started, as the Android call gives.</summary>
 		public static long ElapsedRealtime() => Environment.TickCount64;
 
-		public static long UptimeMillis() => Environment.TickCount64;
-
 		public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
 	}
 
@@ -147,10 +131,6 @@ namespace Android.OS
 	public sealed class Looper : Java.Lang.Object
 	{
 		static readonly Looper main = new Looper();
-
-		public static Looper MainLooper => main;
-
-		public static Looper MyLooper() => DeviceHost.IsUiThread ? main : null;
 
 		public Java.Lang.Thread Thread => null;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Android.Runtime API of Xamarin.Android (JNIEnv, JValue, Register/Preserve attributes,
+// Stand-in for the Android.Runtime API of Xamarin.Android (JNIEnv, JValue, Register/GeneratedEnum attributes,
 // handle ownership), working against the in-process handle table of JavaInterop.cs.
 using System;
 using Java.Interop;
@@ -35,14 +35,6 @@ namespace Android.Runtime
 		public string Signature { get; set; }
 		public string Connector { get; set; }
 		public bool DoNotGenerateAcw { get; set; }
-		public int ApiSince { get; set; }
-	}
-
-	[AttributeUsage(AttributeTargets.All)]
-	public sealed class PreserveAttribute : Attribute
-	{
-		public bool AllMembers;
-		public bool Conditional;
 	}
 
 	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

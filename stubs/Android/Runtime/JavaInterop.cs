@@ -20,7 +20,6 @@ namespace Java.Interop
 	{
 		public JniObjectReference(IntPtr handle) { Handle = handle; }
 		public IntPtr Handle { get; }
-		public bool IsValid => Handle != IntPtr.Zero;
 	}
 
 	/// <summary>One JNI argument; read back by the method signature.</summary>
@@ -100,9 +99,6 @@ namespace Java.Interop
 
 		public bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgumentList parameters)
 			=> Call(encodedMember, self, parameters) is bool b && b;
-
-		public int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgumentList parameters)
-			=> Call(encodedMember, self, parameters) is int i ? i : 0;
 
 		public JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentList parameters)
 			=> new JniObjectReference(JavaPeers.ToHandle(Call(encodedMember, self, parameters)));
@@ -208,9 +204,6 @@ namespace Java.Interop
 		{
 			JavaLibraries.Register(javaClasses);
 		}
-
-		/// <summary>Java-side class bodies, keyed by JNI class name (e.g. "com/example/Widget").</summary>
-		public static IDictionary<string, JavaClass> JavaClasses => javaClasses;
 
 		static IntPtr Next() => new IntPtr(System.Threading.Interlocked.Increment(ref next) * 8);
 

@@ -45,8 +45,6 @@ namespace Android.Support.V4.App
 
 		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
 
-		public Fragment FindFragmentByTag(string tag) => FindByTag(tag) as Fragment;
-
 		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
 	}
 
@@ -134,8 +132,6 @@ namespace Android.Support.V4.App
 			SetAnimations(enter, exit);
 			return this;
 		}
-
-		public FragmentTransaction SetTransition(int transit) => this;
 	}
 
 	[Register("android/support/v4/app/FragmentActivity", DoNotGenerateAcw = true)]
@@ -176,27 +172,11 @@ namespace Android.Support.V4.App
 			base.OnBackPressed();
 		}
 	}
-
-	public static class ActivityCompat
-	{
-		public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
-
-		public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
-	}
 }
 
 namespace Android.Support.V4.Content
 {
 	using View = Android.Views.View;
-
-	public static class ContextCompat
-	{
-		public static Android.Graphics.Color GetColor(Context context, int id) => context.Resources.GetColor(id);
-
-		public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
-
-		public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) => Android.Content.PM.Permission.Granted;
-	}
 }
 
 namespace Android.Support.V4.View
@@ -225,10 +205,6 @@ namespace Android.Support.V4.Widget
 		public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 		protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public const int LockModeUnlocked = 0;
-		public const int LockModeLockedClosed = 1;
-		public const int LockModeLockedOpen = 2;
-
 		public interface IDrawerListener : IJavaObject
 		{
 			void OnDrawerClosed(View drawerView);
@@ -239,20 +215,7 @@ namespace Android.Support.V4.Widget
 
 		public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
 
-		public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
-
-		public void SetDrawerListener(IDrawerListener listener)
-		{
-			listeners.Clear();
-			if (listener != null)
-			{
-				listeners.Add(listener);
-			}
-		}
-
 		public int DrawerLockMode { get; private set; }
-
-		public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
 
 		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
 
@@ -369,13 +332,6 @@ namespace Android.Support.V4.Widget
 		public bool Refreshing { get; set; }
 
 		public event EventHandler Refresh;
-
-		/// <summary>Host entry: the pull-down gesture.</summary>
-		public void PerformRefresh()
-		{
-			Refreshing = true;
-			Refresh?.Invoke(this, EventArgs.Empty);
-		}
 	}
 
 	[Register("android/support/v4/widget/NestedScrollView", DoNotGenerateAcw = true)]
@@ -453,13 +409,6 @@ namespace Android.Support.V7.View
 			callback.OnDestroyActionMode(this);
 			finished(this);
 		}
-
-		/// <summary>Host entry: taps an item of the action mode's menu.</summary>
-		public bool PerformItemClicked(int itemId)
-		{
-			var item = menu.FindItem(itemId);
-			return item != null && callback.OnActionItemClicked(this, item);
-		}
 	}
 }
 
@@ -517,14 +466,6 @@ namespace Android.Support.V7.App
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
 
 		public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
-
-		public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitleEnabled = showTitle;
-
-		public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
-
-		public void SetHomeAsUpIndicator(int resId)
-		{
-		}
 
 		public void SetTitle(int resId) => Title = toolbar?.Context?.GetString(resId);
 
@@ -589,8 +530,6 @@ namespace Android.Support.V7.App
 			SupportActionMode = mode;
 			return mode;
 		}
-
-		public void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
 
 		/// <summary>The Up button: finishes this activity.</summary>
 		public virtual bool OnSupportNavigateUp()
@@ -736,33 +675,6 @@ namespace Android.Support.V7.Widget
 		/// <summary>What the navigation button does when no NavigationClick handler is set (action bar, drawer toggle).</summary>
 		internal Action NavigationAction { get; set; }
 
-		/// <summary>Host entry: taps the navigation (Up / drawer) button.</summary>
-		public void PerformNavigationClick()
-		{
-			if (NavigationClick != null)
-			{
-				NavigationClick(this, EventArgs.Empty);
-			}
-			else
-			{
-				NavigationAction?.Invoke();
-			}
-		}
-
-		/// <summary>Host entry: taps an item of the toolbar's own menu.</summary>
-		public bool PerformMenuItemClick(int itemId)
-		{
-			var item = Menu.FindItem(itemId);
-			if (item == null)
-			{
-				return false;
-			}
-
-			var args = new MenuItemClickEventArgs(false, item);
-			MenuItemClick?.Invoke(this, args);
-			return args.Handled;
-		}
-
 		public class MenuItemClickEventArgs : EventArgs
 		{
 			public MenuItemClickEventArgs(bool handled, IMenuItem item)
@@ -898,10 +810,6 @@ namespace Android.Support.Design.Widget
 
 		public IMenu Menu { get; } = new MenuBuilder();
 
-		public int HeaderCount => headers.Count;
-
-		public Android.Views.View GetHeaderView(int index) => headers[index];
-
 		public Android.Views.View InflateHeaderView(int res)
 		{
 			var view = LayoutInflater.From(Context).Inflate(res, this, false);
@@ -911,17 +819,6 @@ namespace Android.Support.Design.Widget
 		}
 
 		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
-
-		public void SetCheckedItem(int id)
-		{
-			foreach (var item in AllItems(Menu))
-			{
-				if (item.IsCheckable || item.ItemId == id)
-				{
-					item.SetChecked(item.ItemId == id);
-				}
-			}
-		}
 
 		static IEnumerable<IMenuItem> AllItems(IMenu menu)
 		{
@@ -943,8 +840,6 @@ namespace Android.Support.Design.Widget
 		{
 			bool OnNavigationItemSelected(IMenuItem menuItem);
 		}
-
-		public void SetNavigationItemSelectedListener(IOnNavigationItemSelectedListener listener) => this.listener = listener;
 
 		public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
@@ -997,8 +892,6 @@ namespace Android.Support.Design.Widget
 		public string Hint { get; set; }
 
 		public string Error { get; set; }
-
-		public bool ErrorEnabled { get; set; }
 	}
 
 	[Register("android/support/design/widget/TextInputEditText", DoNotGenerateAcw = true)]

@@ -33,8 +33,6 @@ namespace Android.Support.V7.Widget
 		public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 		protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public virtual Adapter GetAdapter() => adapter;
-
 		public virtual void SetAdapter(Adapter newAdapter)
 		{
 			if (adapter == newAdapter)
@@ -58,10 +56,6 @@ namespace Android.Support.V7.Widget
 			Rebind();
 		}
 
-		public void SwapAdapter(Adapter newAdapter, bool removeAndRecycleExistingViews) => SetAdapter(newAdapter);
-
-		public virtual LayoutManager GetLayoutManager() => layoutManager;
-
 		public virtual void SetLayoutManager(LayoutManager layout)
 		{
 			layoutManager = layout;
@@ -72,46 +66,15 @@ namespace Android.Support.V7.Widget
 
 		public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
 
-		public IReadOnlyList<ItemDecoration> ItemDecorations => decorations;
-
 		public virtual void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
 
-		public virtual void RemoveItemDecoration(ItemDecoration decor) => decorations.Remove(decor);
-
-		public virtual void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
-
-		public virtual void RemoveOnScrollListener(OnScrollListener listener) => scrollListeners.Remove(listener);
-
-		public virtual void AddOnItemTouchListener(IOnItemTouchListener listener) => touchListeners.Add(listener);
-
-		public virtual void RemoveOnItemTouchListener(IOnItemTouchListener listener) => touchListeners.Remove(listener);
-
-		/// <summary>The holders of the items now shown, in adapter order.</summary>
-		public IReadOnlyList<ViewHolder> ViewHolders => holders;
-
-		public ViewHolder FindViewHolderForAdapterPosition(int position) => holders.FirstOrDefault(h => h.AdapterPosition == position);
-
-		public ViewHolder FindViewHolderForItemId(long id) => holders.FirstOrDefault(h => h.ItemId == id);
-
 		public ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child);
-
-		public int GetChildAdapterPosition(View child) => GetChildViewHolder(child)?.AdapterPosition ?? NoPosition;
 
 		public virtual void ScrollToPosition(int position)
 		{
 			foreach (var listener in scrollListeners.ToList())
 			{
 				listener.OnScrolled(this, 0, 0);
-			}
-		}
-
-		public virtual void SmoothScrollToPosition(int position) => ScrollToPosition(position);
-
-		public virtual void ScrollBy(int x, int y)
-		{
-			foreach (var listener in scrollListeners.ToList())
-			{
-				listener.OnScrolled(this, x, y);
 			}
 		}
 
@@ -207,10 +170,6 @@ namespace Android.Support.V7.Widget
 
 			internal void Detach(RecyclerView owner) => owners.Remove(owner);
 
-			public void RegisterAdapterDataObserver(AdapterDataObserver observer) => observers.Add(observer);
-
-			public void UnregisterAdapterDataObserver(AdapterDataObserver observer) => observers.Remove(observer);
-
 			void Changed(Action<AdapterDataObserver> notify)
 			{
 				foreach (var observer in observers.ToList())
@@ -225,18 +184,6 @@ namespace Android.Support.V7.Widget
 			}
 
 			public void NotifyDataSetChanged() => Changed(o => o.OnChanged());
-
-			public void NotifyItemChanged(int position) => Changed(o => o.OnItemRangeChanged(position, 1));
-
-			public void NotifyItemRangeChanged(int positionStart, int itemCount) => Changed(o => o.OnItemRangeChanged(positionStart, itemCount));
-
-			public void NotifyItemInserted(int position) => Changed(o => o.OnItemRangeInserted(position, 1));
-
-			public void NotifyItemRangeInserted(int positionStart, int itemCount) => Changed(o => o.OnItemRangeInserted(positionStart, itemCount));
-
-			public void NotifyItemRemoved(int position) => Changed(o => o.OnItemRangeRemoved(position, 1));
-
-			public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Changed(o => o.OnItemRangeRemoved(positionStart, itemCount));
 
 			public void NotifyItemMoved(int fromPosition, int toPosition) => Changed(o => o.OnItemRangeMoved(fromPosition, toPosition, 1));
 		}
@@ -289,17 +236,11 @@ namespace Android.Support.V7.Widget
 
 			public int AdapterPosition => Position;
 
-			public int LayoutPosition => Position;
-
-			public int OldPosition => NoPosition;
-
 			public int ItemViewType { get; internal set; }
 
 			public long ItemId { get; internal set; } = NoId;
 
 			public bool IsRecyclable { get; set; } = true;
-
-			public void SetIsRecyclable(bool recyclable) => IsRecyclable = recyclable;
 
 			public override string ToString() => "ViewHolder{position=" + Position + " id=" + ItemId + "}";
 		}
@@ -344,10 +285,6 @@ namespace Android.Support.V7.Widget
 			}
 
 			public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy)
-			{
-			}
-
-			public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState)
 			{
 			}
 		}
@@ -413,7 +350,5 @@ namespace Android.Support.V7.Widget
 		public int Orientation { get; set; }
 
 		public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
-
-		public void SetDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
 	}
 }

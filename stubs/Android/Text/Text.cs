@@ -130,11 +130,6 @@ namespace Android.Text
 		NumberFlagDecimal = 8192,
 		NumberVariationPassword = 16,
 	}
-
-	public static class TextUtils
-	{
-		public static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
-	}
 }
 
 namespace Android.Text.Method
@@ -159,8 +154,6 @@ namespace Android.Text.Method
 
 	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
 	{
-		public static DigitsKeyListener GetInstance(string accepted) => new DigitsKeyListener { Accepted = accepted };
-
 		public string Accepted { get; private set; }
 	}
 }

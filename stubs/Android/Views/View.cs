@@ -124,10 +124,6 @@ namespace Android.Views
 
 		public virtual Java.Lang.Object Tag { get; set; }
 
-		public Java.Lang.Object GetTag(int key) => keyedTags.TryGetValue(key, out var value) ? value : null;
-
-		public void SetTag(int key, Java.Lang.Object tag) => keyedTags[key] = tag;
-
 		public virtual ViewStates Visibility { get; set; }
 
 		public virtual bool Enabled
@@ -142,11 +138,7 @@ namespace Android.Views
 
 		public bool Focusable { get; set; }
 
-		public bool FocusableInTouchMode { get; set; }
-
 		public bool Selected { get; set; }
-
-		public bool Activated { get; set; }
 
 		public float Alpha { get; set; } = 1;
 
@@ -154,23 +146,7 @@ namespace Android.Views
 
 		public bool VerticalScrollBarEnabled { get; set; }
 
-		public bool HorizontalScrollBarEnabled { get; set; }
-
 		public IViewParent Parent { get; internal set; }
-
-		public View RootView
-		{
-			get
-			{
-				View view = this;
-				while (view.Parent is View parent)
-				{
-					view = parent;
-				}
-
-				return view;
-			}
-		}
 
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
@@ -178,17 +154,11 @@ namespace Android.Views
 
 		public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
-		public void SetBackgroundResource(int resid) => Background = new ResourceDrawable(resid);
-
 		public void SetBackgroundDrawable(Drawable d) => Background = d;
 
 		public int Width { get; protected set; }
 
 		public int Height { get; protected set; }
-
-		public int MeasuredWidth => Width;
-
-		public int MeasuredHeight => Height;
 
 		public int Left { get; protected set; }
 
@@ -202,50 +172,16 @@ namespace Android.Views
 
 		public int PaddingBottom { get; private set; }
 
-		public float TranslationX { get; set; }
-
-		public float TranslationY { get; set; }
-
-		public float Elevation { get; set; }
-
-		public void SetPadding(int left, int top, int right, int bottom)
-		{
-			PaddingLeft = left;
-			PaddingTop = top;
-			PaddingRight = right;
-			PaddingBottom = bottom;
-		}
-
 		/// <summary>True when this view and every parent are visible.</summary>
 		public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
 
-		public bool IsFocused => focused;
-
 		public bool HasFocus => focused;
-
-		public bool RequestFocus()
-		{
-			focused = true;
-			FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
-			return true;
-		}
-
-		public void ClearFocus()
-		{
-			if (focused)
-			{
-				focused = false;
-				FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-			}
-		}
 
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 
 		public View FindViewById(int id) => FindViewTraversal(id);
 
 		public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
-
-		public View FindViewWithTag(Java.Lang.Object tag) => Flatten().FirstOrDefault(v => Equals(v.Tag, tag));
 
 		internal virtual View FindViewTraversal(int id) => id == Id && id != NoId ? this : null;
 
@@ -263,11 +199,6 @@ namespace Android.Views
 		public interface IOnLongClickListener : IJavaObject
 		{
 			bool OnLongClick(View v);
-		}
-
-		public interface IOnTouchListener : IJavaObject
-		{
-			bool OnTouch(View v, MotionEvent e);
 		}
 
 		public void SetOnClickListener(IOnClickListener listener)
@@ -290,8 +221,6 @@ namespace Android.Views
 			longClickListener = listener;
 		}
 
-		public bool HasOnClickListeners => clickListener != null;
-
 		public event EventHandler Click
 		{
 			add
@@ -313,27 +242,6 @@ namespace Android.Views
 			}
 		}
 
-		public event EventHandler<LongClickEventArgs> LongClick
-		{
-			add
-			{
-				if (longClickImplementor == null || longClickListener != longClickImplementor)
-				{
-					longClickImplementor = new LongClickImplementor(this);
-					SetOnLongClickListener(longClickImplementor);
-				}
-
-				longClickImplementor.Handler += value;
-			}
-			remove
-			{
-				if (longClickImplementor != null)
-				{
-					longClickImplementor.Handler -= value;
-				}
-			}
-		}
-
 		public event EventHandler<TouchEventArgs> Touch;
 
 		/// <summary>Calls the click listener, as Android's performClick does (whatever Enabled is).</summary>
@@ -346,17 +254,6 @@ namespace Android.Views
 
 			clickListener.OnClick(this);
 			return true;
-		}
-
-		public bool CallOnClick() => PerformClick();
-
-		public virtual bool PerformLongClick() => longClickListener != null && longClickListener.OnLongClick(this);
-
-		public bool DispatchTouchEvent(MotionEvent e)
-		{
-			var args = new TouchEventArgs(false, e);
-			Touch?.Invoke(this, args);
-			return args.Handled;
 		}
 
 		public class LongClickEventArgs : EventArgs
@@ -411,24 +308,12 @@ namespace Android.Views
 		{
 		}
 
-		public void RequestLayout()
-		{
-		}
-
-		public void Measure(int widthMeasureSpec, int heightMeasureSpec)
-		{
-		}
-
 		public void Layout(int l, int t, int r, int b)
 		{
 			Left = l;
 			Top = t;
 			Width = r - l;
 			Height = b - t;
-		}
-
-		public void ScrollTo(int x, int y)
-		{
 		}
 
 		public bool Post(Action action)
@@ -449,14 +334,6 @@ namespace Android.Views
 		}
 
 		internal void FinishInflate() => OnFinishInflate();
-
-		protected virtual void OnAttachedToWindow()
-		{
-		}
-
-		protected virtual void OnDetachedFromWindow()
-		{
-		}
 
 		public override string ToString()
 		{
@@ -496,8 +373,6 @@ namespace Android.Views
 
 		public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 
-		public int IndexOfChild(View child) => children.IndexOf(child);
-
 		public virtual void AddView(View child) => AddView(child, -1);
 
 		public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
@@ -535,8 +410,6 @@ namespace Android.Views
 				OnViewRemoved(view);
 			}
 		}
-
-		public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
 
 		public virtual void RemoveAllViews()
 		{
@@ -593,7 +466,6 @@ namespace Android.Views
 		[Register("android/view/ViewGroup$LayoutParams", DoNotGenerateAcw = true)]
 		public class LayoutParams : Java.Lang.Object
 		{
-			public const int FillParent = -1;
 			public const int MatchParent = -1;
 			public const int WrapContent = -2;
 
@@ -663,14 +535,6 @@ namespace Android.Views
 			public int TopMargin { get; set; }
 			public int RightMargin { get; set; }
 			public int BottomMargin { get; set; }
-
-			public void SetMargins(int left, int top, int right, int bottom)
-			{
-				LeftMargin = left;
-				TopMargin = top;
-				RightMargin = right;
-				BottomMargin = bottom;
-			}
 		}
 	}
 
@@ -739,18 +603,9 @@ namespace Android.Views
 			Y = y;
 		}
 
-		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
-			=> new MotionEvent(action, x, y);
-
 		public MotionEventActions Action { get; }
 		public float X { get; }
 		public float Y { get; }
-		public float RawX => X;
-		public float RawY => Y;
-
-		public void Recycle()
-		{
-		}
 	}
 
 	[Flags]

@@ -109,14 +109,6 @@ namespace Android.Widget
 				observer.OnChanged();
 			}
 		}
-
-		public virtual void NotifyDataSetInvalidated()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnInvalidated();
-			}
-		}
 	}
 
 	public abstract class BaseAdapter<T> : BaseAdapter
@@ -162,13 +154,6 @@ namespace Android.Widget
 
 			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
 			return true;
-		}
-
-		public virtual bool PerformItemLongClick(View view, int position, long id)
-		{
-			var args = new ItemLongClickEventArgs(true, this, view, position, id);
-			ItemLongClick?.Invoke(this, args);
-			return ItemLongClick != null && args.Handled;
 		}
 
 		protected void RaiseItemSelected(View view, int position, long id)
@@ -276,12 +261,6 @@ namespace Android.Widget
 
 		public int CheckedItemPosition { get; private set; } = InvalidPosition;
 
-		public void SetItemChecked(int position, bool value) => CheckedItemPosition = value ? position : InvalidPosition;
-
-		public int DividerHeight { get; set; }
-
-		public View EmptyView { get; set; }
-
 		/// <summary>Asks the adapter for every row again and keeps them as this view's children.</summary>
 		public virtual void RefreshRows()
 		{
@@ -330,8 +309,6 @@ namespace Android.Widget
 		public GridView(Context context) : base(context) { }
 		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public int NumColumns { get; set; } = 1;
 	}
 
 	[Register("android/widget/Spinner", DoNotGenerateAcw = true)]
@@ -437,14 +414,6 @@ namespace Android.Widget
 				observer.OnChanged();
 			}
 		}
-
-		public virtual void NotifyDataSetInvalidated()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnInvalidated();
-			}
-		}
 	}
 
 	[Register("android/widget/ExpandableListView", DoNotGenerateAcw = true)]
@@ -545,34 +514,6 @@ namespace Android.Widget
 			}
 
 			AddView(row);
-		}
-
-		/// <summary>Host entry: taps a group row (raises GroupClick; unhandled, it expands or collapses).</summary>
-		public bool PerformGroupClick(int groupPosition)
-		{
-			var args = new GroupClickEventArgs(false, this, null, groupPosition, expandableAdapter?.GetGroupId(groupPosition) ?? groupPosition);
-			GroupClick?.Invoke(this, args);
-			if (!args.Handled)
-			{
-				if (IsGroupExpanded(groupPosition))
-				{
-					CollapseGroup(groupPosition);
-				}
-				else
-				{
-					ExpandGroup(groupPosition);
-				}
-			}
-
-			return true;
-		}
-
-		/// <summary>Host entry: taps a child row.</summary>
-		public bool PerformChildClick(int groupPosition, int childPosition)
-		{
-			var args = new ChildClickEventArgs(false, this, null, groupPosition, childPosition, expandableAdapter?.GetChildId(groupPosition, childPosition) ?? childPosition);
-			ChildClick?.Invoke(this, args);
-			return args.Handled;
 		}
 
 		public event EventHandler<GroupExpandEventArgs> GroupExpand;

@@ -93,8 +93,6 @@ namespace Android.Widget
 		public ScrollView(Context context) : base(context) { }
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public bool FullScroll(FocusSearchDirection direction) => true;
 	}
 
 	public enum FocusSearchDirection
@@ -177,12 +175,6 @@ namespace Android.Widget
 			set => SetText(value);
 		}
 
-		public ICharSequence TextFormatted
-		{
-			get => new Java.Lang.String(text);
-			set => SetText(value?.ToString());
-		}
-
 		public void SetText(string value)
 		{
 			value = value ?? string.Empty;
@@ -222,21 +214,13 @@ namespace Android.Widget
 
 		public void Append(string value) => SetText(text + value);
 
-		public IEditable EditableText => new SpannableStringBuilder(text);
-
 		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 
 		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 
-		public void AddTextChangedListener(ITextWatcher watcher) => watchers.Add(watcher);
-
-		public void RemoveTextChangedListener(ITextWatcher watcher) => watchers.Remove(watcher);
-
 		public void SetFilters(IInputFilter[] filters) => this.filters = filters ?? new IInputFilter[0];
-
-		public IInputFilter[] GetFilters() => filters;
 
 		public string Hint { get; set; }
 
@@ -252,17 +236,7 @@ namespace Android.Widget
 
 		public Color CurrentTextColor { get; private set; } = Color.Black;
 
-		public void SetTextColor(Color color) => CurrentTextColor = color;
-
-		public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
-
-		public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
-
-		public Text.Method.ITransformationMethod TransformationMethod { get; set; }
-
 		public Text.Method.IKeyListener KeyListener { get; set; }
-
-		public void SetKeyListener(Text.Method.IKeyListener listener) => KeyListener = listener;
 
 		public override string ToString() => base.ToString() + " \"" + text + "\"";
 	}
@@ -278,8 +252,6 @@ namespace Android.Widget
 		public void SetSelection(int index) => SelectionStart = index;
 
 		public int SelectionStart { get; private set; }
-
-		public void SelectAll() => SelectionStart = 0;
 	}
 
 	[Register("android/widget/AutoCompleteTextView", DoNotGenerateAcw = true)]
@@ -296,13 +268,7 @@ namespace Android.Widget
 
 		public int Threshold { get; set; } = 2;
 
-		public int ListSelection { get; set; } = -1;
-
 		public bool IsPopupShowing { get; private set; }
-
-		public void ShowDropDown() => IsPopupShowing = true;
-
-		public void DismissDropDown() => IsPopupShowing = false;
 
 		public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
 
@@ -375,8 +341,6 @@ namespace Android.Widget
 			void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
 		}
 
-		public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => this.listener = listener;
-
 		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
 		public class CheckedChangeEventArgs : EventArgs
@@ -401,9 +365,6 @@ namespace Android.Widget
 		public Switch(Context context) : base(context) { }
 		public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public string TextOn { get; set; }
-		public string TextOff { get; set; }
 	}
 
 	[Register("android/widget/ToggleButton", DoNotGenerateAcw = true)]
@@ -474,8 +435,6 @@ namespace Android.Widget
 			}
 		}
 
-		public void ClearCheck() => SetChecked(NoId);
-
 		void SetChecked(int id)
 		{
 			updating = true;
@@ -542,13 +501,7 @@ namespace Android.Widget
 
 		public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Resources, bm);
 
-		public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-
 		public void SetColorFilter(Color color) => ColorFilter = color;
-
-		public void ClearColorFilter() => ColorFilter = null;
-
-		public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
 	}
 
 	public sealed class ScaleType : Java.Lang.Object
@@ -557,9 +510,6 @@ namespace Android.Widget
 
 		public string Name { get; }
 
-		public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-		public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
-		public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
 		public static ScaleType Center { get; } = new ScaleType("CENTER");
 	}
 
@@ -622,19 +572,6 @@ namespace Android.Widget
 
 		internal override void OnProgressRefresh(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
 
-		/// <summary>Host entry: the user drags the thumb to a value.</summary>
-		public void PerformUserProgress(int value)
-		{
-			StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs(this));
-			var clamped = System.Math.Max(0, System.Math.Min(Max, value));
-			if (clamped != Progress)
-			{
-				base.Progress = clamped;
-			}
-
-			StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
-		}
-
 		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 		public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
 		public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
@@ -671,9 +608,6 @@ namespace Android.Widget
 	{
 		public RatingBar(Context context) : base(context) { }
 		public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-		public float Rating { get; set; }
-		public int NumStars { get; set; } = 5;
 	}
 
 	public enum ToastLength
@@ -688,10 +622,6 @@ namespace Android.Widget
 		Toast(string text) { Text = text; }
 
 		public string Text { get; }
-
-		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
-
-		public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
 
 		public void Show() => Android.App.DeviceHost.ShowToast(Text);
 	}
@@ -714,17 +644,11 @@ namespace Android.Webkit
 
 		public WebViewClient WebViewClient { get; private set; }
 
-		public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
-
 		public virtual void LoadUrl(string url)
 		{
 			Url = url;
 			WebViewClient?.OnPageFinished(this, url);
 		}
-
-		public void LoadData(string data, string mimeType, string encoding) => LoadedData = data;
-
-		public void Reload() => LoadUrl(Url);
 	}
 
 	/// <summary>The ViewGroup a WebView derives from.</summary>
@@ -738,10 +662,6 @@ namespace Android.Webkit
 	public sealed class WebSettings : Java.Lang.Object
 	{
 		public bool JavaScriptEnabled { get; set; }
-		public bool BuiltInZoomControls { get; set; }
-		public bool LoadWithOverviewMode { get; set; }
-		public bool UseWideViewPort { get; set; }
-		public bool DomStorageEnabled { get; set; }
 	}
 
 	[Register("android/webkit/WebViewClient", DoNotGenerateAcw = true)]
@@ -750,7 +670,5 @@ namespace Android.Webkit
 		public virtual void OnPageFinished(WebView view, string url)
 		{
 		}
-
-		public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
 	}
 }
