@@ -135,8 +135,6 @@ namespace Android.App
 		protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
-
-		public int ThemeResId { get; private set; }
 	}
 
 	[Register("android/app/Activity", DoNotGenerateAcw = true)]
@@ -307,21 +305,6 @@ namespace Android.App
 
 		public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
 
-		/// <summary>Asks for permissions; the device's user grants them all.</summary>
-		public void RequestPermissions(string[] permissions, int requestCode)
-		{
-			var results = permissions.Select(p => Permission.Granted).ToArray();
-			DeviceHost.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
-		}
-
-		public virtual void InvalidateOptionsMenu()
-		{
-			if (OptionsMenu != null)
-			{
-				PerformCreateOptionsMenu();
-			}
-		}
-
 		// Lifecycle: what the platform calls.
 
 		protected virtual void OnCreate(Bundle savedInstanceState)
@@ -368,11 +351,6 @@ namespace Android.App
 
 		protected virtual void OnNewIntent(Intent intent)
 		{
-		}
-
-		protected virtual void OnSaveInstanceState(Bundle outState)
-		{
-			Application?.Dispatch(c => c.OnActivitySaveInstanceState(this, outState));
 		}
 
 		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)

@@ -125,10 +125,6 @@ namespace Android.App
 		{
 		}
 
-		public virtual void OnSaveInstanceState(Bundle outState)
-		{
-		}
-
 		public virtual void OnHiddenChanged(bool hidden)
 		{
 		}
@@ -617,12 +613,6 @@ namespace Android.App
 		}
 
 		public int CommitAllowingStateLoss() => Commit();
-
-		public void CommitNow()
-		{
-			Commit();
-			manager.ExecutePendingTransactions();
-		}
 	}
 
 	[Register("android/app/Fragment", DoNotGenerateAcw = true)]

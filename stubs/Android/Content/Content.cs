@@ -328,25 +328,6 @@ namespace Android.Content.PM
 		Nosensor = 5,
 		FullSensor = 10,
 	}
-
-	[Flags]
-	public enum ConfigChanges
-	{
-		Mcc = 1,
-		Mnc = 2,
-		Locale = 4,
-		Touchscreen = 8,
-		Keyboard = 16,
-		KeyboardHidden = 32,
-		Navigation = 64,
-		Orientation = 128,
-		ScreenLayout = 256,
-		UiMode = 512,
-		ScreenSize = 1024,
-		SmallestScreenSize = 2048,
-		LayoutDirection = 8192,
-		FontScale = 1073741824,
-	}
 }
 
 namespace Android.Content.Res

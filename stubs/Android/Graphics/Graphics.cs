@@ -27,7 +27,6 @@ namespace Android.Graphics
 
 		public int ToArgb() => argb;
 
-		public static Color Black => new Color(unchecked((int)0xff000000));
 		public static Color White => new Color(unchecked((int)0xffffffff));
 		public static Color Gray => new Color(unchecked((int)0xff888888));
 
@@ -46,8 +45,6 @@ namespace Android.Graphics
 
 			return (Color)property.GetValue(null);
 		}
-
-		public static int Argb(int alpha, int red, int green, int blue) => (alpha << 24) | (red << 16) | (green << 8) | blue;
 
 		public bool Equals(Color other) => argb == other.argb;
 
@@ -83,8 +80,6 @@ namespace Android.Graphics
 
 		/// <summary>The encoded bytes this bitmap was decoded from (null for a created one).</summary>
 		public byte[] Data { get; }
-
-		public bool IsRecycled { get; private set; }
 
 		public static Bitmap CreateBitmap(int width, int height, Config config)
 		{

@@ -105,14 +105,6 @@ namespace Android.Util
 	public sealed class DisplayMetrics : Java.Lang.Object
 	{
 		public float Density { get; set; } = 2;
-		public float ScaledDensity { get; set; } = 2;
-	}
-
-	public enum ComplexUnitType
-	{
-		Px = 0,
-		Dip = 1,
-		Sp = 2,
 	}
 
 	/// <summary>Android log: written to standard error.</summary>

@@ -13,24 +13,8 @@ namespace Com.OneSignal.Abstractions
 
 	public delegate void IdsAvailableCallback(string playerID, string pushToken);
 
-	public enum OSInFocusDisplayOption
-	{
-		None,
-		InAppAlert,
-		Notification,
-	}
-
-	public sealed class OSNotificationPayload
-	{
-		public string notificationID;
-		public string title;
-		public string body;
-		public Dictionary<string, object> additionalData;
-	}
-
 	public sealed class OSNotification
 	{
-		public OSNotificationPayload payload;
 		public bool shown;
 	}
 

@@ -67,22 +67,13 @@ namespace Android.OS
 		public void PutStringArray(string key, string[] value) => values[key] = value;
 		public string[] GetStringArray(string key) => Read<string[]>(key, null);
 		public void PutInt(string key, int value) => values[key] = value;
-		public int GetInt(string key) => Read(key, 0);
-		public int GetInt(string key, int defaultValue) => Read(key, defaultValue);
 		public void PutLong(string key, long value) => values[key] = value;
-		public long GetLong(string key) => Read(key, 0L);
-		public long GetLong(string key, long defaultValue) => Read(key, defaultValue);
 		public void PutBoolean(string key, bool value) => values[key] = value;
 		public bool GetBoolean(string key) => Read(key, false);
 		public bool GetBoolean(string key, bool defaultValue) => Read(key, defaultValue);
 		public void PutBundle(string key, Bundle value) => values[key] = value;
-		public Bundle GetBundle(string key) => Read<Bundle>(key, null);
 
 		public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(p => p.Key + "=" + p.Value)) + "}]";
-	}
-
-	public interface IParcelable : IJavaObject
-	{
 	}
 
 	public enum BuildVersionCodes

@@ -215,8 +215,6 @@ namespace Android.Support.V4.Widget
 
 		public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
 
-		public int DrawerLockMode { get; private set; }
-
 		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
 
 		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
@@ -328,10 +326,6 @@ namespace Android.Support.V4.Widget
 		public SwipeRefreshLayout(Context context) : base(context) { }
 		public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public bool Refreshing { get; set; }
-
-		public event EventHandler Refresh;
 	}
 
 	[Register("android/support/v4/widget/NestedScrollView", DoNotGenerateAcw = true)]
@@ -456,10 +450,6 @@ namespace Android.Support.V7.App
 		public bool DisplayHomeAsUpEnabled { get; private set; }
 
 		public bool DisplayShowHomeEnabled { get; private set; }
-
-		public bool DisplayShowTitleEnabled { get; private set; } = true;
-
-		public bool HomeButtonEnabled { get; private set; }
 
 		public bool IsShowing { get; private set; } = true;
 
@@ -668,24 +658,8 @@ namespace Android.Support.V7.Widget
 
 		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 
-		public event EventHandler NavigationClick;
-
-		public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-
 		/// <summary>What the navigation button does when no NavigationClick handler is set (action bar, drawer toggle).</summary>
 		internal Action NavigationAction { get; set; }
-
-		public class MenuItemClickEventArgs : EventArgs
-		{
-			public MenuItemClickEventArgs(bool handled, IMenuItem item)
-			{
-				Handled = handled;
-				Item = item;
-			}
-
-			public bool Handled { get; set; }
-			public IMenuItem Item { get; }
-		}
 	}
 
 	[Register("android/support/v7/widget/AppCompatTextView", DoNotGenerateAcw = true)]

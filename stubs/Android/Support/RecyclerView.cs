@@ -68,16 +68,6 @@ namespace Android.Support.V7.Widget
 
 		public virtual void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
 
-		public ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child);
-
-		public virtual void ScrollToPosition(int position)
-		{
-			foreach (var listener in scrollListeners.ToList())
-			{
-				listener.OnScrolled(this, 0, 0);
-			}
-		}
-
 		/// <summary>Creates and binds a holder for every adapter item (no recycling), replacing the children.</summary>
 		internal void Rebind()
 		{
@@ -194,18 +184,6 @@ namespace Android.Support.V7.Widget
 			{
 			}
 
-			public virtual void OnItemRangeChanged(int positionStart, int itemCount)
-			{
-			}
-
-			public virtual void OnItemRangeInserted(int positionStart, int itemCount)
-			{
-			}
-
-			public virtual void OnItemRangeRemoved(int positionStart, int itemCount)
-			{
-			}
-
 			public virtual void OnItemRangeMoved(int fromPosition, int toPosition, int itemCount)
 			{
 			}
@@ -234,13 +212,9 @@ namespace Android.Support.V7.Widget
 
 			internal int Position { get; set; } = NoPosition;
 
-			public int AdapterPosition => Position;
-
 			public int ItemViewType { get; internal set; }
 
 			public long ItemId { get; internal set; } = NoId;
-
-			public bool IsRecyclable { get; set; } = true;
 
 			public override string ToString() => "ViewHolder{position=" + Position + " id=" + ItemId + "}";
 		}
@@ -281,10 +255,6 @@ namespace Android.Support.V7.Widget
 			}
 
 			protected OnScrollListener(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-			{
-			}
-
-			public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy)
 			{
 			}
 		}

@@ -138,10 +138,6 @@ namespace Android.Text.Method
 	{
 	}
 
-	public interface IKeyListener : IJavaObject
-	{
-	}
-
 	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
 	{
 		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
@@ -150,10 +146,5 @@ namespace Android.Text.Method
 	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
 	{
 		public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
-	}
-
-	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
-	{
-		public string Accepted { get; private set; }
 	}
 }

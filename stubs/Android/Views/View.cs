@@ -164,20 +164,8 @@ namespace Android.Views
 
 		public int Top { get; protected set; }
 
-		public int PaddingLeft { get; private set; }
-
-		public int PaddingTop { get; private set; }
-
-		public int PaddingRight { get; private set; }
-
-		public int PaddingBottom { get; private set; }
-
 		/// <summary>True when this view and every parent are visible.</summary>
 		public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
-
-		public bool HasFocus => focused;
-
-		public event EventHandler<FocusChangeEventArgs> FocusChange;
 
 		public View FindViewById(int id) => FindViewTraversal(id);
 
@@ -242,8 +230,6 @@ namespace Android.Views
 			}
 		}
 
-		public event EventHandler<TouchEventArgs> Touch;
-
 		/// <summary>Calls the click listener, as Android's performClick does (whatever Enabled is).</summary>
 		public virtual bool PerformClick()
 		{
@@ -260,19 +246,6 @@ namespace Android.Views
 		{
 			public LongClickEventArgs(bool handled) { Handled = handled; }
 			public bool Handled { get; set; }
-		}
-
-		public class FocusChangeEventArgs : EventArgs
-		{
-			public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
-			public bool HasFocus { get; }
-		}
-
-		public class TouchEventArgs : EventArgs
-		{
-			public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
-			public bool Handled { get; set; }
-			public MotionEvent Event { get; }
 		}
 
 		sealed class ClickImplementor : Java.Lang.Object, IOnClickListener
@@ -530,11 +503,6 @@ namespace Android.Views
 			public MarginLayoutParams(IAttributeSet attrs) : base(attrs)
 			{
 			}
-
-			public int LeftMargin { get; set; }
-			public int TopMargin { get; set; }
-			public int RightMargin { get; set; }
-			public int BottomMargin { get; set; }
 		}
 	}
 

@@ -518,7 +518,6 @@ namespace Android.Widget
 
 		public event EventHandler<GroupExpandEventArgs> GroupExpand;
 		public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
-		public event EventHandler<GroupClickEventArgs> GroupClick;
 		public event EventHandler<ChildClickEventArgs> ChildClick;
 
 		public class GroupExpandEventArgs : EventArgs
@@ -531,24 +530,6 @@ namespace Android.Widget
 		{
 			public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
 			public int GroupPosition { get; }
-		}
-
-		public class GroupClickEventArgs : EventArgs
-		{
-			public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
-			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
-				GroupPosition = groupPosition;
-				Id = id;
-			}
-
-			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
-			public int GroupPosition { get; }
-			public long Id { get; }
 		}
 
 		public class ChildClickEventArgs : EventArgs

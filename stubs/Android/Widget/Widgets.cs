@@ -95,12 +95,6 @@ namespace Android.Widget
 		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
-	public enum FocusSearchDirection
-	{
-		Up = 33,
-		Down = 130,
-	}
-
 	[Register("android/widget/HorizontalScrollView", DoNotGenerateAcw = true)]
 	public class HorizontalScrollView : FrameLayout
 	{
@@ -229,14 +223,6 @@ namespace Android.Widget
 		public InputTypes InputType { get; set; }
 
 		public GravityFlags Gravity { get; set; }
-
-		public float TextSize { get; set; } = 14;
-
-		public int MaxLines { get; set; } = int.MaxValue;
-
-		public Color CurrentTextColor { get; private set; } = Color.Black;
-
-		public Text.Method.IKeyListener KeyListener { get; set; }
 
 		public override string ToString() => base.ToString() + " \"" + text + "\"";
 	}
@@ -573,8 +559,6 @@ namespace Android.Widget
 		internal override void OnProgressRefresh(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
 
 		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
-		public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
-		public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
 
 		public class ProgressChangedEventArgs : EventArgs
 		{
@@ -589,18 +573,6 @@ namespace Android.Widget
 			public int Progress { get; }
 			public bool FromUser { get; }
 		}
-
-		public class StartTrackingTouchEventArgs : EventArgs
-		{
-			public StartTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
-			public SeekBar SeekBar { get; }
-		}
-
-		public class StopTrackingTouchEventArgs : EventArgs
-		{
-			public StopTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
-			public SeekBar SeekBar { get; }
-		}
 	}
 
 	[Register("android/widget/RatingBar", DoNotGenerateAcw = true)]
@@ -608,12 +580,6 @@ namespace Android.Widget
 	{
 		public RatingBar(Context context) : base(context) { }
 		public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	public enum ToastLength
-	{
-		Short = 0,
-		Long = 1,
 	}
 
 	[Register("android/widget/Toast", DoNotGenerateAcw = true)]
@@ -637,8 +603,6 @@ namespace Android.Webkit
 		protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public string Url { get; private set; }
-
-		public string LoadedData { get; private set; }
 
 		public WebSettings Settings { get; } = new WebSettings();
 
