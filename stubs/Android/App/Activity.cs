@@ -62,10 +62,6 @@ namespace Android.App
 	{
 		readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
 
-		public Application() : base((Android.Content.Context)null)
-		{
-		}
-
 		protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
@@ -200,14 +196,6 @@ namespace Android.App
 			}
 		}
 
-		public Java.Lang.ICharSequence TitleFormatted
-		{
-			get => Title == null ? null : new Java.Lang.String(Title);
-			set => Title = value?.ToString();
-		}
-
-		public void SetTitle(int titleId) => Title = GetString(titleId);
-
 		internal virtual void OnTitleChanged(string value)
 		{
 		}
@@ -253,13 +241,6 @@ namespace Android.App
 			OnContentChanged();
 		}
 
-		public virtual void SetContentView(View view, ViewGroup.LayoutParams @params)
-		{
-			ContentFrame.RemoveAllViews();
-			ContentFrame.AddView(view, @params);
-			OnContentChanged();
-		}
-
 		public virtual void OnContentChanged()
 		{
 		}
@@ -272,14 +253,6 @@ namespace Android.App
 
 		public virtual void StartActivityForResult(Intent intent, int requestCode) => DeviceHost.RequestStart(intent, this, requestCode);
 
-		public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
-		public void SetResult(Result resultCode, Intent data)
-		{
-			ResultCode = resultCode;
-			ResultData = data;
-		}
-
 		public virtual void Finish()
 		{
 			if (IsFinishing)
@@ -290,20 +263,6 @@ namespace Android.App
 			IsFinishing = true;
 			DeviceHost.RequestFinish(this);
 		}
-
-		public void RunOnUiThread(Action action)
-		{
-			if (DeviceHost.IsUiThread)
-			{
-				action();
-			}
-			else
-			{
-				DeviceHost.Post(action);
-			}
-		}
-
-		public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
 
 		// Lifecycle: what the platform calls.
 
@@ -476,7 +435,7 @@ namespace Android.App
 		/// <summary>Selects an options item by id (android.R.id.home for the Up button).</summary>
 		public bool PerformOptionsItemSelected(int itemId)
 		{
-			var item = OptionsMenu?.FindItem(itemId) ?? new MenuItemImpl(itemId, 0, 0, null);
+			var item = OptionsMenu?.FindItem(itemId) ?? new MenuItemImpl(itemId, null);
 			return OnOptionsItemSelected(item);
 		}
 

@@ -36,9 +36,6 @@ namespace Android.App
 
 		internal static Context DeviceContext => deviceContext ?? (deviceContext = new ContextImpl());
 
-		/// <summary>True on the thread that created the application (or made itself the UI thread).</summary>
-		public static bool IsUiThread => uiThreadId == -1 || uiThreadId == Thread.CurrentThread.ManagedThreadId;
-
 		public static void BecomeUiThread() => uiThreadId = Thread.CurrentThread.ManagedThreadId;
 
 		/// <summary>The activities of the task, bottom first.</summary>
@@ -82,9 +79,6 @@ namespace Android.App
 		/// <summary>Intents for other apps (no activity class): a browser URL, a mail, ...</summary>
 		public static IList<Intent> ExternalIntents => externalIntents;
 
-		/// <summary>Raised (on the UI thread) whenever an activity is started or finished.</summary>
-		public static event Action<Activity> ActivityChanged;
-
 		internal static void AddDialog(Dialog dialog)
 		{
 			lock (sync)
@@ -127,22 +121,6 @@ namespace Android.App
 		{
 			work.Enqueue(action);
 			workSignal.Set();
-		}
-
-		public static void PostDelayed(Action action, long delayMillis)
-		{
-			if (delayMillis <= 0)
-			{
-				Post(action);
-				return;
-			}
-
-			Timer timer = null;
-			timer = new Timer(_ =>
-			{
-				Post(action);
-				timer.Dispose();
-			}, null, delayMillis, Timeout.Infinite);
 		}
 
 		/// <summary>Waits until work is queued (or a dialog shows), at most the timeout; true when signalled.</summary>
@@ -240,7 +218,6 @@ namespace Android.App
 		{
 			var activity = CreateActivity(intent);
 			Bring(activity, ActivityState.Resumed);
-			ActivityChanged?.Invoke(activity);
 			return activity;
 		}
 
@@ -339,7 +316,6 @@ namespace Android.App
 					{
 						existing.PerformNewIntent(intent);
 						Bring(existing, ActivityState.Resumed);
-						ActivityChanged?.Invoke(existing);
 						return;
 					}
 
@@ -352,7 +328,6 @@ namespace Android.App
 			{
 				top.PerformNewIntent(intent);
 				Bring(top, ActivityState.Resumed);
-				ActivityChanged?.Invoke(top);
 				return;
 			}
 
@@ -376,8 +351,6 @@ namespace Android.App
 					top.PerformStop();
 				}
 			}
-
-			ActivityChanged?.Invoke(activity);
 		}
 
 		static void FinishNow(Activity activity)
@@ -413,7 +386,6 @@ namespace Android.App
 			}
 
 			Destroy(activity);
-			ActivityChanged?.Invoke(TopActivity);
 		}
 
 		/// <summary>Host entry: the Back key — to the top dialog if one shows, else to the top activity.</summary>

@@ -24,10 +24,6 @@ namespace Android.App
 			Context = context;
 		}
 
-		public Dialog(Context context, int themeResId) : this(context)
-		{
-		}
-
 		protected Dialog(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
@@ -43,15 +39,7 @@ namespace Android.App
 		/// <summary>The content view (SetContentView), null when none was set.</summary>
 		public View ContentView => content != null && content.ChildCount > 0 ? content.GetChildAt(0) : null;
 
-		public event EventHandler ShowEvent;
-
-		public event EventHandler DismissEvent;
-
-		public event EventHandler CancelEvent;
-
 		public virtual void SetTitle(string title) => Title = title;
-
-		public void SetTitle(int titleId) => SetTitle(Context.GetString(titleId));
 
 		public void SetCancelable(bool flag) => Cancelable = flag;
 
@@ -74,10 +62,6 @@ namespace Android.App
 			LayoutInflater.From(Context).Inflate(layoutResID, content, true);
 		}
 
-		public View FindViewById(int id) => content?.FindViewById(id);
-
-		public T FindViewById<T>(int id) where T : View => content?.FindViewById<T>(id);
-
 		public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => dismissListener = listener;
 
 		public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => cancelListener = listener;
@@ -96,7 +80,6 @@ namespace Android.App
 			if (first)
 			{
 				OnStart();
-				ShowEvent?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -120,13 +103,11 @@ namespace Android.App
 			IsShowing = false;
 			DeviceHost.RemoveDialog(this);
 			OnStop();
-			DismissEvent?.Invoke(this, EventArgs.Empty);
 			dismissListener?.OnDismiss(this);
 		}
 
 		public virtual void Cancel()
 		{
-			CancelEvent?.Invoke(this, EventArgs.Empty);
 			cancelListener?.OnCancel(this);
 			Dismiss();
 		}
@@ -185,9 +166,6 @@ namespace Android.App
 		public void SetMessage(string message) => Message = message;
 
 		public void SetView(View view) => SetContentView(view);
-
-		public void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler)
-			=> buttons[whichButton] = new ButtonInfo { Text = text, Handler = handler };
 
 		internal void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler, IDialogInterfaceOnClickListener listener)
 			=> buttons[whichButton] = new ButtonInfo { Text = text, Handler = handler, Listener = listener };
@@ -261,10 +239,6 @@ namespace Android.App
 				this.context = context;
 			}
 
-			public Builder(Context context, int themeResId) : this(context)
-			{
-			}
-
 			public Context Context => context;
 
 			Builder Step(Action<AlertDialog> step)
@@ -281,17 +255,9 @@ namespace Android.App
 
 			public Builder SetMessage(int messageId) => SetMessage(context.GetString(messageId));
 
-			public Builder SetIcon(int iconId) => this;
-
 			public Builder SetView(View view) => Step(d => d.SetView(view));
 
 			public Builder SetView(int layoutResId) => Step(d => d.SetContentView(layoutResId));
-
-			public Builder SetCancelable(bool cancelable) => Step(d => d.SetCancelable(cancelable));
-
-			public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => Step(d => d.SetOnDismissListener(listener));
-
-			public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => Step(d => d.SetOnCancelListener(listener));
 
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Positive, text, handler, null));
 
@@ -304,10 +270,6 @@ namespace Android.App
 			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(context.GetString(textId), handler);
 
 			public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) => Step(d => d.SetButton(DialogButtonType.Negative, text, null, listener));
-
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Neutral, text, handler, null));
-
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
 
 			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetItems(items, handler, null, -1, false));
 
@@ -323,13 +285,6 @@ namespace Android.App
 					step(dialog);
 				}
 
-				return dialog;
-			}
-
-			public AlertDialog Show()
-			{
-				var dialog = Create();
-				dialog.Show();
 				return dialog;
 			}
 		}
@@ -348,21 +303,7 @@ namespace Android.App
 		{
 		}
 
-		public ProgressDialog(Context context, int theme) : base(context)
-		{
-		}
-
 		public bool Indeterminate { get; set; }
-
-		public int Max { get; set; } = 100;
-
-		public int Progress { get; set; }
-
-		public ProgressDialogStyle Style { get; private set; }
-
-		public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false, false);
-
-		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) => Show(context, title, message, indeterminate, false);
 
 		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate, bool cancelable)
 		{

@@ -63,22 +63,6 @@ namespace Android.App
 
 		public Android.Content.Context Context => HostActivity;
 
-		public Resources Resources => HostActivity?.Resources ?? DeviceHost.DeviceContext.Resources;
-
-		public string GetString(int resId) => Resources.GetString(resId);
-
-		public void StartActivity(Intent intent) => HostActivity.StartActivity(intent);
-
-		public void StartActivityForResult(Intent intent, int requestCode) => HostActivity.StartActivityForResult(intent, requestCode);
-
-		public virtual void OnAttach(Android.Content.Context context)
-		{
-			if (context is Activity activity)
-			{
-				OnAttach(activity);
-			}
-		}
-
 		public virtual void OnAttach(Activity activity)
 		{
 		}
@@ -129,19 +113,11 @@ namespace Android.App
 		{
 		}
 
-		public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
-		{
-		}
-
 		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
 		{
 		}
 
 		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-
-		public virtual void OnConfigurationChanged(Configuration newConfig)
-		{
-		}
 
 		internal virtual void BeforeCreateView()
 		{
@@ -305,8 +281,6 @@ namespace Android.App
 
 		public int BackStackEntryCount => backStack.Count;
 
-		public event EventHandler BackStackChanged;
-
 		static FragmentState StateFor(ActivityState state)
 		{
 			switch (state)
@@ -440,7 +414,6 @@ namespace Android.App
 			if (record != null)
 			{
 				backStack.Add(record);
-				BackStackChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -525,7 +498,6 @@ namespace Android.App
 				}
 			}
 
-			BackStackChanged?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
 
@@ -640,8 +612,6 @@ namespace Android.App
 
 		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
-		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
-
 		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
 	}
 
@@ -664,69 +634,9 @@ namespace Android.App
 			return this;
 		}
 
-		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
-			return this;
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
-		{
-			Replace(containerViewId, fragment, null);
-			return this;
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
-		{
-			base.Replace(containerViewId, fragment, tag);
-			return this;
-		}
-
 		public FragmentTransaction Remove(Fragment fragment)
 		{
 			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Show(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Show, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Hide(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Hide, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Attach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Attach, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Detach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Detach, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction AddToBackStack(string name)
-		{
-			SetBackStack(name);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit)
-		{
-			SetAnimations(enter, exit);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
-		{
-			SetAnimations(enter, exit);
 			return this;
 		}
 	}
@@ -752,19 +662,6 @@ namespace Android.App
 		public bool ShowsDialog { get; set; } = true;
 
 		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
-
-		public virtual void Show(FragmentManager manager, string tag)
-		{
-			dismissed = false;
-			manager.BeginTransaction().Add(this, tag).Commit();
-		}
-
-		public int Show(FragmentTransaction transaction, string tag)
-		{
-			dismissed = false;
-			transaction.Add(this, tag);
-			return transaction.Commit();
-		}
 
 		public virtual void Dismiss() => DismissInternal();
 

@@ -29,8 +29,6 @@ namespace Android.Content
 
 		public abstract Resources Resources { get; }
 
-		public abstract string PackageName { get; }
-
 		public abstract void StartActivity(Intent intent);
 
 		public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
@@ -38,8 +36,6 @@ namespace Android.Content
 		public abstract Java.Lang.Object GetSystemService(string name);
 
 		public string GetString(int resId) => Resources.GetString(resId);
-
-		public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
 	}
 
 	/// <summary>The device's own context: resources, services and activity starts.</summary>
@@ -50,8 +46,6 @@ namespace Android.Content
 		public override Context ApplicationContext => DeviceHost.Application ?? (Context)this;
 
 		public override Resources Resources => resources;
-
-		public override string PackageName => DeviceHost.PackageName;
 
 		public override void StartActivity(Intent intent) => DeviceHost.RequestStart(intent, null);
 
@@ -109,8 +103,6 @@ namespace Android.Content
 
 		public override Resources Resources => Base.Resources;
 
-		public override string PackageName => Base.PackageName;
-
 		public override void StartActivity(Intent intent) => Base.StartActivity(intent);
 
 		public override Java.Lang.Object GetSystemService(string name)
@@ -145,15 +137,6 @@ namespace Android.Content
 
 		readonly List<string> categories = new List<string>();
 
-		public Intent()
-		{
-		}
-
-		public Intent(string action)
-		{
-			Action = action;
-		}
-
 		public Intent(string action, Android.Net.Uri uri)
 		{
 			Action = action;
@@ -163,19 +146,6 @@ namespace Android.Content
 		public Intent(Context packageContext, Type type)
 		{
 			ComponentType = type;
-		}
-
-		public Intent(Intent other)
-		{
-			Action = other.Action;
-			Data = other.Data;
-			ComponentType = other.ComponentType;
-			Flags = other.Flags;
-			categories.AddRange(other.categories);
-			if (other.Extras != null)
-			{
-				Extras = new Bundle(other.Extras);
-			}
 		}
 
 		/// <summary>The activity class the intent names (Intent(Context, Type) / SetClass).</summary>
@@ -335,8 +305,6 @@ namespace Android.Content.Res
 	[Register("android/content/res/Configuration", DoNotGenerateAcw = true)]
 	public class Configuration : Java.Lang.Object
 	{
-		public Java.Util.Locale Locale { get; set; } = new Java.Util.Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
-		public Android.Content.Res.Orientation Orientation { get; set; } = Android.Content.Res.Orientation.Portrait;
 	}
 
 	public enum Orientation
@@ -349,36 +317,11 @@ namespace Android.Content.Res
 	[Register("android/content/res/Resources", DoNotGenerateAcw = true)]
 	public class Resources : Java.Lang.Object
 	{
-		public Configuration Configuration { get; } = new Configuration();
-
-		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
-
-		public static Resources System { get; } = new Resources();
-
 		public string GetString(int id) => ResourceTable.GetString(id);
-
-		public string GetString(int id, params Java.Lang.Object[] formatArgs)
-		{
-			return JavaFormat.Format(GetString(id), formatArgs.Select(a => (object)a?.ToString()).ToArray());
-		}
 
 		public string[] GetStringArray(int id) => ResourceTable.GetStringArray(id);
 
 		public Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(ResourceTable.GetColor(id));
-
-		public Android.Graphics.Color GetColor(int id, Resources.Theme theme) => GetColor(id);
-
-		public int GetInteger(int id) => ResourceTable.GetInteger(id);
-
-		public bool GetBoolean(int id) => ResourceTable.GetBoolean(id);
-
-		public float GetDimension(int id) => ResourceTable.GetDimension(id, DisplayMetrics.Density);
-
-		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.ResourceDrawable(id);
-
-		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Resources.Theme theme) => GetDrawable(id);
-
-		public int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.GetIdentifier(name, defType);
 
 		public sealed class Theme : Java.Lang.Object
 		{
@@ -393,25 +336,6 @@ namespace Android.Content.Res
 	/// <summary>Turns Java's %s / %d / %1$s format into .NET formatting.</summary>
 	internal static class JavaFormat
 	{
-		public static string Format(string format, object[] args)
-		{
-			if (format == null)
-			{
-				return null;
-			}
-
-			var index = 0;
-			return System.Text.RegularExpressions.Regex.Replace(format, @"%(?:(\d+)\$)?[-#+ 0,(]*\d*(?:\.\d+)?([sdfx%])", m =>
-			{
-				if (m.Groups[2].Value == "%")
-				{
-					return "%";
-				}
-
-				var i = m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : index++;
-				return i < args.Length ? Convert.ToString(args[i], System.Globalization.CultureInfo.CurrentCulture) : m.Value;
-			});
-		}
 	}
 }
 
@@ -426,8 +350,6 @@ namespace Java.Util
 		{
 			culture = string.IsNullOrEmpty(name) ? System.Globalization.CultureInfo.InvariantCulture : new System.Globalization.CultureInfo(name.Replace('_', '-'));
 		}
-
-		public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.Name);
 
 		public override string ToString() => culture.Name.Replace('-', '_');
 	}
@@ -446,8 +368,6 @@ namespace Android.Net
 
 		public string Path => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.AbsolutePath : value;
 
-		public string Host => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.Host : null;
-
 		public override string ToString() => value;
 
 		public override bool Equals(object obj) => obj is Uri other && other.value == value;
@@ -461,32 +381,11 @@ namespace Java.IO
 	[Register("java/io/File", DoNotGenerateAcw = true)]
 	public class File : Java.Lang.Object
 	{
-		public File(string path) { AbsolutePath = System.IO.Path.GetFullPath(path); }
-
-		public File(File dir, string name) : this(System.IO.Path.Combine(dir.AbsolutePath, name)) { }
-
-		public File(string dir, string name) : this(System.IO.Path.Combine(dir, name)) { }
-
 		public string AbsolutePath { get; }
 
 		public string Path => AbsolutePath;
 
 		public string Name => System.IO.Path.GetFileName(AbsolutePath);
-
-		public bool Exists() => System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
-
-		public bool Delete()
-		{
-			if (System.IO.File.Exists(AbsolutePath))
-			{
-				System.IO.File.Delete(AbsolutePath);
-				return true;
-			}
-
-			return false;
-		}
-
-		public long Length() => System.IO.File.Exists(AbsolutePath) ? new System.IO.FileInfo(AbsolutePath).Length : 0;
 
 		public override string ToString() => AbsolutePath;
 	}

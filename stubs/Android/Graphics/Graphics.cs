@@ -13,17 +13,7 @@ namespace Android.Graphics
 
 		public Color(int argb) { this.argb = argb; }
 
-		public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255) { }
-
-		public Color(byte r, byte g, byte b, byte a) { argb = (a << 24) | (r << 16) | (g << 8) | b; }
-
-		public Color(int r, int g, int b) : this((byte)r, (byte)g, (byte)b) { }
-
-		public Color(int r, int g, int b, int a) : this((byte)r, (byte)g, (byte)b, (byte)a) { }
-
 		public byte A => (byte)((argb >> 24) & 0xff);
-		public byte G => (byte)((argb >> 8) & 0xff);
-		public byte B => (byte)(argb & 0xff);
 
 		public int ToArgb() => argb;
 
@@ -64,22 +54,9 @@ namespace Android.Graphics
 	[Register("android/graphics/Bitmap", DoNotGenerateAcw = true)]
 	public sealed class Bitmap : Java.Lang.Object
 	{
-		internal Bitmap(int width, int height, Config config, byte[] data)
+		internal Bitmap()
 		{
-			Width = width;
-			Height = height;
-			GetConfig = config;
-			Data = data;
 		}
-
-		public int Width { get; }
-
-		public int Height { get; }
-
-		public Config GetConfig { get; }
-
-		/// <summary>The encoded bytes this bitmap was decoded from (null for a created one).</summary>
-		public byte[] Data { get; }
 
 		public static Bitmap CreateBitmap(int width, int height, Config config)
 		{
@@ -88,7 +65,7 @@ namespace Android.Graphics
 				throw new Java.Lang.IllegalArgumentException("width and height must be > 0");
 			}
 
-			return new Bitmap(width, height, config, null);
+			return new Bitmap();
 		}
 
 		public sealed class Config : Java.Lang.Object
@@ -100,13 +77,6 @@ namespace Android.Graphics
 			public static Config Argb8888 { get; } = new Config("ARGB_8888");
 
 			public override string ToString() => Name;
-		}
-
-		public sealed class CompressFormat : Java.Lang.Object
-		{
-			CompressFormat(string name) { Name = name; }
-
-			public string Name { get; }
 		}
 	}
 
@@ -121,8 +91,6 @@ namespace Android.Graphics
 			public int OutHeight { get; set; }
 			public Bitmap.Config InPreferredConfig { get; set; }
 		}
-
-		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
 
 		/// <summary>
 		/// Reads the image size from the header; scaled by InSampleSize; null for data that is no image
@@ -150,20 +118,7 @@ namespace Android.Graphics
 				}
 			}
 
-			return new Bitmap(width, height, opts?.InPreferredConfig ?? Bitmap.Config.Argb8888, bytes);
-		}
-
-		public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
-
-		public static Bitmap DecodeFile(string pathName, Options opts)
-		{
-			if (!System.IO.File.Exists(pathName))
-			{
-				return null;
-			}
-
-			var bytes = System.IO.File.ReadAllBytes(pathName);
-			return DecodeByteArray(bytes, 0, bytes.Length, opts);
+			return new Bitmap();
 		}
 	}
 
@@ -223,11 +178,7 @@ namespace Android.Graphics
 	[Register("android/graphics/Canvas", DoNotGenerateAcw = true)]
 	public sealed class Canvas : Java.Lang.Object
 	{
-		public Canvas() { }
-
-		public Canvas(Bitmap bitmap) { Bitmap = bitmap; }
-
-		public Bitmap Bitmap { get; }
+		public Canvas(Bitmap bitmap) { }
 	}
 
 	public static class PorterDuff
@@ -239,7 +190,6 @@ namespace Android.Graphics
 			public string Name { get; }
 
 			public static Mode SrcIn { get; } = new Mode("SRC_IN");
-			public static Mode SrcAtop { get; } = new Mode("SRC_ATOP");
 			public static Mode Clear { get; } = new Mode("CLEAR");
 		}
 	}
@@ -263,8 +213,6 @@ namespace Android.Graphics.Drawables
 		public virtual Drawable Mutate() => this;
 
 		public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color;
-
-		public int Alpha { get; set; } = 255;
 
 		/// <summary>A drawable for a layout value: "#rrggbb" gives a colour, "@drawable/x" a resource.</summary>
 		public static Drawable FromReference(string value)
@@ -295,9 +243,7 @@ namespace Android.Graphics.Drawables
 	[Register("android/graphics/drawable/BitmapDrawable", DoNotGenerateAcw = true)]
 	public class BitmapDrawable : Drawable
 	{
-		public BitmapDrawable(Resources res, Bitmap bitmap) { Bitmap = bitmap; }
-
-		public Bitmap Bitmap { get; }
+		public BitmapDrawable(Resources res, Bitmap bitmap) { }
 	}
 
 	/// <summary>A drawable that stands for a drawable resource (by its id).</summary>

@@ -85,8 +85,6 @@ namespace Java.Lang
 			}
 		}
 
-		public virtual string ToString(bool dummy) => ToString();
-
 		public override string ToString() => JavaPeers.JniClassOf(GetType()).Replace('/', '.') + "@" + GetHashCode().ToString("x");
 
 		public static implicit operator Object(string value) => value == null ? null : new String(value);
@@ -99,7 +97,6 @@ namespace Java.Lang
 	[Register("java/lang/CharSequence", "", "Java.Lang.ICharSequenceInvoker")]
 	public interface ICharSequence : IJavaObject, IEnumerable<char>
 	{
-		char CharAt(int index);
 		int Length();
 		ICharSequence SubSequenceFormatted(int start, int end);
 		string ToString();
@@ -111,8 +108,6 @@ namespace Java.Lang
 		readonly string value;
 
 		public String(string value) { this.value = value ?? string.Empty; }
-
-		public char CharAt(int index) => value[index];
 
 		public int Length() => value.Length;
 
@@ -132,9 +127,6 @@ namespace Java.Lang
 	[Register("java/lang/Number", DoNotGenerateAcw = true)]
 	public abstract class Number : Object
 	{
-		public abstract int IntValue();
-		public abstract long LongValue();
-		public abstract double DoubleValue();
 	}
 
 	[Register("java/lang/Integer", DoNotGenerateAcw = true)]
@@ -143,12 +135,6 @@ namespace Java.Lang
 		readonly int value;
 
 		public Integer(int value) { this.value = value; }
-
-		public override int IntValue() => value;
-
-		public override long LongValue() => value;
-
-		public override double DoubleValue() => value;
 
 		public override string ToString() => value.ToString();
 
@@ -171,50 +157,28 @@ namespace Java.Lang
 		public override int GetHashCode() => value ? 1231 : 1237;
 	}
 
-	[Register("java/lang/Runnable", "", "Java.Lang.IRunnableInvoker")]
-	public interface IRunnable : IJavaObject
-	{
-		void Run();
-	}
-
-	/// <summary>A Runnable that runs a managed action.</summary>
-	public sealed class Runnable : Object, IRunnable
-	{
-		readonly Action action;
-
-		public Runnable(Action action) { this.action = action; }
-
-		public void Run() => action?.Invoke();
-	}
-
 	public class Throwable : System.Exception
 	{
-		public Throwable() { }
 		public Throwable(string message) : base(message) { }
-		public Throwable(string message, System.Exception inner) : base(message, inner) { }
 	}
 
 	public class Exception : Throwable
 	{
-		public Exception() { }
 		public Exception(string message) : base(message) { }
 	}
 
 	public class RuntimeException : Exception
 	{
-		public RuntimeException() { }
 		public RuntimeException(string message) : base(message) { }
 	}
 
 	public class IllegalArgumentException : RuntimeException
 	{
-		public IllegalArgumentException() { }
 		public IllegalArgumentException(string message) : base(message) { }
 	}
 
 	public class IllegalStateException : RuntimeException
 	{
-		public IllegalStateException() { }
 		public IllegalStateException(string message) : base(message) { }
 	}
 }

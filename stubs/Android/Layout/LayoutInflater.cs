@@ -18,16 +18,11 @@ namespace Android.Util
 	[Register("android/util/AttributeSet", "", "Android.Util.IAttributeSetInvoker")]
 	public interface IAttributeSet : IJavaObject
 	{
-		int AttributeCount { get; }
 		string PositionDescription { get; }
-		string GetAttributeName(int index);
-		string GetAttributeNamespace(int index);
-		string GetAttributeValue(int index);
 		string GetAttributeValue(string namespaceURI, string name);
 		bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue);
 		int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue);
 		int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
-		string IdAttribute { get; }
 	}
 
 	/// <summary>The attributes of one layout XML element.</summary>
@@ -46,15 +41,7 @@ namespace Android.Util
 
 		public XElement Element { get; }
 
-		public int AttributeCount => attributes.Count;
-
 		public string PositionDescription => "Binary XML file line #" + ((IXmlLineInfo)Element).LineNumber;
-
-		public string GetAttributeName(int index) => attributes[index].Name.LocalName;
-
-		public string GetAttributeNamespace(int index) => attributes[index].Name.NamespaceName;
-
-		public string GetAttributeValue(int index) => attributes[index].Value;
 
 		/// <summary>
 		/// The value of an attribute; for the app namespace any non-android namespace matches
@@ -97,22 +84,16 @@ namespace Android.Util
 			var id = value == null ? 0 : ResourceTable.ResolveId(value, false);
 			return id == 0 ? defaultValue : id;
 		}
-
-		public string IdAttribute => GetAttributeValue(AndroidNs, "id");
 	}
 
 	[Register("android/util/DisplayMetrics", DoNotGenerateAcw = true)]
 	public sealed class DisplayMetrics : Java.Lang.Object
 	{
-		public float Density { get; set; } = 2;
 	}
 
 	/// <summary>Android log: written to standard error.</summary>
 	public static class Log
 	{
-		public static int Debug(string tag, string msg) => Write("D", tag, msg);
-		public static int Error(string tag, string msg) => Write("E", tag, msg);
-
 		static int Write(string level, string tag, string msg)
 		{
 			if (Environment.GetEnvironmentVariable("ANDROID_LOG") != null)
@@ -186,8 +167,6 @@ namespace Android.Views
 		{
 			View OnCreateView(View parent, string name, Context context, IAttributeSet attrs);
 		}
-
-		public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
 		public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot)
 		{
@@ -474,10 +453,7 @@ namespace Android.Views
 		IMenuItem GetItem(int index);
 		IMenuItem FindItem(int id);
 		IMenuItem Add(int groupId, int itemId, int order, string title);
-		IMenuItem Add(string title);
 		ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
-		void RemoveItem(int id);
-		void Clear();
 		bool HasVisibleItems { get; }
 	}
 
@@ -489,10 +465,7 @@ namespace Android.Views
 	public interface IMenuItem : IJavaObject
 	{
 		int ItemId { get; }
-		int GroupId { get; }
-		int Order { get; }
 		string Title { get; }
-		Java.Lang.ICharSequence TitleFormatted { get; }
 		IMenuItem SetTitle(string title);
 		IMenuItem SetTitle(int title);
 		bool IsVisible { get; }
@@ -504,7 +477,6 @@ namespace Android.Views
 		bool IsEnabled { get; }
 		IMenuItem SetEnabled(bool enabled);
 		IMenuItem SetIcon(int iconRes);
-		void SetShowAsAction(ShowAsAction actionEnum);
 		bool HasSubMenu { get; }
 		ISubMenu SubMenu { get; }
 	}
@@ -541,12 +513,10 @@ namespace Android.Views
 
 		public IMenuItem Add(int groupId, int itemId, int order, string title)
 		{
-			var item = new MenuItemImpl(itemId, groupId, order, title);
+			var item = new MenuItemImpl(itemId, title);
 			items.Add(item);
 			return item;
 		}
-
-		public IMenuItem Add(string title) => Add(0, 0, 0, title);
 
 		public ISubMenu AddSubMenu(int groupId, int itemId, int order, string title)
 		{
@@ -554,10 +524,6 @@ namespace Android.Views
 			item.SetSubMenu(new SubMenuBuilder(item));
 			return item.SubMenu;
 		}
-
-		public void RemoveItem(int id) => items.RemoveAll(i => i.ItemId == id);
-
-		public void Clear() => items.Clear();
 
 		public bool HasVisibleItems => items.Any(i => i.IsVisible);
 	}
@@ -571,25 +537,19 @@ namespace Android.Views
 
 	public sealed class MenuItemImpl : Java.Lang.Object, IMenuItem
 	{
-		public MenuItemImpl(int itemId, int groupId, int order, string title)
+		public MenuItemImpl(int itemId, string title)
 		{
 			ItemId = itemId;
-			GroupId = groupId;
-			Order = order;
 			Title = title;
 		}
 
 		public int ItemId { get; }
-		public int GroupId { get; }
-		public int Order { get; }
 		public string Title { get; private set; }
-		public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Java.Lang.String(Title);
 		public bool IsVisible { get; private set; } = true;
 		public bool IsChecked { get; private set; }
 		public bool IsCheckable { get; private set; }
 		public bool IsEnabled { get; private set; } = true;
 		public int IconRes { get; private set; }
-		public ShowAsAction ShowAsAction { get; private set; }
 		public bool HasSubMenu => SubMenu != null;
 		public ISubMenu SubMenu { get; private set; }
 
@@ -632,8 +592,6 @@ namespace Android.Views
 			IconRes = iconRes;
 			return this;
 		}
-
-		public void SetShowAsAction(ShowAsAction actionEnum) => ShowAsAction = actionEnum;
 
 		public override string ToString() => Title;
 	}

@@ -281,13 +281,7 @@ namespace Android.Content.Res
 
 		public static string[] GetStringArray(int id) => Value(id, "array").Elements("item").Select(e => ResolveText(Unescape(e.Value))).ToArray();
 
-		public static int GetInteger(int id) => int.Parse(ResolveText(Value(id, "integer").Value.Trim()), CultureInfo.InvariantCulture);
-
-		public static bool GetBoolean(int id) => bool.Parse(ResolveText(Value(id, "bool").Value.Trim()));
-
 		public static int GetColor(int id) => ParseColor(Value(id, "color").Value.Trim());
-
-		public static float GetDimension(int id, float density) => ParseDimension(ResolveText(Value(id, "dimen").Value.Trim()), density);
 
 		/// <summary>A layout attribute's text with an "@string/..." reference resolved; other text as is.</summary>
 		public static string ResolveText(string text)

@@ -14,8 +14,6 @@ namespace Microsoft.AppCenter
 
 		public static string UserId { get; private set; }
 
-		public static IReadOnlyList<Type> Services => services;
-
 		public static void Start(string appSecret, params Type[] serviceTypes)
 		{
 			Configured = true;
@@ -46,8 +44,6 @@ namespace Microsoft.AppCenter.Analytics
 	public static class Analytics
 	{
 		static readonly List<KeyValuePair<string, IDictionary<string, string>>> events = new List<KeyValuePair<string, IDictionary<string, string>>>();
-
-		public static IReadOnlyList<KeyValuePair<string, IDictionary<string, string>>> Events => events;
 	}
 }
 

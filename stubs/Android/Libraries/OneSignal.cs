@@ -39,9 +39,6 @@ namespace Com.OneSignal.Abstractions
 	{
 		Builder StartInit(string appId);
 		void IdsAvailable(IdsAvailableCallback callback);
-		void SetSubscription(bool enable);
-		void SendTag(string key, string value);
-		void DeleteTag(string key);
 	}
 
 	public sealed class Builder
@@ -91,17 +88,9 @@ namespace Com.OneSignal.Abstractions
 			return id;
 		}
 
-		public IDictionary<string, string> Tags { get; } = new Dictionary<string, string>();
-
 		public Builder StartInit(string appId) => new Builder(this, appId);
 
 		public void IdsAvailable(IdsAvailableCallback callback) => callback?.Invoke(Initialized && Subscribed ? PlayerId : null, null);
-
-		public void SetSubscription(bool enable) => Subscribed = enable;
-
-		public void SendTag(string key, string value) => Tags[key] = value;
-
-		public void DeleteTag(string key) => Tags.Remove(key);
 	}
 }
 
@@ -114,7 +103,5 @@ namespace Com.OneSignal
 		static readonly OneSignalDevice device = new OneSignalDevice();
 
 		public static IOneSignal Current => device;
-
-		public static OneSignalDevice Device => device;
 	}
 }

@@ -17,60 +17,18 @@ namespace Android.OS
 		{
 		}
 
-		public Bundle(Bundle other)
-		{
-			PutAll(other);
-		}
-
-		public int Size() => values.Count;
-
 		public bool IsEmpty => values.Count == 0;
 
-		public bool ContainsKey(string key) => values.ContainsKey(key);
-
 		public void Remove(string key) => values.Remove(key);
-
-		public void Clear() => values.Clear();
-
-		public void PutAll(Bundle other)
-		{
-			if (other == null)
-			{
-				return;
-			}
-
-			foreach (var pair in other.values)
-			{
-				values[pair.Key] = pair.Value;
-			}
-		}
-
-		public Java.Lang.Object Get(string key)
-		{
-			values.TryGetValue(key, out var value);
-			switch (value)
-			{
-				case null: return null;
-				case Java.Lang.Object o: return o;
-				case string s: return new Java.Lang.String(s);
-				case int i: return new Java.Lang.Integer(i);
-				case bool b: return new Java.Lang.Boolean(b);
-				default: return new Java.Lang.String(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
-			}
-		}
 
 		T Read<T>(string key, T defaultValue) => values.TryGetValue(key, out var value) && value is T t ? t : defaultValue;
 
 		public void PutString(string key, string value) => values[key] = value;
 		public string GetString(string key) => Read<string>(key, null);
-		public string GetString(string key, string defaultValue) => Read(key, defaultValue);
 		public void PutStringArray(string key, string[] value) => values[key] = value;
-		public string[] GetStringArray(string key) => Read<string[]>(key, null);
 		public void PutInt(string key, int value) => values[key] = value;
 		public void PutLong(string key, long value) => values[key] = value;
 		public void PutBoolean(string key, bool value) => values[key] = value;
-		public bool GetBoolean(string key) => Read(key, false);
-		public bool GetBoolean(string key, bool defaultValue) => Read(key, defaultValue);
 		public void PutBundle(string key, Bundle value) => values[key] = value;
 
 		public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(p => p.Key + "=" + p.Value)) + "}]";
@@ -101,12 +59,9 @@ namespace Android.OS
 
 	public static class Build
 	{
-		public static string Device => "console";
-
 		public static class VERSION
 		{
 			public static BuildVersionCodes SdkInt => BuildVersionCodes.OMr1;
-			public static string Release => "8.1.0";
 		}
 	}
 
@@ -114,46 +69,17 @@ namespace Android.OS
 	{
 		/// <summary>Milliseconds since the machine started, as the Android call gives.</summary>
 		public static long ElapsedRealtime() => Environment.TickCount64;
-
-		public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
 	}
 
 	[Register("android/os/Looper", DoNotGenerateAcw = true)]
 	public sealed class Looper : Java.Lang.Object
 	{
 		static readonly Looper main = new Looper();
-
-		public Java.Lang.Thread Thread => null;
 	}
 
 	[Register("android/os/Handler", DoNotGenerateAcw = true)]
 	public class Handler : Java.Lang.Object
 	{
-		public Handler()
-		{
-		}
-
-		public Handler(Looper looper)
-		{
-		}
-
-		public bool Post(Action action)
-		{
-			DeviceHost.Post(action);
-			return true;
-		}
-
-		public bool Post(Java.Lang.IRunnable runnable)
-		{
-			DeviceHost.Post(runnable.Run);
-			return true;
-		}
-
-		public bool PostDelayed(Action action, long delayMillis)
-		{
-			DeviceHost.PostDelayed(action, delayMillis);
-			return true;
-		}
 	}
 }
 

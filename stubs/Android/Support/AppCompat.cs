@@ -55,30 +55,6 @@ namespace Android.Support.V4.App
 		{
 		}
 
-		public FragmentTransaction Add(Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
-			return this;
-		}
-
-		public FragmentTransaction Add(int containerViewId, Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
-			return this;
-		}
-
-		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
-			return this;
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
-		{
-			Replace(containerViewId, fragment, null);
-			return this;
-		}
-
 		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
 		{
 			base.Replace(containerViewId, fragment, tag);
@@ -91,30 +67,6 @@ namespace Android.Support.V4.App
 			return this;
 		}
 
-		public FragmentTransaction Show(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Show, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Hide(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Hide, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Attach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Attach, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Detach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Detach, fragment, 0, null);
-			return this;
-		}
-
 		public FragmentTransaction AddToBackStack(string name)
 		{
 			SetBackStack(name);
@@ -122,12 +74,6 @@ namespace Android.Support.V4.App
 		}
 
 		public FragmentTransaction SetCustomAnimations(int enter, int exit)
-		{
-			SetAnimations(enter, exit);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
 		{
 			SetAnimations(enter, exit);
 			return this;
@@ -200,9 +146,7 @@ namespace Android.Support.V4.Widget
 		readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
 		readonly HashSet<View> open = new HashSet<View>();
 
-		public DrawerLayout(Context context) : base(context) { }
 		public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 		protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public interface IDrawerListener : IJavaObject
@@ -214,10 +158,6 @@ namespace Android.Support.V4.Widget
 		}
 
 		public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
-
-		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-
-		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
 
 		static int Side(int gravity) => gravity & 7;
 
@@ -261,8 +201,6 @@ namespace Android.Support.V4.Widget
 				listener.OnDrawerOpened(drawerView);
 				listener.OnDrawerStateChanged(0);
 			}
-
-			DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawerView));
 		}
 
 		public void CloseDrawer(int gravity)
@@ -287,8 +225,6 @@ namespace Android.Support.V4.Widget
 				listener.OnDrawerClosed(drawerView);
 				listener.OnDrawerStateChanged(0);
 			}
-
-			DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawerView));
 		}
 
 		public void CloseDrawers()
@@ -304,35 +240,6 @@ namespace Android.Support.V4.Widget
 			var drawer = FindDrawer(drawerGravity);
 			return drawer != null && open.Contains(drawer);
 		}
-
-		public bool IsDrawerOpen(View drawer) => open.Contains(drawer);
-
-		public class DrawerOpenedEventArgs : EventArgs
-		{
-			public DrawerOpenedEventArgs(View drawerView) { DrawerView = drawerView; }
-			public View DrawerView { get; }
-		}
-
-		public class DrawerClosedEventArgs : EventArgs
-		{
-			public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
-			public View DrawerView { get; }
-		}
-	}
-
-	[Register("android/support/v4/widget/SwipeRefreshLayout", DoNotGenerateAcw = true)]
-	public class SwipeRefreshLayout : ViewGroup
-	{
-		public SwipeRefreshLayout(Context context) : base(context) { }
-		public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v4/widget/NestedScrollView", DoNotGenerateAcw = true)]
-	public class NestedScrollView : FrameLayout
-	{
-		public NestedScrollView(Context context) : base(context) { }
-		public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 }
 
@@ -343,19 +250,9 @@ namespace Android.Support.V7.View
 	[Register("android/support/v7/view/ActionMode", DoNotGenerateAcw = true)]
 	public abstract class ActionMode : Java.Lang.Object
 	{
-		public abstract IMenu Menu { get; }
-
 		public abstract MenuInflater MenuInflater { get; }
 
-		public string Title { get; set; }
-
-		public string Subtitle { get; set; }
-
-		public Java.Lang.Object Tag { get; set; }
-
 		public abstract void Finish();
-
-		public abstract void Invalidate();
 
 		[Register("android/support/v7/view/ActionMode$Callback", "", "Android.Support.V7.View.ActionMode/ICallbackInvoker")]
 		public interface ICallback : IJavaObject
@@ -384,13 +281,9 @@ namespace Android.Support.V7.View
 
 		public bool IsFinished { get; private set; }
 
-		public override IMenu Menu => menu;
-
 		public override MenuInflater MenuInflater => new MenuInflater(context);
 
 		internal bool Start() => callback.OnCreateActionMode(this, menu) && (callback.OnPrepareActionMode(this, menu) || true);
-
-		public override void Invalidate() => callback.OnPrepareActionMode(this, menu);
 
 		public override void Finish()
 		{
@@ -435,33 +328,13 @@ namespace Android.Support.V7.App
 			}
 		}
 
-		public string Subtitle
-		{
-			get => toolbar?.Subtitle;
-			set
-			{
-				if (toolbar != null)
-				{
-					toolbar.Subtitle = value;
-				}
-			}
-		}
-
 		public bool DisplayHomeAsUpEnabled { get; private set; }
 
 		public bool DisplayShowHomeEnabled { get; private set; }
 
-		public bool IsShowing { get; private set; } = true;
-
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
 
 		public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
-
-		public void SetTitle(int resId) => Title = toolbar?.Context?.GetString(resId);
-
-		public void Show() => IsShowing = true;
-
-		public void Hide() => IsShowing = false;
 	}
 
 	[Register("android/support/v7/app/AppCompatActivity", DoNotGenerateAcw = true)]
@@ -561,11 +434,6 @@ namespace Android.Support.V7.App
 	{
 		readonly Android.Support.V4.Widget.DrawerLayout drawerLayout;
 
-		public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
-			: this(activity, drawerLayout, null, openDrawerContentDescRes, closeDrawerContentDescRes)
-		{
-		}
-
 		public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, Android.Support.V7.Widget.Toolbar toolbar,
 			int openDrawerContentDescRes, int closeDrawerContentDescRes)
 		{
@@ -636,9 +504,7 @@ namespace Android.Support.V7.Widget
 	[Register("android/support/v7/widget/Toolbar", DoNotGenerateAcw = true)]
 	public class Toolbar : ViewGroup
 	{
-		public Toolbar(Context context) : base(context) { }
 		public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public Toolbar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected Toolbar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
@@ -652,32 +518,8 @@ namespace Android.Support.V7.Widget
 
 		public string Subtitle { get; set; }
 
-		public void SetTitle(int resId) => Title = Context.GetString(resId);
-
-		public IMenu Menu { get; } = new MenuBuilder();
-
-		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
-
 		/// <summary>What the navigation button does when no NavigationClick handler is set (action bar, drawer toggle).</summary>
 		internal Action NavigationAction { get; set; }
-	}
-
-	[Register("android/support/v7/widget/AppCompatTextView", DoNotGenerateAcw = true)]
-	public class AppCompatTextView : TextView
-	{
-		public AppCompatTextView(Context context) : base(context) { }
-		public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public AppCompatTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatEditText", DoNotGenerateAcw = true)]
-	public class AppCompatEditText : EditText
-	{
-		public AppCompatEditText(Context context) : base(context) { }
-		public AppCompatEditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public AppCompatEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		protected AppCompatEditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
 	[Register("android/support/v7/widget/AppCompatAutoCompleteTextView", DoNotGenerateAcw = true)]
@@ -685,69 +527,13 @@ namespace Android.Support.V7.Widget
 	{
 		public AppCompatAutoCompleteTextView(Context context) : base(context) { }
 		public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AppCompatAutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatButton", DoNotGenerateAcw = true)]
-	public class AppCompatButton : Button
-	{
-		public AppCompatButton(Context context) : base(context) { }
-		public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatImageView", DoNotGenerateAcw = true)]
-	public class AppCompatImageView : ImageView
-	{
-		public AppCompatImageView(Context context) : base(context) { }
-		public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AppCompatImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatImageButton", DoNotGenerateAcw = true)]
-	public class AppCompatImageButton : ImageButton
-	{
-		public AppCompatImageButton(Context context) : base(context) { }
-		public AppCompatImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatCheckBox", DoNotGenerateAcw = true)]
-	public class AppCompatCheckBox : CheckBox
-	{
-		public AppCompatCheckBox(Context context) : base(context) { }
-		public AppCompatCheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	[Register("android/support/v7/widget/AppCompatRadioButton", DoNotGenerateAcw = true)]
 	public class AppCompatRadioButton : RadioButton
 	{
-		public AppCompatRadioButton(Context context) : base(context) { }
 		public AppCompatRadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public AppCompatRadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		protected AppCompatRadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/AppCompatSpinner", DoNotGenerateAcw = true)]
-	public class AppCompatSpinner : Spinner
-	{
-		public AppCompatSpinner(Context context) : base(context) { }
-		public AppCompatSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/support/v7/widget/SwitchCompat", DoNotGenerateAcw = true)]
-	public class SwitchCompat : CompoundButton
-	{
-		public SwitchCompat(Context context) : base(context) { }
-		public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected SwitchCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/support/v7/widget/CardView", DoNotGenerateAcw = true)]
-	public class CardView : FrameLayout
-	{
-		public CardView(Context context) : base(context) { }
-		public CardView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 }
 
@@ -761,9 +547,7 @@ namespace Android.Support.Design.Widget
 		readonly List<Android.Views.View> headers = new List<Android.Views.View>();
 		IOnNavigationItemSelectedListener listener;
 
-		public NavigationView(Context context) : base(context) { }
 		public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public NavigationView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected NavigationView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
@@ -843,49 +627,5 @@ namespace Android.Support.Design.Widget
 			public bool Handled { get; set; }
 			public IMenuItem MenuItem { get; }
 		}
-	}
-
-	[Register("android/support/design/widget/FloatingActionButton", DoNotGenerateAcw = true)]
-	public class FloatingActionButton : ImageButton
-	{
-		public FloatingActionButton(Context context) : base(context) { }
-		public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected FloatingActionButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public void Show() => Visibility = ViewStates.Visible;
-
-		public void Hide() => Visibility = ViewStates.Gone;
-	}
-
-	[Register("android/support/design/widget/TextInputLayout", DoNotGenerateAcw = true)]
-	public class TextInputLayout : LinearLayout
-	{
-		public TextInputLayout(Context context) : base(context) { }
-		public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-		public string Hint { get; set; }
-
-		public string Error { get; set; }
-	}
-
-	[Register("android/support/design/widget/TextInputEditText", DoNotGenerateAcw = true)]
-	public class TextInputEditText : Android.Support.V7.Widget.AppCompatEditText
-	{
-		public TextInputEditText(Context context) : base(context) { }
-		public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/support/design/widget/CoordinatorLayout", DoNotGenerateAcw = true)]
-	public class CoordinatorLayout : ViewGroup
-	{
-		public CoordinatorLayout(Context context) : base(context) { }
-		public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/support/design/widget/AppBarLayout", DoNotGenerateAcw = true)]
-	public class AppBarLayout : LinearLayout
-	{
-		public AppBarLayout(Context context) : base(context) { }
-		public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 }

@@ -28,9 +28,7 @@ namespace Android.Support.V7.Widget
 		readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
 		readonly List<IOnItemTouchListener> touchListeners = new List<IOnItemTouchListener>();
 
-		public RecyclerView(Context context) : base(context) { }
 		public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 		protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public virtual void SetAdapter(Adapter newAdapter)
@@ -110,10 +108,6 @@ namespace Android.Support.V7.Widget
 			readonly List<AdapterDataObserver> observers = new List<AdapterDataObserver>();
 			bool hasStableIds;
 
-			protected Adapter()
-			{
-			}
-
 			protected Adapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 			{
 			}
@@ -123,8 +117,6 @@ namespace Android.Support.V7.Widget
 			public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
 			public abstract void OnBindViewHolder(ViewHolder holder, int position);
-
-			public virtual void OnBindViewHolder(ViewHolder holder, int position, IList<Java.Lang.Object> payloads) => OnBindViewHolder(holder, position);
 
 			public virtual int GetItemViewType(int position) => 0;
 
@@ -229,10 +221,6 @@ namespace Android.Support.V7.Widget
 			protected LayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 			{
 			}
-
-			public virtual bool CanScrollVertically() => false;
-
-			public virtual bool CanScrollHorizontally() => false;
 		}
 
 		[Register("android/support/v7/widget/RecyclerView$ItemDecoration", DoNotGenerateAcw = true)]
@@ -250,10 +238,6 @@ namespace Android.Support.V7.Widget
 		[Register("android/support/v7/widget/RecyclerView$OnScrollListener", DoNotGenerateAcw = true)]
 		public abstract class OnScrollListener : Java.Lang.Object
 		{
-			protected OnScrollListener()
-			{
-			}
-
 			protected OnScrollListener(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 			{
 			}
@@ -271,8 +255,6 @@ namespace Android.Support.V7.Widget
 		public new class LayoutParams : MarginLayoutParams
 		{
 			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-			public LayoutParams(IAttributeSet attrs) : base(attrs) { }
 		}
 	}
 
@@ -295,18 +277,6 @@ namespace Android.Support.V7.Widget
 		public int Orientation { get; set; }
 
 		public bool ReverseLayout { get; set; }
-
-		public override bool CanScrollVertically() => Orientation == Vertical;
-
-		public override bool CanScrollHorizontally() => Orientation == Horizontal;
-	}
-
-	[Register("android/support/v7/widget/GridLayoutManager", DoNotGenerateAcw = true)]
-	public class GridLayoutManager : LinearLayoutManager
-	{
-		public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
-
-		public int SpanCount { get; set; }
 	}
 
 	[Register("android/support/v7/widget/DividerItemDecoration", DoNotGenerateAcw = true)]

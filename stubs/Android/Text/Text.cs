@@ -14,8 +14,6 @@ namespace Android.Text
 
 	public interface IEditable : ISpanned
 	{
-		void Clear();
-		IEditable Append(string text);
 	}
 
 	public interface IInputFilter : IJavaObject
@@ -35,11 +33,7 @@ namespace Android.Text
 	{
 		string value;
 
-		public SpannableStringBuilder() : this(string.Empty) { }
-
 		public SpannableStringBuilder(string value) { this.value = value ?? string.Empty; }
-
-		public char CharAt(int index) => value[index];
 
 		public int Length() => value.Length;
 
@@ -48,14 +42,6 @@ namespace Android.Text
 		public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
 
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-		public void Clear() => value = string.Empty;
-
-		public IEditable Append(string text)
-		{
-			value += text;
-			return this;
-		}
 
 		public override string ToString() => value;
 	}
@@ -70,8 +56,6 @@ namespace Android.Text
 		readonly int max;
 
 		public InputFilterLengthFilter(int max) { this.max = max; }
-
-		public int Max => max;
 
 		public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
 		{
@@ -92,25 +76,18 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+		public TextChangedEventArgs(IEnumerable<char> text, int start)
 		{
 			Text = text;
 			Start = start;
-			BeforeCount = before;
-			AfterCount = after;
 		}
 
 		public IEnumerable<char> Text { get; }
 		public int Start { get; }
-		public int BeforeCount { get; }
-		public int AfterCount { get; }
 	}
 
 	public class AfterTextChangedEventArgs : EventArgs
 	{
-		public AfterTextChangedEventArgs(IEditable editable) { Editable = editable; }
-
-		public IEditable Editable { get; }
 	}
 
 	[Flags]
@@ -140,11 +117,9 @@ namespace Android.Text.Method
 
 	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
 	{
-		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
 	}
 
 	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
 	{
-		public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
 	}
 }

@@ -160,10 +160,6 @@ namespace Android.Views
 
 		public int Height { get; protected set; }
 
-		public int Left { get; protected set; }
-
-		public int Top { get; protected set; }
-
 		/// <summary>True when this view and every parent are visible.</summary>
 		public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
 
@@ -263,8 +259,6 @@ namespace Android.Views
 			readonly View sender;
 			public EventHandler<LongClickEventArgs> Handler;
 
-			public LongClickImplementor(View sender) { this.sender = sender; }
-
 			public bool OnLongClick(View v)
 			{
 				var args = new LongClickEventArgs(true);
@@ -275,30 +269,6 @@ namespace Android.Views
 
 		public void Draw(Canvas canvas)
 		{
-		}
-
-		public void Invalidate()
-		{
-		}
-
-		public void Layout(int l, int t, int r, int b)
-		{
-			Left = l;
-			Top = t;
-			Width = r - l;
-			Height = b - t;
-		}
-
-		public bool Post(Action action)
-		{
-			DeviceHost.Post(action);
-			return true;
-		}
-
-		public bool PostDelayed(Action action, long delayMillis)
-		{
-			DeviceHost.PostDelayed(action, delayMillis);
-			return true;
 		}
 
 		/// <summary>Called when inflation has added this view's children.</summary>
@@ -328,14 +298,6 @@ namespace Android.Views
 		{
 		}
 
-		protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
-
-		protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
-		{
-		}
-
 		protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
@@ -351,8 +313,6 @@ namespace Android.Views
 		public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
 
 		public virtual void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
-
-		public virtual void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
 
 		public virtual void AddView(View child, int index, LayoutParams @params)
 		{
@@ -448,10 +408,6 @@ namespace Android.Views
 				Height = height;
 			}
 
-			public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
-			{
-			}
-
 			public LayoutParams(IAttributeSet attrs)
 			{
 				Width = Size(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_width"));
@@ -493,10 +449,6 @@ namespace Android.Views
 		public class MarginLayoutParams : LayoutParams
 		{
 			public MarginLayoutParams(int width, int height) : base(width, height)
-			{
-			}
-
-			public MarginLayoutParams(LayoutParams source) : base(source)
 			{
 			}
 
@@ -553,27 +505,9 @@ namespace Android.Views
 		public const int Center = (int)GravityFlags.Center;
 	}
 
-	public enum MotionEventActions
-	{
-		Down = 0,
-		Up = 1,
-		Move = 2,
-		Cancel = 3,
-	}
-
 	[Register("android/view/MotionEvent", DoNotGenerateAcw = true)]
 	public sealed class MotionEvent : Java.Lang.Object
 	{
-		MotionEvent(MotionEventActions action, float x, float y)
-		{
-			Action = action;
-			X = x;
-			Y = y;
-		}
-
-		public MotionEventActions Action { get; }
-		public float X { get; }
-		public float Y { get; }
 	}
 
 	[Flags]

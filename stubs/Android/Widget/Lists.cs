@@ -18,10 +18,6 @@ namespace Android.Database
 		public virtual void OnChanged()
 		{
 		}
-
-		public virtual void OnInvalidated()
-		{
-		}
 	}
 
 	internal sealed class ActionDataSetObserver : DataSetObserver
@@ -31,8 +27,6 @@ namespace Android.Database
 		public ActionDataSetObserver(Action changed) { this.changed = changed; }
 
 		public override void OnChanged() => changed();
-
-		public override void OnInvalidated() => changed();
 	}
 }
 
@@ -113,14 +107,6 @@ namespace Android.Widget
 
 	public abstract class BaseAdapter<T> : BaseAdapter
 	{
-		protected BaseAdapter()
-		{
-		}
-
-		protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-		{
-		}
-
 		public abstract T this[int position] { get; }
 
 		public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
@@ -129,9 +115,7 @@ namespace Android.Widget
 	[Register("android/widget/AdapterView", DoNotGenerateAcw = true)]
 	public abstract class AdapterView : ViewGroup
 	{
-		protected AdapterView(Context context) : base(context) { }
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public const int InvalidPosition = -1;
@@ -142,43 +126,23 @@ namespace Android.Widget
 
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-		public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
-		/// <summary>Raises ItemClick for a row (what a tap on it does); true when someone listens.</summary>
-		public virtual bool PerformItemClick(View view, int position, long id)
-		{
-			if (ItemClick == null)
-			{
-				return false;
-			}
-
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-			return true;
-		}
-
 		protected void RaiseItemSelected(View view, int position, long id)
 		{
-			if (position < 0)
+			if (position >= 0)
 			{
-				NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
-			}
-			else
-			{
-				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(view, position, id));
 			}
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+			public ItemClickEventArgs(View view, int position, long id)
 			{
-				Parent = parent;
 				View = view;
 				Position = position;
 				Id = id;
 			}
 
-			public AdapterView Parent { get; }
 			public View View { get; }
 			public int Position { get; }
 			public long Id { get; }
@@ -186,33 +150,22 @@ namespace Android.Widget
 
 		public class ItemLongClickEventArgs : ItemClickEventArgs
 		{
-			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			public ItemLongClickEventArgs(View view, int position, long id) : base(view, position, id)
 			{
-				Handled = handled;
 			}
-
-			public bool Handled { get; set; }
 		}
 
 		public class ItemSelectedEventArgs : ItemClickEventArgs
 		{
-			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			public ItemSelectedEventArgs(View view, int position, long id) : base(view, position, id)
 			{
 			}
-		}
-
-		public class NothingSelectedEventArgs : EventArgs
-		{
-			public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-			public AdapterView Parent { get; }
 		}
 	}
 
 	public abstract class AdapterView<T> : AdapterView where T : class, IAdapter
 	{
-		protected AdapterView(Context context) : base(context) { }
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public abstract T Adapter { get; set; }
@@ -231,9 +184,7 @@ namespace Android.Widget
 		IListAdapter adapter;
 		DataSetObserver observer;
 
-		public ListView(Context context) : base(context) { }
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public override IListAdapter Adapter
@@ -256,10 +207,6 @@ namespace Android.Widget
 				RefreshRows();
 			}
 		}
-
-		public ChoiceMode ChoiceMode { get; set; }
-
-		public int CheckedItemPosition { get; private set; } = InvalidPosition;
 
 		/// <summary>Asks the adapter for every row again and keeps them as this view's children.</summary>
 		public virtual void RefreshRows()
@@ -284,31 +231,6 @@ namespace Android.Widget
 				}
 			}
 		}
-
-		/// <summary>Host entry: taps the row at a position.</summary>
-		public bool PerformItemClick(int position)
-		{
-			var row = GetChildAt(position);
-			return PerformItemClick(row, position, adapter?.GetItemId(position) ?? position);
-		}
-
-		public override bool PerformItemClick(View view, int position, long id)
-		{
-			if (ChoiceMode != ChoiceMode.None)
-			{
-				CheckedItemPosition = position;
-			}
-
-			return base.PerformItemClick(view, position, id);
-		}
-	}
-
-	[Register("android/widget/GridView", DoNotGenerateAcw = true)]
-	public class GridView : ListView
-	{
-		public GridView(Context context) : base(context) { }
-		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
 	[Register("android/widget/Spinner", DoNotGenerateAcw = true)]
@@ -317,7 +239,6 @@ namespace Android.Widget
 		ISpinnerAdapter adapter;
 		int selected = InvalidPosition;
 
-		public Spinner(Context context) : base(context) { }
 		public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
@@ -372,14 +293,6 @@ namespace Android.Widget
 	{
 		readonly List<DataSetObserver> observers = new List<DataSetObserver>();
 
-		protected BaseExpandableListAdapter()
-		{
-		}
-
-		protected BaseExpandableListAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-		{
-		}
-
 		public abstract int GroupCount { get; }
 		public abstract bool HasStableIds { get; }
 		public abstract int GetChildrenCount(int groupPosition);
@@ -406,14 +319,6 @@ namespace Android.Widget
 		public virtual void RegisterDataSetObserver(DataSetObserver observer) => observers.Add(observer);
 
 		public virtual void UnregisterDataSetObserver(DataSetObserver observer) => observers.Remove(observer);
-
-		public virtual void NotifyDataSetChanged()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnChanged();
-			}
-		}
 	}
 
 	[Register("android/widget/ExpandableListView", DoNotGenerateAcw = true)]
@@ -423,9 +328,7 @@ namespace Android.Widget
 		DataSetObserver groupObserver;
 		readonly HashSet<int> expanded = new HashSet<int>();
 
-		public ExpandableListView(Context context) : base(context) { }
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ExpandableListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public IExpandableListAdapter ExpandableListAdapter => expandableAdapter;
@@ -458,7 +361,6 @@ namespace Android.Widget
 			}
 
 			expandableAdapter?.OnGroupExpanded(groupPosition);
-			GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
 			RefreshRows();
 			return true;
 		}
@@ -471,7 +373,6 @@ namespace Android.Widget
 			}
 
 			expandableAdapter?.OnGroupCollapsed(groupPosition);
-			GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(groupPosition));
 			RefreshRows();
 			return true;
 		}
@@ -516,37 +417,11 @@ namespace Android.Widget
 			AddView(row);
 		}
 
-		public event EventHandler<GroupExpandEventArgs> GroupExpand;
-		public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
 		public event EventHandler<ChildClickEventArgs> ChildClick;
-
-		public class GroupExpandEventArgs : EventArgs
-		{
-			public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; }
-			public int GroupPosition { get; }
-		}
-
-		public class GroupCollapseEventArgs : EventArgs
-		{
-			public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
-			public int GroupPosition { get; }
-		}
 
 		public class ChildClickEventArgs : EventArgs
 		{
-			public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
-			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
-				GroupPosition = groupPosition;
-				ChildPosition = childPosition;
-				Id = id;
-			}
-
 			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
 			public int GroupPosition { get; }
 			public int ChildPosition { get; }
 			public long Id { get; }

@@ -21,16 +21,7 @@ namespace Android.Widget
 	{
 		public FrameLayout(Context context) : base(context) { }
 		public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
 		protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public new class LayoutParams : MarginLayoutParams
-		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(int width, int height, int gravity) : base(width, height) { Gravity = gravity; }
-			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-		}
 	}
 
 	public enum Orientation
@@ -42,10 +33,7 @@ namespace Android.Widget
 	[Register("android/widget/LinearLayout", DoNotGenerateAcw = true)]
 	public class LinearLayout : ViewGroup
 	{
-		public LinearLayout(Context context) : base(context) { }
 		public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
 		protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
@@ -55,58 +43,20 @@ namespace Android.Widget
 		}
 
 		public Orientation Orientation { get; set; }
-
-		public new class LayoutParams : MarginLayoutParams
-		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
-			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
-		}
 	}
 
 	[Register("android/widget/RelativeLayout", DoNotGenerateAcw = true)]
 	public class RelativeLayout : ViewGroup
 	{
-		public RelativeLayout(Context context) : base(context) { }
 		public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/widget/TableLayout", DoNotGenerateAcw = true)]
-	public class TableLayout : LinearLayout
-	{
-		public TableLayout(Context context) : base(context) { }
-		public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/widget/TableRow", DoNotGenerateAcw = true)]
-	public class TableRow : LinearLayout
-	{
-		public TableRow(Context context) : base(context) { }
-		public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	[Register("android/widget/ScrollView", DoNotGenerateAcw = true)]
 	public class ScrollView : FrameLayout
 	{
-		public ScrollView(Context context) : base(context) { }
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/widget/HorizontalScrollView", DoNotGenerateAcw = true)]
-	public class HorizontalScrollView : FrameLayout
-	{
-		public HorizontalScrollView(Context context) : base(context) { }
-		public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/widget/Space", DoNotGenerateAcw = true)]
-	public sealed class Space : View
-	{
-		public Space(Context context) : base(context) { }
-		public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	[Register("android/widget/TextView", DoNotGenerateAcw = true)]
@@ -118,8 +68,6 @@ namespace Android.Widget
 
 		public TextView(Context context) : base(context) { }
 		public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
 		protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
@@ -161,7 +109,7 @@ namespace Android.Widget
 
 		/// <summary>
 		/// The text; setting it runs the input filters (as Android's setText does) and raises
-		/// BeforeTextChanged, TextChanged and AfterTextChanged.
+		/// TextChanged and AfterTextChanged.
 		/// </summary>
 		public virtual string Text
 		{
@@ -187,28 +135,21 @@ namespace Android.Widget
 				watcher.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, value.Length);
 			}
 
-			BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
 			text = value;
 			foreach (var watcher in watchers.ToList())
 			{
 				watcher.OnTextChanged(new Java.Lang.String(value), 0, old.Length, value.Length);
 			}
 
-			TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
+			TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0));
 			var editable = new SpannableStringBuilder(value);
 			foreach (var watcher in watchers.ToList())
 			{
 				watcher.AfterTextChanged(editable);
 			}
 
-			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
+			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
 		}
-
-		public void SetText(int resid) => SetText(Resources.GetString(resid));
-
-		public void Append(string value) => SetText(text + value);
-
-		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 
@@ -222,8 +163,6 @@ namespace Android.Widget
 
 		public InputTypes InputType { get; set; }
 
-		public GravityFlags Gravity { get; set; }
-
 		public override string ToString() => base.ToString() + " \"" + text + "\"";
 	}
 
@@ -232,12 +171,7 @@ namespace Android.Widget
 	{
 		public EditText(Context context) : base(context) { Focusable = true; }
 		public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
-		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Focusable = true; }
 		protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public void SetSelection(int index) => SelectionStart = index;
-
-		public int SelectionStart { get; private set; }
 	}
 
 	[Register("android/widget/AutoCompleteTextView", DoNotGenerateAcw = true)]
@@ -245,7 +179,6 @@ namespace Android.Widget
 	{
 		public AutoCompleteTextView(Context context) : base(context) { }
 		public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public AutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public IListAdapter Adapter { get; set; }
@@ -254,29 +187,13 @@ namespace Android.Widget
 
 		public int Threshold { get; set; } = 2;
 
-		public bool IsPopupShowing { get; private set; }
-
 		public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
-
-		/// <summary>
-		/// Host entry: picks the adapter row at the position, as a tap on the drop-down does: the text
-		/// becomes the row's text, then ItemClick is raised.
-		/// </summary>
-		public void PerformItemClick(int position)
-		{
-			var item = Adapter?.GetItem(position);
-			SetText(item?.ToString() ?? string.Empty);
-			IsPopupShowing = false;
-			ItemClick?.Invoke(this, new AdapterView.ItemClickEventArgs(null, this, position, Adapter?.GetItemId(position) ?? position));
-		}
 	}
 
 	[Register("android/widget/Button", DoNotGenerateAcw = true)]
 	public class Button : TextView
 	{
-		public Button(Context context) : base(context) { Clickable = true; }
 		public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
-		public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
 		protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
@@ -286,9 +203,7 @@ namespace Android.Widget
 		bool isChecked;
 		IOnCheckedChangeListener listener;
 
-		protected CompoundButton(Context context) : base(context) { }
 		protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
@@ -339,34 +254,20 @@ namespace Android.Widget
 	[Register("android/widget/CheckBox", DoNotGenerateAcw = true)]
 	public class CheckBox : CompoundButton
 	{
-		public CheckBox(Context context) : base(context) { }
 		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
 	[Register("android/widget/Switch", DoNotGenerateAcw = true)]
 	public class Switch : CompoundButton
 	{
-		public Switch(Context context) : base(context) { }
 		public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
-	[Register("android/widget/ToggleButton", DoNotGenerateAcw = true)]
-	public class ToggleButton : CompoundButton
-	{
-		public ToggleButton(Context context) : base(context) { }
-		public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
 	[Register("android/widget/RadioButton", DoNotGenerateAcw = true)]
 	public class RadioButton : CompoundButton
 	{
-		public RadioButton(Context context) : base(context) { }
 		public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public RadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		protected RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		/// <summary>A radio button only turns on when tapped.</summary>
 		public override void Toggle()
@@ -378,84 +279,12 @@ namespace Android.Widget
 		}
 	}
 
-	[Register("android/widget/RadioGroup", DoNotGenerateAcw = true)]
-	public class RadioGroup : LinearLayout
-	{
-		bool updating;
-
-		public RadioGroup(Context context) : base(context) { }
-		public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected RadioGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public int CheckedRadioButtonId { get; private set; } = NoId;
-
-		public override void OnViewAdded(View child)
-		{
-			base.OnViewAdded(child);
-			if (child is RadioButton button)
-			{
-				if (button.Checked)
-				{
-					SetChecked(button.Id);
-				}
-
-				button.CheckedChange += (sender, e) =>
-				{
-					if (e.IsChecked && !updating)
-					{
-						SetChecked(button.Id);
-					}
-				};
-			}
-		}
-
-		public void Check(int id)
-		{
-			if (id != NoId && FindViewById(id) is RadioButton button)
-			{
-				button.Checked = true;
-			}
-			else
-			{
-				SetChecked(id);
-			}
-		}
-
-		void SetChecked(int id)
-		{
-			updating = true;
-			foreach (var button in Flatten().OfType<RadioButton>())
-			{
-				button.Checked = button.Id == id;
-			}
-
-			updating = false;
-			if (CheckedRadioButtonId != id)
-			{
-				CheckedRadioButtonId = id;
-				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
-			}
-		}
-
-		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-		public class CheckedChangeEventArgs : EventArgs
-		{
-			public CheckedChangeEventArgs(int checkedId) { CheckedId = checkedId; }
-			public int CheckedId { get; }
-		}
-	}
-
 	[Register("android/widget/CheckedTextView", DoNotGenerateAcw = true)]
 	public class CheckedTextView : TextView
 	{
-		public CheckedTextView(Context context) : base(context) { }
 		public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected CheckedTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public bool Checked { get; set; }
-
-		public void Toggle() => Checked = !Checked;
 	}
 
 	[Register("android/widget/ImageView", DoNotGenerateAcw = true)]
@@ -481,8 +310,6 @@ namespace Android.Widget
 
 		public Color? ColorFilter { get; private set; }
 
-		public ScaleType ScaleType { get; private set; }
-
 		public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
 
 		public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Resources, bm);
@@ -490,22 +317,10 @@ namespace Android.Widget
 		public void SetColorFilter(Color color) => ColorFilter = color;
 	}
 
-	public sealed class ScaleType : Java.Lang.Object
-	{
-		ScaleType(string name) { Name = name; }
-
-		public string Name { get; }
-
-		public static ScaleType Center { get; } = new ScaleType("CENTER");
-	}
-
 	[Register("android/widget/ImageButton", DoNotGenerateAcw = true)]
 	public class ImageButton : ImageView
 	{
-		public ImageButton(Context context) : base(context) { Clickable = true; }
 		public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
-		public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Clickable = true; }
-		protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
 	[Register("android/widget/ProgressBar", DoNotGenerateAcw = true)]
@@ -513,10 +328,7 @@ namespace Android.Widget
 	{
 		int progress;
 
-		public ProgressBar(Context context) : base(context) { }
 		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
-		protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		internal override void OnInflateAttributes(IAttributeSet attrs)
 		{
@@ -552,44 +364,15 @@ namespace Android.Widget
 	[Register("android/widget/SeekBar", DoNotGenerateAcw = true)]
 	public class SeekBar : ProgressBar
 	{
-		public SeekBar(Context context) : base(context) { }
 		public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected SeekBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		internal override void OnProgressRefresh(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
+		internal override void OnProgressRefresh(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs());
 
 		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 
 		public class ProgressChangedEventArgs : EventArgs
 		{
-			public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
-			{
-				SeekBar = seekBar;
-				Progress = progress;
-				FromUser = fromUser;
-			}
-
-			public SeekBar SeekBar { get; }
-			public int Progress { get; }
-			public bool FromUser { get; }
 		}
-	}
-
-	[Register("android/widget/RatingBar", DoNotGenerateAcw = true)]
-	public class RatingBar : ProgressBar
-	{
-		public RatingBar(Context context) : base(context) { }
-		public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
-	[Register("android/widget/Toast", DoNotGenerateAcw = true)]
-	public sealed class Toast : Java.Lang.Object
-	{
-		Toast(string text) { Text = text; }
-
-		public string Text { get; }
-
-		public void Show() => Android.App.DeviceHost.ShowToast(Text);
 	}
 }
 
@@ -598,7 +381,6 @@ namespace Android.Webkit
 	[Register("android/webkit/WebView", DoNotGenerateAcw = true)]
 	public class WebView : AbsoluteLayoutBase
 	{
-		public WebView(Context context) : base(context) { }
 		public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
@@ -618,7 +400,6 @@ namespace Android.Webkit
 	/// <summary>The ViewGroup a WebView derives from.</summary>
 	public abstract class AbsoluteLayoutBase : ViewGroup
 	{
-		protected AbsoluteLayoutBase(Context context) : base(context) { }
 		protected AbsoluteLayoutBase(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected AbsoluteLayoutBase(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
