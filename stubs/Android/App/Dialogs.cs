@@ -290,12 +290,6 @@ namespace Android.App
 		}
 	}
 
-	public enum ProgressDialogStyle
-	{
-		Spinner = 0,
-		Horizontal = 1,
-	}
-
 	[Register("android/app/ProgressDialog", DoNotGenerateAcw = true)]
 	public class ProgressDialog : AlertDialog
 	{

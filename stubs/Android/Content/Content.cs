@@ -323,35 +323,10 @@ namespace Android.Content.Res
 
 		public Android.Graphics.Color GetColor(int id) => new Android.Graphics.Color(ResourceTable.GetColor(id));
 
-		public sealed class Theme : Java.Lang.Object
-		{
-		}
-
 		public class NotFoundException : Java.Lang.RuntimeException
 		{
 			public NotFoundException(string message) : base(message) { }
 		}
-	}
-
-	/// <summary>Turns Java's %s / %d / %1$s format into .NET formatting.</summary>
-	internal static class JavaFormat
-	{
-	}
-}
-
-namespace Java.Util
-{
-	[Register("java/util/Locale", DoNotGenerateAcw = true)]
-	public sealed class Locale : Java.Lang.Object
-	{
-		readonly System.Globalization.CultureInfo culture;
-
-		public Locale(string name)
-		{
-			culture = string.IsNullOrEmpty(name) ? System.Globalization.CultureInfo.InvariantCulture : new System.Globalization.CultureInfo(name.Replace('_', '-'));
-		}
-
-		public override string ToString() => culture.Name.Replace('-', '_');
 	}
 }
 
@@ -373,20 +348,5 @@ namespace Android.Net
 		public override bool Equals(object obj) => obj is Uri other && other.value == value;
 
 		public override int GetHashCode() => value.GetHashCode();
-	}
-}
-
-namespace Java.IO
-{
-	[Register("java/io/File", DoNotGenerateAcw = true)]
-	public class File : Java.Lang.Object
-	{
-		public string AbsolutePath { get; }
-
-		public string Path => AbsolutePath;
-
-		public string Name => System.IO.Path.GetFileName(AbsolutePath);
-
-		public override string ToString() => AbsolutePath;
 	}
 }

@@ -85,25 +85,6 @@ namespace Android.Util
 			return id == 0 ? defaultValue : id;
 		}
 	}
-
-	[Register("android/util/DisplayMetrics", DoNotGenerateAcw = true)]
-	public sealed class DisplayMetrics : Java.Lang.Object
-	{
-	}
-
-	/// <summary>Android log: written to standard error.</summary>
-	public static class Log
-	{
-		static int Write(string level, string tag, string msg)
-		{
-			if (Environment.GetEnvironmentVariable("ANDROID_LOG") != null)
-			{
-				Console.Error.WriteLine(level + "/" + tag + ": " + msg);
-			}
-
-			return 0;
-		}
-	}
 }
 
 namespace Android.Views
@@ -438,15 +419,6 @@ namespace Android.Views
 		}
 	}
 
-	public enum ShowAsAction
-	{
-		Never = 0,
-		IfRoom = 1,
-		Always = 2,
-		WithText = 4,
-		CollapseActionView = 8,
-	}
-
 	public interface IMenu : IJavaObject
 	{
 		int Size();
@@ -472,7 +444,6 @@ namespace Android.Views
 		IMenuItem SetVisible(bool visible);
 		bool IsChecked { get; }
 		IMenuItem SetChecked(bool @checked);
-		bool IsCheckable { get; }
 		IMenuItem SetCheckable(bool checkable);
 		bool IsEnabled { get; }
 		IMenuItem SetEnabled(bool enabled);

@@ -1,6 +1,5 @@
-// Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, the
-// device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it), and a host
-// can deliver a notification tap through OneSignal.Current.
+// Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, and the
+// device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,30 +8,10 @@ namespace Com.OneSignal.Abstractions
 {
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-	public delegate void NotificationReceived(OSNotification notification);
-
 	public delegate void IdsAvailableCallback(string playerID, string pushToken);
-
-	public sealed class OSNotification
-	{
-		public bool shown;
-	}
-
-	public enum OSNotificationActionType
-	{
-		Opened,
-		ActionTaken,
-	}
-
-	public sealed class OSNotificationAction
-	{
-		public OSNotificationActionType type;
-	}
 
 	public sealed class OSNotificationOpenedResult
 	{
-		public OSNotificationAction action;
-		public OSNotification notification;
 	}
 
 	public interface IOneSignal
@@ -64,7 +43,6 @@ namespace Com.OneSignal.Abstractions
 	public sealed class OneSignalDevice : IOneSignal
 	{
 		internal NotificationOpened Opened;
-		internal NotificationReceived Received;
 
 		public string AppId { get; internal set; }
 

@@ -1,5 +1,4 @@
-// Stand-in for the Android.OS API of Xamarin.Android (Bundle, Build, SystemClock, Handler, Looper): a Bundle is
-// a key/value map, and a Handler posts to the device's UI queue (Android.App.DeviceHost).
+// Stand-in for the Android.OS API of Xamarin.Android (Bundle, Build, SystemClock): a Bundle is a key/value map.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,22 +69,5 @@ namespace Android.OS
 		/// <summary>Milliseconds since the machine started, as the Android call gives.</summary>
 		public static long ElapsedRealtime() => Environment.TickCount64;
 	}
-
-	[Register("android/os/Looper", DoNotGenerateAcw = true)]
-	public sealed class Looper : Java.Lang.Object
-	{
-		static readonly Looper main = new Looper();
-	}
-
-	[Register("android/os/Handler", DoNotGenerateAcw = true)]
-	public class Handler : Java.Lang.Object
-	{
-	}
 }
 
-namespace Java.Lang
-{
-	public sealed class Thread
-	{
-	}
-}

@@ -25,8 +25,6 @@ namespace Android.Support.V7.Widget
 		LayoutManager layoutManager;
 		readonly List<ViewHolder> holders = new List<ViewHolder>();
 		readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
-		readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
-		readonly List<IOnItemTouchListener> touchListeners = new List<IOnItemTouchListener>();
 
 		public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -105,7 +103,6 @@ namespace Android.Support.V7.Widget
 		public abstract class Adapter : Java.Lang.Object
 		{
 			readonly List<RecyclerView> owners = new List<RecyclerView>();
-			readonly List<AdapterDataObserver> observers = new List<AdapterDataObserver>();
 			bool hasStableIds;
 
 			protected Adapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -152,33 +149,17 @@ namespace Android.Support.V7.Widget
 
 			internal void Detach(RecyclerView owner) => owners.Remove(owner);
 
-			void Changed(Action<AdapterDataObserver> notify)
+			void Changed()
 			{
-				foreach (var observer in observers.ToList())
-				{
-					notify(observer);
-				}
-
 				foreach (var owner in owners.ToList())
 				{
 					owner.Rebind();
 				}
 			}
 
-			public void NotifyDataSetChanged() => Changed(o => o.OnChanged());
+			public void NotifyDataSetChanged() => Changed();
 
-			public void NotifyItemMoved(int fromPosition, int toPosition) => Changed(o => o.OnItemRangeMoved(fromPosition, toPosition, 1));
-		}
-
-		public abstract class AdapterDataObserver : Java.Lang.Object
-		{
-			public virtual void OnChanged()
-			{
-			}
-
-			public virtual void OnItemRangeMoved(int fromPosition, int toPosition, int itemCount)
-			{
-			}
+			public void NotifyItemMoved(int fromPosition, int toPosition) => Changed();
 		}
 
 		[Register("android/support/v7/widget/RecyclerView$ViewHolder", DoNotGenerateAcw = true)]

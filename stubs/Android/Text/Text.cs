@@ -12,28 +12,17 @@ namespace Android.Text
 	{
 	}
 
-	public interface IEditable : ISpanned
-	{
-	}
-
 	public interface IInputFilter : IJavaObject
 	{
 		ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend);
 	}
 
-	public interface ITextWatcher : IJavaObject
+	/// <summary>An immutable piece of text.</summary>
+	public sealed class SpannedString : Java.Lang.Object, ISpanned
 	{
-		void AfterTextChanged(IEditable s);
-		void BeforeTextChanged(ICharSequence s, int start, int count, int after);
-		void OnTextChanged(ICharSequence s, int start, int before, int count);
-	}
+		readonly string value;
 
-	/// <summary>An immutable or editable piece of text (SpannedString / SpannableStringBuilder).</summary>
-	public class SpannableStringBuilder : Java.Lang.Object, IEditable
-	{
-		string value;
-
-		public SpannableStringBuilder(string value) { this.value = value ?? string.Empty; }
+		public SpannedString(string value) { this.value = value ?? string.Empty; }
 
 		public int Length() => value.Length;
 
@@ -44,11 +33,6 @@ namespace Android.Text
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
 		public override string ToString() => value;
-	}
-
-	public sealed class SpannedString : SpannableStringBuilder
-	{
-		public SpannedString(string value) : base(value) { }
 	}
 
 	public sealed class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
@@ -112,14 +96,6 @@ namespace Android.Text
 namespace Android.Text.Method
 {
 	public interface ITransformationMethod : IJavaObject
-	{
-	}
-
-	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-	{
-	}
-
-	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
 	{
 	}
 }

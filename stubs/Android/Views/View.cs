@@ -23,7 +23,6 @@ namespace Android.Views
 
 	public interface IViewParent : IJavaObject
 	{
-		IViewParent Parent { get; }
 	}
 
 	[Register("android/view/View", DoNotGenerateAcw = true)]
@@ -34,10 +33,7 @@ namespace Android.Views
 		IOnClickListener clickListener;
 		IOnLongClickListener longClickListener;
 		ClickImplementor clickImplementor;
-		LongClickImplementor longClickImplementor;
-		readonly Dictionary<int, Java.Lang.Object> keyedTags = new Dictionary<int, Java.Lang.Object>();
 		bool enabled = true;
-		bool focused;
 
 		public View(Context context)
 		{
@@ -254,19 +250,6 @@ namespace Android.Views
 			public void OnClick(View v) => Handler?.Invoke(sender, EventArgs.Empty);
 		}
 
-		sealed class LongClickImplementor : Java.Lang.Object, IOnLongClickListener
-		{
-			readonly View sender;
-			public EventHandler<LongClickEventArgs> Handler;
-
-			public bool OnLongClick(View v)
-			{
-				var args = new LongClickEventArgs(true);
-				Handler?.Invoke(sender, args);
-				return args.Handled;
-			}
-		}
-
 		public void Draw(Canvas canvas)
 		{
 		}
@@ -301,8 +284,6 @@ namespace Android.Views
 		protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
-
-		IViewParent IViewParent.Parent => Parent;
 
 		public int ChildCount => children.Count;
 
@@ -494,15 +475,6 @@ namespace Android.Views
 
 			return result;
 		}
-	}
-
-	public static class Gravity
-	{
-		public const int Start = (int)GravityFlags.Start;
-		public const int End = (int)GravityFlags.End;
-		public const int Left = (int)GravityFlags.Left;
-		public const int Right = (int)GravityFlags.Right;
-		public const int Center = (int)GravityFlags.Center;
 	}
 
 	[Register("android/view/MotionEvent", DoNotGenerateAcw = true)]

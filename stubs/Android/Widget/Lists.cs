@@ -171,13 +171,6 @@ namespace Android.Widget
 		public abstract T Adapter { get; set; }
 	}
 
-	public enum ChoiceMode
-	{
-		None = 0,
-		Single = 1,
-		Multiple = 2,
-	}
-
 	[Register("android/widget/ListView", DoNotGenerateAcw = true)]
 	public class ListView : AdapterView<IListAdapter>
 	{

@@ -64,7 +64,6 @@ namespace Android.Widget
 	{
 		string text = string.Empty;
 		IInputFilter[] filters = new IInputFilter[0];
-		readonly List<ITextWatcher> watchers = new List<ITextWatcher>();
 
 		public TextView(Context context) : base(context) { }
 		public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -129,25 +128,8 @@ namespace Android.Widget
 				}
 			}
 
-			var old = text;
-			foreach (var watcher in watchers.ToList())
-			{
-				watcher.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, value.Length);
-			}
-
 			text = value;
-			foreach (var watcher in watchers.ToList())
-			{
-				watcher.OnTextChanged(new Java.Lang.String(value), 0, old.Length, value.Length);
-			}
-
 			TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0));
-			var editable = new SpannableStringBuilder(value);
-			foreach (var watcher in watchers.ToList())
-			{
-				watcher.AfterTextChanged(editable);
-			}
-
 			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
 		}
 
@@ -388,12 +370,9 @@ namespace Android.Webkit
 
 		public WebSettings Settings { get; } = new WebSettings();
 
-		public WebViewClient WebViewClient { get; private set; }
-
 		public virtual void LoadUrl(string url)
 		{
 			Url = url;
-			WebViewClient?.OnPageFinished(this, url);
 		}
 	}
 
@@ -407,13 +386,5 @@ namespace Android.Webkit
 	public sealed class WebSettings : Java.Lang.Object
 	{
 		public bool JavaScriptEnabled { get; set; }
-	}
-
-	[Register("android/webkit/WebViewClient", DoNotGenerateAcw = true)]
-	public class WebViewClient : Java.Lang.Object
-	{
-		public virtual void OnPageFinished(WebView view, string url)
-		{
-		}
 	}
 }
