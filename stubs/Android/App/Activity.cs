@@ -220,8 +220,6 @@ namespace Android.App
 
 		internal void AddFragmentManager(FragmentManagerBase manager) => fragmentManagers.Add(manager);
 
-		internal IEnumerable<FragmentManagerBase> FragmentManagers => fragmentManagers;
-
 		public override Java.Lang.Object GetSystemService(string name)
 		{
 			return name == LayoutInflaterService ? LayoutInflater : base.GetSystemService(name);

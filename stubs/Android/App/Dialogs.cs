@@ -297,14 +297,11 @@ namespace Android.App
 		{
 		}
 
-		public bool Indeterminate { get; set; }
-
 		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate, bool cancelable)
 		{
 			var dialog = new ProgressDialog(context);
 			dialog.SetTitle(title);
 			dialog.SetMessage(message);
-			dialog.Indeterminate = indeterminate;
 			dialog.SetCancelable(cancelable);
 			dialog.Show();
 			return dialog;

@@ -657,9 +657,9 @@ namespace Android.App
 
 		public Dialog Dialog { get; private set; }
 
-		public bool Cancelable { get; set; } = true;
+		public bool Cancelable { get; } = true;
 
-		public bool ShowsDialog { get; set; } = true;
+		public bool ShowsDialog { get; } = true;
 
 		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 

@@ -87,34 +87,16 @@ namespace Android.Graphics
 		{
 			public bool InJustDecodeBounds { get; set; }
 			public int InSampleSize { get; set; }
-			public int OutWidth { get; set; }
-			public int OutHeight { get; set; }
 		}
 
-		/// <summary>
-		/// Reads the image size from the header; scaled by InSampleSize; null for data that is no image
-		/// (or when only bounds are asked for, as Android does).
-		/// </summary>
+		/// <summary>Null for data that is no image (or when only bounds are asked for, as Android does).</summary>
 		public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
 		{
 			var bytes = new byte[length];
 			Array.Copy(data, offset, bytes, 0, length);
-			if (!ImageHeader.TryReadSize(bytes, out var width, out var height))
+			if (!ImageHeader.TryReadSize(bytes, out _, out _) || opts != null && opts.InJustDecodeBounds)
 			{
 				return null;
-			}
-
-			var sample = opts == null || opts.InSampleSize < 1 ? 1 : opts.InSampleSize;
-			width = Math.Max(1, width / sample);
-			height = Math.Max(1, height / sample);
-			if (opts != null)
-			{
-				opts.OutWidth = width;
-				opts.OutHeight = height;
-				if (opts.InJustDecodeBounds)
-				{
-					return null;
-				}
 			}
 
 			return new Bitmap();
@@ -207,11 +189,11 @@ namespace Android.Graphics.Drawables
 		{
 		}
 
-		public Color? ColorFilter { get; private set; }
-
 		public virtual Drawable Mutate() => this;
 
-		public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color;
+		public void SetColorFilter(Color color, PorterDuff.Mode mode)
+		{
+		}
 
 		/// <summary>A drawable for a layout value: "#rrggbb" gives a colour, "@drawable/x" a resource.</summary>
 		public static Drawable FromReference(string value)

@@ -518,9 +518,7 @@ namespace Android.Views
 		public string Title { get; private set; }
 		public bool IsVisible { get; private set; } = true;
 		public bool IsChecked { get; private set; }
-		public bool IsCheckable { get; private set; }
 		public bool IsEnabled { get; private set; } = true;
-		public int IconRes { get; private set; }
 		public bool HasSubMenu => SubMenu != null;
 		public ISubMenu SubMenu { get; private set; }
 
@@ -546,11 +544,7 @@ namespace Android.Views
 			return this;
 		}
 
-		public IMenuItem SetCheckable(bool checkable)
-		{
-			IsCheckable = checkable;
-			return this;
-		}
+		public IMenuItem SetCheckable(bool checkable) => this;
 
 		public IMenuItem SetEnabled(bool enabled)
 		{
@@ -558,11 +552,7 @@ namespace Android.Views
 			return this;
 		}
 
-		public IMenuItem SetIcon(int iconRes)
-		{
-			IconRes = iconRes;
-			return this;
-		}
+		public IMenuItem SetIcon(int iconRes) => this;
 
 		public override string ToString() => Title;
 	}

@@ -8,19 +8,13 @@ namespace Microsoft.AppCenter
 {
 	public static class AppCenter
 	{
-		public static bool Configured { get; private set; }
-
-		public static string UserId { get; private set; }
-
 		public static void Start(string appSecret, params Type[] serviceTypes)
 		{
-			Configured = true;
 			Log("start " + string.Join(", ", serviceTypes.Select(t => t.Name)));
 		}
 
 		public static void SetUserId(string userId)
 		{
-			UserId = userId;
 			Log("user " + userId);
 		}
 

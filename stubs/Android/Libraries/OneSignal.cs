@@ -24,10 +24,9 @@ namespace Com.OneSignal.Abstractions
 	{
 		readonly OneSignalDevice owner;
 
-		internal Builder(OneSignalDevice owner, string appId)
+		internal Builder(OneSignalDevice owner)
 		{
 			this.owner = owner;
-			owner.AppId = appId;
 		}
 
 		public Builder HandleNotificationOpened(NotificationOpened handler)
@@ -43,8 +42,6 @@ namespace Com.OneSignal.Abstractions
 	public sealed class OneSignalDevice : IOneSignal
 	{
 		internal NotificationOpened Opened;
-
-		public string AppId { get; internal set; }
 
 		public bool Initialized { get; internal set; }
 
@@ -66,7 +63,7 @@ namespace Com.OneSignal.Abstractions
 			return id;
 		}
 
-		public Builder StartInit(string appId) => new Builder(this, appId);
+		public Builder StartInit(string appId) => new Builder(this);
 
 		public void IdsAvailable(IdsAvailableCallback callback) => callback?.Invoke(Initialized && Subscribed ? PlayerId : null, null);
 	}

@@ -330,11 +330,11 @@ namespace Android.Support.V7.App
 
 		public bool DisplayHomeAsUpEnabled { get; private set; }
 
-		public bool DisplayShowHomeEnabled { get; private set; }
-
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
 
-		public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
+		public void SetDisplayShowHomeEnabled(bool showHome)
+		{
+		}
 	}
 
 	[Register("android/support/v7/app/AppCompatActivity", DoNotGenerateAcw = true)]
@@ -356,14 +356,9 @@ namespace Android.Support.V7.App
 		public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar)
 		{
 			SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
-			if (toolbar != null)
+			if (toolbar != null && toolbar.Title == null)
 			{
-				if (toolbar.Title == null)
-				{
-					toolbar.Title = Title;
-				}
-
-				toolbar.NavigationAction = () => PerformOptionsItemSelected(Android.Resource.Id.Home);
+				toolbar.Title = Title;
 			}
 		}
 
@@ -438,20 +433,13 @@ namespace Android.Support.V7.App
 			int openDrawerContentDescRes, int closeDrawerContentDescRes)
 		{
 			this.drawerLayout = drawerLayout;
-			if (toolbar != null)
-			{
-				toolbar.NavigationAction = Toggle;
-			}
 		}
 
 		protected ActionBarDrawerToggle(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
 
-		public bool DrawerIndicatorEnabled { get; set; } = true;
-
-		/// <summary>0 when the indicator shows the closed state, 1 when open (SyncState sets it).</summary>
-		public float Position { get; private set; }
+		public bool DrawerIndicatorEnabled { get; } = true;
 
 		void Toggle()
 		{
@@ -470,9 +458,13 @@ namespace Android.Support.V7.App
 			}
 		}
 
-		public void SyncState() => Position = drawerLayout != null && drawerLayout.IsDrawerOpen(Android.Support.V4.View.GravityCompat.Start) ? 1 : 0;
+		public void SyncState()
+		{
+		}
 
-		public void OnConfigurationChanged(Configuration newConfig) => SyncState();
+		public void OnConfigurationChanged(Configuration newConfig)
+		{
+		}
 
 		public virtual bool OnOptionsItemSelected(IMenuItem item)
 		{
@@ -485,11 +477,17 @@ namespace Android.Support.V7.App
 			return false;
 		}
 
-		public virtual void OnDrawerClosed(Android.Views.View drawerView) => Position = 0;
+		public virtual void OnDrawerClosed(Android.Views.View drawerView)
+		{
+		}
 
-		public virtual void OnDrawerOpened(Android.Views.View drawerView) => Position = 1;
+		public virtual void OnDrawerOpened(Android.Views.View drawerView)
+		{
+		}
 
-		public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset) => Position = slideOffset;
+		public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset)
+		{
+		}
 
 		public virtual void OnDrawerStateChanged(int newState)
 		{
@@ -511,15 +509,9 @@ namespace Android.Support.V7.Widget
 		{
 			base.OnInflateAttributes(attrs);
 			Title = ResourceTable.ResolveText(attrs.GetAttributeValue(XmlAttributeSet.AppNs, "title") ?? attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "title"));
-			Subtitle = ResourceTable.ResolveText(attrs.GetAttributeValue(XmlAttributeSet.AppNs, "subtitle"));
 		}
 
 		public string Title { get; set; }
-
-		public string Subtitle { get; set; }
-
-		/// <summary>What the navigation button does when no NavigationClick handler is set (action bar, drawer toggle).</summary>
-		internal Action NavigationAction { get; set; }
 	}
 
 	[Register("android/support/v7/widget/AppCompatAutoCompleteTextView", DoNotGenerateAcw = true)]

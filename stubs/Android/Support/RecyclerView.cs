@@ -58,9 +58,9 @@ namespace Android.Support.V7.Widget
 			Rebind();
 		}
 
-		public bool HasFixedSize { get; private set; }
-
-		public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
+		public void SetHasFixedSize(bool hasFixedSize)
+		{
+		}
 
 		public virtual void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
 
@@ -85,9 +85,7 @@ namespace Android.Support.V7.Widget
 				var viewType = adapter.GetItemViewType(position);
 				var holder = adapter.OnCreateViewHolder(this, viewType);
 				holder.Position = position;
-				holder.ItemViewType = viewType;
 				holder.ItemId = adapter.HasStableIds ? adapter.GetItemId(position) : NoId;
-				holder.Owner = this;
 				adapter.OnBindViewHolder(holder, position);
 				holders.Add(holder);
 				if (holder.ItemView.Parent is ViewGroup old)
@@ -181,11 +179,7 @@ namespace Android.Support.V7.Widget
 
 			public View ItemView { get; set; }
 
-			internal RecyclerView Owner { get; set; }
-
 			internal int Position { get; set; } = NoPosition;
-
-			public int ItemViewType { get; internal set; }
 
 			public long ItemId { get; internal set; } = NoId;
 
@@ -249,15 +243,9 @@ namespace Android.Support.V7.Widget
 
 		public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
 		{
-			Orientation = orientation;
-			ReverseLayout = reverseLayout;
 		}
 
 		protected LinearLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public int Orientation { get; set; }
-
-		public bool ReverseLayout { get; set; }
 	}
 
 	[Register("android/support/v7/widget/DividerItemDecoration", DoNotGenerateAcw = true)]
@@ -266,9 +254,7 @@ namespace Android.Support.V7.Widget
 		public const int Vertical = 1;
 		public const int Horizontal = 0;
 
-		public DividerItemDecoration(Context context, int orientation) { Orientation = orientation; }
-
-		public int Orientation { get; set; }
+		public DividerItemDecoration(Context context, int orientation) { }
 
 		public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
 	}

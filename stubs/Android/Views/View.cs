@@ -152,9 +152,9 @@ namespace Android.Views
 
 		public void SetBackgroundDrawable(Drawable d) => Background = d;
 
-		public int Width { get; protected set; }
+		public int Width { get; }
 
-		public int Height { get; protected set; }
+		public int Height { get; }
 
 		/// <summary>True when this view and every parent are visible.</summary>
 		public bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View parent) || parent.IsShown);
@@ -385,45 +385,15 @@ namespace Android.Views
 
 			public LayoutParams(int width, int height)
 			{
-				Width = width;
-				Height = height;
 			}
 
 			public LayoutParams(IAttributeSet attrs)
 			{
-				Width = Size(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_width"));
-				Height = Size(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_height"));
 				Gravity = GravityParser.Parse(attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_gravity"));
-				var weight = attrs?.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_weight");
-				if (weight != null)
-				{
-					Weight = float.Parse(weight, System.Globalization.CultureInfo.InvariantCulture);
-				}
 			}
-
-			static int Size(string text)
-			{
-				if (text == null || text == "wrap_content")
-				{
-					return WrapContent;
-				}
-
-				if (text == "match_parent" || text == "fill_parent")
-				{
-					return MatchParent;
-				}
-
-				return (int)ResourceTable.ParseDimension(ResourceTable.ResolveText(text), 1);
-			}
-
-			public int Width { get; set; }
-
-			public int Height { get; set; }
 
 			/// <summary>android:layout_gravity (kept on every kind of layout parameters here).</summary>
 			public int Gravity { get; set; }
-
-			public float Weight { get; set; }
 		}
 
 		[Register("android/view/ViewGroup$MarginLayoutParams", DoNotGenerateAcw = true)]

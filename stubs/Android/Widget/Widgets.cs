@@ -24,25 +24,11 @@ namespace Android.Widget
 		protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
-	public enum Orientation
-	{
-		Horizontal = 0,
-		Vertical = 1,
-	}
-
 	[Register("android/widget/LinearLayout", DoNotGenerateAcw = true)]
 	public class LinearLayout : ViewGroup
 	{
 		public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		internal override void OnInflateAttributes(IAttributeSet attrs)
-		{
-			base.OnInflateAttributes(attrs);
-			Orientation = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "orientation") == "vertical" ? Orientation.Vertical : Orientation.Horizontal;
-		}
-
-		public Orientation Orientation { get; set; }
 	}
 
 	[Register("android/widget/RelativeLayout", DoNotGenerateAcw = true)]
@@ -290,13 +276,13 @@ namespace Android.Widget
 
 		public Drawable Drawable { get; private set; }
 
-		public Color? ColorFilter { get; private set; }
-
 		public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
 
 		public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Resources, bm);
 
-		public void SetColorFilter(Color color) => ColorFilter = color;
+		public void SetColorFilter(Color color)
+		{
+		}
 	}
 
 	[Register("android/widget/ImageButton", DoNotGenerateAcw = true)]
@@ -366,13 +352,10 @@ namespace Android.Webkit
 		public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public string Url { get; private set; }
-
 		public WebSettings Settings { get; } = new WebSettings();
 
 		public virtual void LoadUrl(string url)
 		{
-			Url = url;
 		}
 	}
 
