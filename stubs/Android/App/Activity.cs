@@ -320,18 +320,7 @@ namespace Android.App
 
 		public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
 
-		public virtual bool OnOptionsItemSelected(IMenuItem item)
-		{
-			foreach (var manager in fragmentManagers)
-			{
-				if (manager.DispatchOptionsItemSelected(item))
-				{
-					return true;
-				}
-			}
-
-			return false;
-		}
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
 		public virtual void OnConfigurationChanged(Configuration newConfig)
 		{
@@ -414,11 +403,6 @@ namespace Android.App
 			var menu = new MenuBuilder();
 			if (OnCreateOptionsMenu(menu))
 			{
-				foreach (var manager in fragmentManagers)
-				{
-					manager.DispatchCreateOptionsMenu(menu, MenuInflater);
-				}
-
 				OnPrepareOptionsMenu(menu);
 				OptionsMenu = menu;
 			}

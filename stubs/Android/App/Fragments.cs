@@ -53,13 +53,7 @@ namespace Android.App
 
 		public bool IsRemoving { get; internal set; }
 
-		public bool IsDetached { get; internal set; }
-
-		public bool IsHidden { get; internal set; }
-
-		public bool IsVisible => IsAdded && !IsHidden && View != null;
-
-		public bool HasOptionsMenu { get; private set; }
+		public bool IsVisible => IsAdded && View != null;
 
 		public Android.Content.Context Context => HostActivity;
 
@@ -108,16 +102,6 @@ namespace Android.App
 		public virtual void OnDetach()
 		{
 		}
-
-		public virtual void OnHiddenChanged(bool hidden)
-		{
-		}
-
-		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
-		{
-		}
-
-		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
 		internal virtual void BeforeCreateView()
 		{
@@ -174,11 +158,6 @@ namespace Android.App
 								}
 
 								container.AddView(View);
-							}
-
-							if (IsHidden)
-							{
-								View.Visibility = ViewStates.Gone;
 							}
 
 							OnViewCreated(View, null);
@@ -243,10 +222,6 @@ namespace Android.App
 		{
 			Add,
 			Remove,
-			Show,
-			Hide,
-			Attach,
-			Detach,
 		}
 
 		internal sealed class Operation
@@ -393,21 +368,6 @@ namespace Android.App
 						}
 
 						break;
-					case Op.Show:
-					case Op.Hide:
-						SetHidden(fragment, operation.Kind == Op.Hide);
-						record?.Applied.Add(operation);
-						break;
-					case Op.Detach:
-						fragment.IsDetached = true;
-						fragment.MoveToState(FragmentState.Created);
-						record?.Applied.Add(operation);
-						break;
-					case Op.Attach:
-						fragment.IsDetached = false;
-						fragment.MoveToState(hostState);
-						record?.Applied.Add(operation);
-						break;
 				}
 			}
 
@@ -443,22 +403,6 @@ namespace Android.App
 			}
 		}
 
-		static void SetHidden(FragmentBase fragment, bool hidden)
-		{
-			if (fragment.IsHidden == hidden)
-			{
-				return;
-			}
-
-			fragment.IsHidden = hidden;
-			if (fragment.View != null)
-			{
-				fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-			}
-
-			fragment.OnHiddenChanged(hidden);
-		}
-
 		/// <summary>Reverses the last back stack transaction; false when the stack is empty.</summary>
 		public bool PopBackStackImmediate()
 		{
@@ -481,20 +425,6 @@ namespace Android.App
 					case Op.Remove:
 						AddFragment(operation.Fragment, operation.ContainerId, operation.Tag);
 						break;
-					case Op.Show:
-						SetHidden(operation.Fragment, true);
-						break;
-					case Op.Hide:
-						SetHidden(operation.Fragment, false);
-						break;
-					case Op.Attach:
-						operation.Fragment.IsDetached = true;
-						operation.Fragment.MoveToState(FragmentState.Created);
-						break;
-					case Op.Detach:
-						operation.Fragment.IsDetached = false;
-						operation.Fragment.MoveToState(hostState);
-						break;
 				}
 			}
 
@@ -506,31 +436,20 @@ namespace Android.App
 			hostState = state;
 			foreach (var fragment in added.ToList())
 			{
-				if (!fragment.IsDetached)
-				{
-					fragment.MoveToState(state);
-				}
+				fragment.MoveToState(state);
 			}
 
 			ExecutePendingTransactions();
 		}
-
-		internal void DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
-		{
-			foreach (var fragment in added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList())
-			{
-				fragment.OnCreateOptionsMenu(menu, inflater);
-			}
-		}
-
-		internal bool DispatchOptionsItemSelected(IMenuItem item)
-		{
-			return added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList().Any(f => f.OnOptionsItemSelected(item));
-		}
 	}
 
-	/// <summary>What the two fragment transactions have in common: the operations in order.</summary>
-	public abstract class FragmentTransactionBase : Java.Lang.Object
+	/// <summary>
+	/// The fragment transaction of both fragment APIs (android.app and support.v4): the operations in order,
+	/// each call returning the transaction of its own API.
+	/// </summary>
+	public abstract class FragmentTransactionBase<TSelf, TFragment> : Java.Lang.Object
+		where TSelf : FragmentTransactionBase<TSelf, TFragment>
+		where TFragment : FragmentBase
 	{
 		internal readonly List<FragmentManagerBase.Operation> Operations = new List<FragmentManagerBase.Operation>();
 		readonly FragmentManagerBase manager;
@@ -543,32 +462,32 @@ namespace Android.App
 			this.manager = manager;
 		}
 
-		public int EnterAnimation { get; private set; }
-
-		public int ExitAnimation { get; private set; }
-
-		internal void Op(FragmentManagerBase.Op kind, FragmentBase fragment, int containerId, string tag)
+		TSelf Op(FragmentManagerBase.Op kind, FragmentBase fragment, int containerId, string tag)
 		{
 			Operations.Add(new FragmentManagerBase.Operation { Kind = kind, Fragment = fragment, ContainerId = containerId, Tag = tag });
+			return (TSelf)this;
 		}
 
-		internal void Replace(int containerViewId, FragmentBase fragment, string tag)
+		public TSelf Add(TFragment fragment, string tag) => Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
+
+		public TSelf Add(int containerViewId, TFragment fragment) => Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
+
+		public TSelf Replace(int containerViewId, TFragment fragment, string tag)
 		{
 			Op(FragmentManagerBase.Op.Remove, null, containerViewId, null);
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
+			return Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
 		}
 
-		internal void SetBackStack(string name)
+		public TSelf Remove(TFragment fragment) => Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
+
+		public TSelf AddToBackStack(string name)
 		{
 			addToBackStack = true;
 			backStackName = name;
+			return (TSelf)this;
 		}
 
-		internal void SetAnimations(int enter, int exit)
-		{
-			EnterAnimation = enter;
-			ExitAnimation = exit;
-		}
+		public TSelf SetCustomAnimations(int enter, int exit) => (TSelf)this;
 
 		public bool IsEmpty => Operations.Count == 0;
 
@@ -616,28 +535,10 @@ namespace Android.App
 	}
 
 	[Register("android/app/FragmentTransaction", DoNotGenerateAcw = true)]
-	public class FragmentTransaction : FragmentTransactionBase
+	public class FragmentTransaction : FragmentTransactionBase<FragmentTransaction, Fragment>
 	{
 		internal FragmentTransaction(FragmentManager manager) : base(manager)
 		{
-		}
-
-		public FragmentTransaction Add(Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
-			return this;
-		}
-
-		public FragmentTransaction Add(int containerViewId, Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
-			return this;
-		}
-
-		public FragmentTransaction Remove(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
-			return this;
 		}
 	}
 

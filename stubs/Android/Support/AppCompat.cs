@@ -49,34 +49,10 @@ namespace Android.Support.V4.App
 	}
 
 	[Register("android/support/v4/app/FragmentTransaction", DoNotGenerateAcw = true)]
-	public class FragmentTransaction : FragmentTransactionBase
+	public class FragmentTransaction : FragmentTransactionBase<FragmentTransaction, Fragment>
 	{
 		internal FragmentTransaction(FragmentManager manager) : base(manager)
 		{
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
-		{
-			base.Replace(containerViewId, fragment, tag);
-			return this;
-		}
-
-		public FragmentTransaction Remove(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction AddToBackStack(string name)
-		{
-			SetBackStack(name);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit)
-		{
-			SetAnimations(enter, exit);
-			return this;
 		}
 	}
 
