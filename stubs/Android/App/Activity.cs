@@ -17,10 +17,6 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ApplicationAttribute : Attribute
 	{
-		public string Label { get; set; }
-		public string Icon { get; set; }
-		public string Theme { get; set; }
-		public string Name { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -32,16 +28,11 @@ namespace Android.App
 		public LaunchMode LaunchMode { get; set; }
 		public Type ParentActivity { get; set; }
 		public SoftInput WindowSoftInputMode { get; set; }
-		public string Theme { get; set; }
-		public string Icon { get; set; }
-		public string Name { get; set; }
-		public ScreenOrientation ScreenOrientation { get; set; }
 	}
 
 	public enum Result
 	{
 		Canceled = 0,
-		FirstUser = 1,
 		Ok = -1,
 	}
 

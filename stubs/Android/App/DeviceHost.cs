@@ -25,7 +25,6 @@ namespace Android.App
 		static readonly List<Dialog> dialogs = new List<Dialog>();
 		static readonly List<string> toasts = new List<string>();
 		static readonly List<Intent> externalIntents = new List<Intent>();
-		static readonly List<Intent> broadcasts = new List<Intent>();
 		static Context deviceContext;
 		static int uiThreadId = -1;
 
@@ -97,22 +96,6 @@ namespace Android.App
 			lock (sync)
 			{
 				dialogs.Remove(dialog);
-			}
-		}
-
-		internal static void ShowToast(string text)
-		{
-			lock (sync)
-			{
-				toasts.Add(text);
-			}
-		}
-
-		internal static void Broadcast(Intent intent)
-		{
-			lock (sync)
-			{
-				broadcasts.Add(intent);
 			}
 		}
 

@@ -287,19 +287,6 @@ namespace Android.App
 			return null;
 		}
 
-		internal FragmentBase FindByTag(string tag)
-		{
-			for (var i = added.Count - 1; i >= 0; i--)
-			{
-				if (added[i].Tag == tag)
-				{
-					return added[i];
-				}
-			}
-
-			return null;
-		}
-
 		internal void Enqueue(List<Operation> operations, bool addToBackStack, string name)
 		{
 			pending.Add(Tuple.Create(operations, addToBackStack, name));

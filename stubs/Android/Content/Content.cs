@@ -124,8 +124,6 @@ namespace Android.Content
 		ClearTop = 0x4000000,
 		SingleTop = 0x20000000,
 		NoHistory = 0x40000000,
-		ReorderToFront = 0x20000,
-		NoAnimation = 0x10000,
 	}
 
 	[Register("android/content/Intent", DoNotGenerateAcw = true)]
@@ -267,7 +265,6 @@ namespace Android.Content
 	{
 		Positive = -1,
 		Negative = -2,
-		Neutral = -3,
 	}
 }
 
@@ -275,28 +272,11 @@ namespace Android.Content.PM
 {
 	public enum LaunchMode
 	{
-		Multiple = 0,
 		SingleTop = 1,
-		SingleTask = 2,
-		SingleInstance = 3,
 	}
 
 	public enum Permission
 	{
-		Denied = -1,
-		Granted = 0,
-	}
-
-	public enum ScreenOrientation
-	{
-		Unspecified = -1,
-		Landscape = 0,
-		Portrait = 1,
-		User = 2,
-		Behind = 3,
-		Sensor = 4,
-		Nosensor = 5,
-		FullSensor = 10,
 	}
 }
 
@@ -305,13 +285,6 @@ namespace Android.Content.Res
 	[Register("android/content/res/Configuration", DoNotGenerateAcw = true)]
 	public class Configuration : Java.Lang.Object
 	{
-	}
-
-	public enum Orientation
-	{
-		Undefined = 0,
-		Portrait = 1,
-		Landscape = 2,
 	}
 
 	[Register("android/content/res/Resources", DoNotGenerateAcw = true)]

@@ -46,8 +46,6 @@ namespace Android.Graphics
 
 		public static bool operator !=(Color a, Color b) => a.argb != b.argb;
 
-		public static implicit operator int(Color color) => color.argb;
-
 		public override string ToString() => "#" + ((uint)argb).ToString("x8", CultureInfo.InvariantCulture);
 	}
 

@@ -340,13 +340,5 @@ namespace Android.Content.Res
 
 			return unchecked((int)argb);
 		}
-
-		public static float ParseDimension(string text, float density)
-		{
-			var number = new string(text.TakeWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
-			var unit = text.Substring(number.Length);
-			var value = float.Parse(number, CultureInfo.InvariantCulture);
-			return unit == "dp" || unit == "dip" || unit == "sp" ? value * density : value;
-		}
 	}
 }

@@ -36,22 +36,9 @@ namespace Android.OS
 	public enum BuildVersionCodes
 	{
 		Base = 1,
-		Donut = 4,
-		Eclair = 5,
-		Froyo = 8,
-		Gingerbread = 9,
-		Honeycomb = 11,
-		IceCreamSandwich = 14,
 		JellyBean = 16,
-		JellyBeanMr1 = 17,
-		JellyBeanMr2 = 18,
-		Kitkat = 19,
-		Lollipop = 21,
-		LollipopMr1 = 22,
 		M = 23,
 		N = 24,
-		NMr1 = 25,
-		O = 26,
 		OMr1 = 27,
 		P = 28,
 	}

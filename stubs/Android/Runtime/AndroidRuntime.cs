@@ -9,8 +9,6 @@ namespace Android.Runtime
 	{
 		DoNotTransfer = 0,
 		TransferLocalRef = 1,
-		TransferGlobalRef = 2,
-		DoNotRegister = 16,
 	}
 
 	public interface IJavaObject : IDisposable
@@ -24,16 +22,9 @@ namespace Android.Runtime
 	{
 		public RegisterAttribute(string name) { Name = name; }
 
-		public RegisterAttribute(string name, string signature, string connector)
-		{
-			Name = name;
-			Signature = signature;
-			Connector = connector;
-		}
+		public RegisterAttribute(string name, string signature, string connector) { Name = name; }
 
 		public string Name { get; }
-		public string Signature { get; set; }
-		public string Connector { get; set; }
 		public bool DoNotGenerateAcw { get; set; }
 	}
 

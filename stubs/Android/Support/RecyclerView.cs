@@ -19,7 +19,6 @@ namespace Android.Support.V7.Widget
 		public const int NoPosition = -1;
 		public const long NoId = -1;
 		public const int Vertical = 1;
-		public const int Horizontal = 0;
 
 		Adapter adapter;
 		LayoutManager layoutManager;
@@ -237,7 +236,6 @@ namespace Android.Support.V7.Widget
 	public class LinearLayoutManager : RecyclerView.LayoutManager
 	{
 		public const int Vertical = 1;
-		public const int Horizontal = 0;
 
 		public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
 
@@ -252,7 +250,6 @@ namespace Android.Support.V7.Widget
 	public class DividerItemDecoration : RecyclerView.ItemDecoration
 	{
 		public const int Vertical = 1;
-		public const int Horizontal = 0;
 
 		public DividerItemDecoration(Context context, int orientation) { }
 

@@ -81,15 +81,11 @@ namespace Android.Text
 		ClassText = 1,
 		ClassNumber = 2,
 		ClassPhone = 3,
-		ClassDatetime = 4,
 		TextVariationEmailAddress = 32,
 		TextVariationPassword = 128,
-		TextVariationVisiblePassword = 144,
 		TextFlagMultiLine = 131072,
-		TextFlagCapSentences = 16384,
 		NumberFlagSigned = 4096,
 		NumberFlagDecimal = 8192,
-		NumberVariationPassword = 16,
 	}
 }
 

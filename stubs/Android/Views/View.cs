@@ -31,7 +31,6 @@ namespace Android.Views
 		public const int NoId = -1;
 
 		IOnClickListener clickListener;
-		IOnLongClickListener longClickListener;
 		ClickImplementor clickImplementor;
 		bool enabled = true;
 
@@ -193,12 +192,7 @@ namespace Android.Views
 
 		public void SetOnLongClickListener(IOnLongClickListener listener)
 		{
-			if (!LongClickable)
-			{
-				LongClickable = true;
-			}
-
-			longClickListener = listener;
+			LongClickable = true;
 		}
 
 		public event EventHandler Click
@@ -232,12 +226,6 @@ namespace Android.Views
 
 			clickListener.OnClick(this);
 			return true;
-		}
-
-		public class LongClickEventArgs : EventArgs
-		{
-			public LongClickEventArgs(bool handled) { Handled = handled; }
-			public bool Handled { get; set; }
 		}
 
 		sealed class ClickImplementor : Java.Lang.Object, IOnClickListener
@@ -455,15 +443,7 @@ namespace Android.Views
 	[Flags]
 	public enum SoftInput
 	{
-		StateUnspecified = 0,
-		StateUnchanged = 1,
 		StateHidden = 2,
-		StateAlwaysHidden = 3,
-		StateVisible = 4,
-		StateAlwaysVisible = 5,
-		AdjustUnspecified = 0,
-		AdjustResize = 16,
 		AdjustPan = 32,
-		AdjustNothing = 48,
 	}
 }
