@@ -239,8 +239,6 @@ namespace Android.App
 				this.context = context;
 			}
 
-			public Context Context => context;
-
 			Builder Step(Action<AlertDialog> step)
 			{
 				steps.Add(step);

@@ -45,8 +45,6 @@ namespace Android.App
 
 		public string Tag { get; internal set; }
 
-		public int Id => ContainerId;
-
 		public View View { get; private set; }
 
 		public bool IsAdded => Manager != null && LifeState >= FragmentState.Created && !IsRemoving;
@@ -54,8 +52,6 @@ namespace Android.App
 		public bool IsRemoving { get; internal set; }
 
 		public bool IsVisible => IsAdded && View != null;
-
-		public Android.Content.Context Context => HostActivity;
 
 		public virtual void OnAttach(Activity activity)
 		{
@@ -476,8 +472,6 @@ namespace Android.App
 
 		public TSelf SetCustomAnimations(int enter, int exit) => (TSelf)this;
 
-		public bool IsEmpty => Operations.Count == 0;
-
 		public int Commit()
 		{
 			if (committed)
@@ -505,8 +499,6 @@ namespace Android.App
 		}
 
 		public Activity Activity => HostActivity;
-
-		public FragmentManager FragmentManager => Manager as FragmentManager;
 	}
 
 	[Register("android/app/FragmentManager", DoNotGenerateAcw = true)]
@@ -517,8 +509,6 @@ namespace Android.App
 		}
 
 		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
 	}
 
 	[Register("android/app/FragmentTransaction", DoNotGenerateAcw = true)]

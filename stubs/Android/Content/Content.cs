@@ -153,8 +153,6 @@ namespace Android.Content
 
 		public Android.Net.Uri Data { get; set; }
 
-		public string Type { get; set; }
-
 		public ActivityFlags Flags { get; set; }
 
 		public Bundle Extras { get; private set; }
@@ -313,8 +311,6 @@ namespace Android.Net
 		Uri(string value) { this.value = value; }
 
 		public static Uri Parse(string uriString) => new Uri(uriString);
-
-		public string Path => System.Uri.TryCreate(value, UriKind.Absolute, out var u) ? u.AbsolutePath : value;
 
 		public override string ToString() => value;
 

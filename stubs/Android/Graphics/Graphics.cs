@@ -13,8 +13,6 @@ namespace Android.Graphics
 
 		public Color(int argb) { this.argb = argb; }
 
-		public byte A => (byte)((argb >> 24) & 0xff);
-
 		public int ToArgb() => argb;
 
 		public static Color White => new Color(unchecked((int)0xffffffff));
@@ -164,12 +162,9 @@ namespace Android.Graphics
 	{
 		public sealed class Mode : Java.Lang.Object
 		{
-			Mode(string name) { Name = name; }
+			Mode() { }
 
-			public string Name { get; }
-
-			public static Mode SrcIn { get; } = new Mode("SRC_IN");
-			public static Mode Clear { get; } = new Mode("CLEAR");
+			public static Mode SrcIn { get; } = new Mode();
 		}
 	}
 }
@@ -214,9 +209,7 @@ namespace Android.Graphics.Drawables
 	[Register("android/graphics/drawable/ColorDrawable", DoNotGenerateAcw = true)]
 	public class ColorDrawable : Drawable
 	{
-		public ColorDrawable(Color color) { Color = color; }
-
-		public Color Color { get; set; }
+		public ColorDrawable(Color color) { }
 	}
 
 	[Register("android/graphics/drawable/BitmapDrawable", DoNotGenerateAcw = true)]

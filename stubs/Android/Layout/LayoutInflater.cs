@@ -457,8 +457,6 @@ namespace Android.Views
 	{
 		readonly List<MenuItemImpl> items = new List<MenuItemImpl>();
 
-		public IReadOnlyList<MenuItemImpl> Items => items;
-
 		public int Size() => items.Count;
 
 		public IMenuItem GetItem(int index) => items[index];
@@ -562,10 +560,7 @@ namespace Android.Views
 	{
 		public MenuInflater(Context context)
 		{
-			Context = context;
 		}
-
-		public Context Context { get; }
 
 		/// <summary>Adds the items of Resources/menu/&lt;name&gt;.xml to the menu.</summary>
 		public virtual void Inflate(int menuRes, IMenu menu)

@@ -16,8 +16,6 @@ namespace Android.OS
 		{
 		}
 
-		public bool IsEmpty => values.Count == 0;
-
 		public void Remove(string key) => values.Remove(key);
 
 		T Read<T>(string key, T defaultValue) => values.TryGetValue(key, out var value) && value is T t ? t : defaultValue;
@@ -57,4 +55,3 @@ namespace Android.OS
 		public static long ElapsedRealtime() => Environment.TickCount64;
 	}
 }
-

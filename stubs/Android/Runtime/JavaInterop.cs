@@ -53,8 +53,7 @@ namespace Java.Interop
 
 	public sealed class JniType
 	{
-		internal JniType(string name) { Name = name; PeerReference = new JniObjectReference(JavaPeers.ClassHandle(name)); }
-		public string Name { get; }
+		internal JniType(string name) { PeerReference = new JniObjectReference(JavaPeers.ClassHandle(name)); }
 		public JniObjectReference PeerReference { get; }
 	}
 

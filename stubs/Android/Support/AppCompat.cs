@@ -30,8 +30,6 @@ namespace Android.Support.V4.App
 		}
 
 		public FragmentActivity Activity => HostActivity as FragmentActivity;
-
-		public FragmentManager FragmentManager => Manager as FragmentManager;
 	}
 
 	[Register("android/support/v4/app/FragmentManager", DoNotGenerateAcw = true)]

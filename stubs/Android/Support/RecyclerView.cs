@@ -252,7 +252,5 @@ namespace Android.Support.V7.Widget
 		public const int Vertical = 1;
 
 		public DividerItemDecoration(Context context, int orientation) { }
-
-		public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
 	}
 }

@@ -60,14 +60,6 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(IEnumerable<char> text, int start)
-		{
-			Text = text;
-			Start = start;
-		}
-
-		public IEnumerable<char> Text { get; }
-		public int Start { get; }
 	}
 
 	public class AfterTextChangedEventArgs : EventArgs

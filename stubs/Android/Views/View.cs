@@ -129,8 +129,6 @@ namespace Android.Views
 
 		public bool Clickable { get; set; }
 
-		public bool LongClickable { get; set; }
-
 		public bool Focusable { get; set; }
 
 		public bool Selected { get; set; }
@@ -192,7 +190,6 @@ namespace Android.Views
 
 		public void SetOnLongClickListener(IOnLongClickListener listener)
 		{
-			LongClickable = true;
 		}
 
 		public event EventHandler Click

@@ -126,38 +126,34 @@ namespace Android.Widget
 
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-		protected void RaiseItemSelected(View view, int position, long id)
+		protected void RaiseItemSelected(int position)
 		{
 			if (position >= 0)
 			{
-				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(view, position, id));
+				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
 			}
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(View view, int position, long id)
+			public ItemClickEventArgs(int position)
 			{
-				View = view;
 				Position = position;
-				Id = id;
 			}
 
-			public View View { get; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 
 		public class ItemLongClickEventArgs : ItemClickEventArgs
 		{
-			public ItemLongClickEventArgs(View view, int position, long id) : base(view, position, id)
+			public ItemLongClickEventArgs(int position) : base(position)
 			{
 			}
 		}
 
 		public class ItemSelectedEventArgs : ItemClickEventArgs
 		{
-			public ItemSelectedEventArgs(View view, int position, long id) : base(view, position, id)
+			public ItemSelectedEventArgs(int position) : base(position)
 			{
 			}
 		}
@@ -257,7 +253,7 @@ namespace Android.Widget
 			}
 
 			selected = position;
-			RaiseItemSelected(null, position, position < 0 || adapter == null ? InvalidPosition : adapter.GetItemId(position));
+			RaiseItemSelected(position);
 		}
 	}
 
@@ -417,7 +413,6 @@ namespace Android.Widget
 			public bool Handled { get; set; }
 			public int GroupPosition { get; }
 			public int ChildPosition { get; }
-			public long Id { get; }
 		}
 	}
 }

@@ -115,7 +115,7 @@ namespace Android.Widget
 			}
 
 			text = value;
-			TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0));
+			TextChanged?.Invoke(this, new TextChangedEventArgs());
 			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
 		}
 
