@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Threading;
 using Android.Content;
 using Android.Content.PM;
-using Android.OS;
 using Android.Runtime;
 using Java.Interop;
 

@@ -3,7 +3,6 @@
 // goes to the in-process device (Android.App.DeviceHost).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.App;
 using Android.Content.Res;
 using Android.OS;

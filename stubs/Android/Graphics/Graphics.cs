@@ -1,5 +1,5 @@
-// Stand-in for Android.Graphics and Android.Graphics.Drawables of Xamarin.Android: colours are values, a
-// bitmap holds its size (read from PNG/JPEG/GIF/BMP headers when decoded) and bytes, drawing is a no-op.
+// Stand-in for Android.Graphics and Android.Graphics.Drawables of Xamarin.Android: colours are values, decoding
+// a bitmap checks for a PNG/JPEG/GIF/BMP header, drawing is a no-op.
 using System;
 using System.Globalization;
 using Android.Content.Res;

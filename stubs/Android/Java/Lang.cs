@@ -1,5 +1,5 @@
-// Stand-in for the java.lang types of Xamarin.Android (Java.Lang.Object, String, Integer, ICharSequence,
-// IRunnable): managed objects with a handle in the in-process table of Runtime/JavaInterop.cs.
+// Stand-in for the java.lang types of Xamarin.Android (Java.Lang.Object, String, Integer, ICharSequence):
+// managed objects with a handle in the in-process table of Runtime/JavaInterop.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 // Stand-in for the AppCenter SDK (Microsoft.AppCenter, .Analytics, .Crashes): nothing is sent; start, user id
 // and errors are written to standard error when APPCENTER_LOG is set.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Microsoft.AppCenter

@@ -2,7 +2,6 @@
 // (com.gartarex.draglistview): a DragListView holds a DragItemRecyclerView child that shows its adapter, and a
 // host can drag an item from one position to another, which asks the callback, moves the item in the adapter and
 // tells the listener, as a finger drag would.
-using System;
 using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;

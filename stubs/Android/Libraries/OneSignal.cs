@@ -1,7 +1,6 @@
 // Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, and the
 // device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace Com.OneSignal.Abstractions

@@ -1,14 +1,13 @@
 // Stand-in for the Android Support library parts of Xamarin.Android (V4 fragments and FragmentActivity,
 // DrawerLayout, GravityCompat, V7 AppCompatActivity, ActionBar, Toolbar, ActionMode, ActionBarDrawerToggle,
-// AppCompat widgets, Design NavigationView/FloatingActionButton/TextInputLayout): state kept as on a device, with
-// host entry points for the taps (navigation click, drawer item, action-mode item).
+// AppCompat widgets, Design NavigationView): state kept as on a device, with a host entry point for the tap on
+// a drawer item.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.Res;
-using Android.OS;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
@@ -16,8 +15,6 @@ using Android.Widget;
 
 namespace Android.Support.V4.App
 {
-	using View = Android.Views.View;
-
 	[Register("android/support/v4/app/Fragment", DoNotGenerateAcw = true)]
 	public class Fragment : FragmentBase
 	{
@@ -94,15 +91,8 @@ namespace Android.Support.V4.App
 	}
 }
 
-namespace Android.Support.V4.Content
-{
-	using View = Android.Views.View;
-}
-
 namespace Android.Support.V4.View
 {
-	using View = Android.Views.View;
-
 	public static class GravityCompat
 	{
 		public const int Start = (int)GravityFlags.Start;
@@ -219,8 +209,6 @@ namespace Android.Support.V4.Widget
 
 namespace Android.Support.V7.View
 {
-	using View = Android.Views.View;
-
 	[Register("android/support/v7/view/ActionMode", DoNotGenerateAcw = true)]
 	public abstract class ActionMode : Java.Lang.Object
 	{
@@ -275,8 +263,6 @@ namespace Android.Support.V7.View
 
 namespace Android.Support.V7.App
 {
-	using View = Android.Views.View;
-
 	/// <summary>The app bar an AppCompatActivity shows (backed by its support Toolbar).</summary>
 	[Register("android/support/v7/app/ActionBar", DoNotGenerateAcw = true)]
 	public class ActionBar : Java.Lang.Object
@@ -471,8 +457,6 @@ namespace Android.Support.V7.App
 
 namespace Android.Support.V7.Widget
 {
-	using View = Android.Views.View;
-
 	[Register("android/support/v7/widget/Toolbar", DoNotGenerateAcw = true)]
 	public class Toolbar : ViewGroup
 	{
@@ -505,8 +489,6 @@ namespace Android.Support.V7.Widget
 
 namespace Android.Support.Design.Widget
 {
-	using View = Android.Views.View;
-
 	[Register("android/support/design/widget/NavigationView", DoNotGenerateAcw = true)]
 	public class NavigationView : FrameLayout
 	{

@@ -2,7 +2,6 @@
 // checked, progress, image, adapter rows) and raises its events when that state changes, so a host can read
 // and drive the screen; layout and drawing are no-ops.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using Android.Content.Res;
@@ -12,7 +11,6 @@ using Android.Runtime;
 using Android.Text;
 using Android.Util;
 using Android.Views;
-using Java.Lang;
 
 namespace Android.Widget
 {
