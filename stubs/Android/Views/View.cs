@@ -21,10 +21,6 @@ namespace Android.Views
 		Gone = 8,
 	}
 
-	public interface IViewParent : IJavaObject
-	{
-	}
-
 	[Register("android/view/View", DoNotGenerateAcw = true)]
 	public class View : Java.Lang.Object
 	{
@@ -139,7 +135,7 @@ namespace Android.Views
 
 		public bool VerticalScrollBarEnabled { get; set; }
 
-		public IViewParent Parent { get; internal set; }
+		public ViewGroup Parent { get; internal set; }
 
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
@@ -254,7 +250,7 @@ namespace Android.Views
 	}
 
 	[Register("android/view/ViewGroup", DoNotGenerateAcw = true)]
-	public abstract class ViewGroup : View, IViewParent
+	public abstract class ViewGroup : View
 	{
 		readonly List<View> children = new List<View>();
 
