@@ -17,13 +17,6 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ApplicationAttribute : Attribute
 	{
-		public string Label { get; set; }
-		public string Icon { get; set; }
-		public string Theme { get; set; }
-		public bool Debuggable { get; set; }
-		public bool AllowBackup { get; set; }
-		public bool LargeHeap { get; set; }
-		public string Name { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -35,29 +28,11 @@ namespace Android.App
 		public LaunchMode LaunchMode { get; set; }
 		public Type ParentActivity { get; set; }
 		public SoftInput WindowSoftInputMode { get; set; }
-		public string Theme { get; set; }
-		public string Icon { get; set; }
-		public string Name { get; set; }
-		public bool Exported { get; set; }
-		public bool ExcludeFromRecents { get; set; }
-		public bool ClearTaskOnLaunch { get; set; }
-		public ScreenOrientation ScreenOrientation { get; set; }
-		public ConfigChanges ConfigurationChanges { get; set; }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class IntentFilterAttribute : Attribute
-	{
-		public IntentFilterAttribute(string[] actions) { Actions = actions; }
-		public string[] Actions { get; }
-		public string[] Categories { get; set; }
-		public string DataScheme { get; set; }
 	}
 
 	public enum Result
 	{
 		Canceled = 0,
-		FirstUser = 1,
 		Ok = -1,
 	}
 
@@ -78,10 +53,6 @@ namespace Android.App
 	{
 		readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
 
-		public Application() : base((Android.Content.Context)null)
-		{
-		}
-
 		protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
@@ -96,10 +67,6 @@ namespace Android.App
 		}
 
 		public virtual void OnTerminate()
-		{
-		}
-
-		public virtual void OnLowMemory()
 		{
 		}
 
@@ -155,10 +122,6 @@ namespace Android.App
 		protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
-
-		public virtual void SetTheme(int resid) => ThemeResId = resid;
-
-		public int ThemeResId { get; private set; }
 	}
 
 	[Register("android/app/Activity", DoNotGenerateAcw = true)]
@@ -187,8 +150,6 @@ namespace Android.App
 		public bool IsFinishing { get; private set; }
 
 		public bool IsDestroyed => State == ActivityState.Destroyed;
-
-		public bool IsChangingConfigurations => false;
 
 		/// <summary>The activity that asked for a result from this one, and the request code.</summary>
 		internal Activity ResultTarget { get; set; }
@@ -226,14 +187,6 @@ namespace Android.App
 			}
 		}
 
-		public Java.Lang.ICharSequence TitleFormatted
-		{
-			get => Title == null ? null : new Java.Lang.String(Title);
-			set => Title = value?.ToString();
-		}
-
-		public void SetTitle(int titleId) => Title = GetString(titleId);
-
 		internal virtual void OnTitleChanged(string value)
 		{
 		}
@@ -258,8 +211,6 @@ namespace Android.App
 
 		internal void AddFragmentManager(FragmentManagerBase manager) => fragmentManagers.Add(manager);
 
-		internal IEnumerable<FragmentManagerBase> FragmentManagers => fragmentManagers;
-
 		public override Java.Lang.Object GetSystemService(string name)
 		{
 			return name == LayoutInflaterService ? LayoutInflater : base.GetSystemService(name);
@@ -279,13 +230,6 @@ namespace Android.App
 			OnContentChanged();
 		}
 
-		public virtual void SetContentView(View view, ViewGroup.LayoutParams @params)
-		{
-			ContentFrame.RemoveAllViews();
-			ContentFrame.AddView(view, @params);
-			OnContentChanged();
-		}
-
 		public virtual void OnContentChanged()
 		{
 		}
@@ -298,14 +242,6 @@ namespace Android.App
 
 		public virtual void StartActivityForResult(Intent intent, int requestCode) => DeviceHost.RequestStart(intent, this, requestCode);
 
-		public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
-		public void SetResult(Result resultCode, Intent data)
-		{
-			ResultCode = resultCode;
-			ResultData = data;
-		}
-
 		public virtual void Finish()
 		{
 			if (IsFinishing)
@@ -315,37 +251,6 @@ namespace Android.App
 
 			IsFinishing = true;
 			DeviceHost.RequestFinish(this);
-		}
-
-		public void RunOnUiThread(Action action)
-		{
-			if (DeviceHost.IsUiThread)
-			{
-				action();
-			}
-			else
-			{
-				DeviceHost.Post(action);
-			}
-		}
-
-		public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
-
-		/// <summary>Asks for permissions; the device's user grants them all.</summary>
-		public void RequestPermissions(string[] permissions, int requestCode)
-		{
-			var results = permissions.Select(p => Permission.Granted).ToArray();
-			DeviceHost.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
-		}
-
-		public Permission CheckSelfPermission(string permission) => Permission.Granted;
-
-		public virtual void InvalidateOptionsMenu()
-		{
-			if (OptionsMenu != null)
-			{
-				PerformCreateOptionsMenu();
-			}
 		}
 
 		// Lifecycle: what the platform calls.
@@ -396,15 +301,6 @@ namespace Android.App
 		{
 		}
 
-		protected virtual void OnSaveInstanceState(Bundle outState)
-		{
-			Application?.Dispatch(c => c.OnActivitySaveInstanceState(this, outState));
-		}
-
-		protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)
-		{
-		}
-
 		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
 		{
 		}
@@ -415,28 +311,13 @@ namespace Android.App
 
 		public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
 
-		public virtual bool OnOptionsItemSelected(IMenuItem item)
-		{
-			foreach (var manager in fragmentManagers)
-			{
-				if (manager.DispatchOptionsItemSelected(item))
-				{
-					return true;
-				}
-			}
-
-			return false;
-		}
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
 		public virtual void OnConfigurationChanged(Configuration newConfig)
 		{
 		}
 
 		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
-		{
-		}
-
-		public virtual void OnLowMemory()
 		{
 		}
 
@@ -503,13 +384,9 @@ namespace Android.App
 
 		public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 
-		public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
-
 		public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
 		public void PerformBackPressed() => OnBackPressed();
-
-		public void PerformConfigurationChanged(Configuration newConfig) => OnConfigurationChanged(newConfig);
 
 		/// <summary>Builds the options menu (OnCreateOptionsMenu, then OnPrepareOptionsMenu) and keeps it.</summary>
 		public IMenu PerformCreateOptionsMenu()
@@ -517,11 +394,6 @@ namespace Android.App
 			var menu = new MenuBuilder();
 			if (OnCreateOptionsMenu(menu))
 			{
-				foreach (var manager in fragmentManagers)
-				{
-					manager.DispatchCreateOptionsMenu(menu, MenuInflater);
-				}
-
 				OnPrepareOptionsMenu(menu);
 				OptionsMenu = menu;
 			}
@@ -536,12 +408,9 @@ namespace Android.App
 		/// <summary>Selects an options item by id (android.R.id.home for the Up button).</summary>
 		public bool PerformOptionsItemSelected(int itemId)
 		{
-			var item = OptionsMenu?.FindItem(itemId) ?? new MenuItemImpl(itemId, 0, 0, null);
+			var item = OptionsMenu?.FindItem(itemId) ?? new MenuItemImpl(itemId, null);
 			return OnOptionsItemSelected(item);
 		}
-
-		public void PerformRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-			=> OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
 		internal void DispatchFragments(FragmentState state)
 		{

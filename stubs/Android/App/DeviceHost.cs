@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Threading;
 using Android.Content;
 using Android.Content.PM;
-using Android.OS;
 using Android.Runtime;
 using Java.Interop;
 
@@ -25,7 +24,6 @@ namespace Android.App
 		static readonly List<Dialog> dialogs = new List<Dialog>();
 		static readonly List<string> toasts = new List<string>();
 		static readonly List<Intent> externalIntents = new List<Intent>();
-		static readonly List<Intent> broadcasts = new List<Intent>();
 		static Context deviceContext;
 		static int uiThreadId = -1;
 
@@ -35,9 +33,6 @@ namespace Android.App
 		public static Application Application { get; private set; }
 
 		internal static Context DeviceContext => deviceContext ?? (deviceContext = new ContextImpl());
-
-		/// <summary>True on the thread that created the application (or made itself the UI thread).</summary>
-		public static bool IsUiThread => uiThreadId == -1 || uiThreadId == Thread.CurrentThread.ManagedThreadId;
 
 		public static void BecomeUiThread() => uiThreadId = Thread.CurrentThread.ManagedThreadId;
 
@@ -82,11 +77,6 @@ namespace Android.App
 		/// <summary>Intents for other apps (no activity class): a browser URL, a mail, ...</summary>
 		public static IList<Intent> ExternalIntents => externalIntents;
 
-		public static IList<Intent> Broadcasts => broadcasts;
-
-		/// <summary>Raised (on the UI thread) whenever an activity is started or finished.</summary>
-		public static event Action<Activity> ActivityChanged;
-
 		internal static void AddDialog(Dialog dialog)
 		{
 			lock (sync)
@@ -108,43 +98,11 @@ namespace Android.App
 			}
 		}
 
-		internal static void ShowToast(string text)
-		{
-			lock (sync)
-			{
-				toasts.Add(text);
-			}
-		}
-
-		internal static void Broadcast(Intent intent)
-		{
-			lock (sync)
-			{
-				broadcasts.Add(intent);
-			}
-		}
-
 		/// <summary>Queues work for the UI thread (run by RunPending).</summary>
 		public static void Post(Action action)
 		{
 			work.Enqueue(action);
 			workSignal.Set();
-		}
-
-		public static void PostDelayed(Action action, long delayMillis)
-		{
-			if (delayMillis <= 0)
-			{
-				Post(action);
-				return;
-			}
-
-			Timer timer = null;
-			timer = new Timer(_ =>
-			{
-				Post(action);
-				timer.Dispose();
-			}, null, delayMillis, Timeout.Infinite);
 		}
 
 		/// <summary>Waits until work is queued (or a dialog shows), at most the timeout; true when signalled.</summary>
@@ -242,7 +200,6 @@ namespace Android.App
 		{
 			var activity = CreateActivity(intent);
 			Bring(activity, ActivityState.Resumed);
-			ActivityChanged?.Invoke(activity);
 			return activity;
 		}
 
@@ -341,7 +298,6 @@ namespace Android.App
 					{
 						existing.PerformNewIntent(intent);
 						Bring(existing, ActivityState.Resumed);
-						ActivityChanged?.Invoke(existing);
 						return;
 					}
 
@@ -354,7 +310,6 @@ namespace Android.App
 			{
 				top.PerformNewIntent(intent);
 				Bring(top, ActivityState.Resumed);
-				ActivityChanged?.Invoke(top);
 				return;
 			}
 
@@ -378,8 +333,6 @@ namespace Android.App
 					top.PerformStop();
 				}
 			}
-
-			ActivityChanged?.Invoke(activity);
 		}
 
 		static void FinishNow(Activity activity)
@@ -415,7 +368,6 @@ namespace Android.App
 			}
 
 			Destroy(activity);
-			ActivityChanged?.Invoke(TopActivity);
 		}
 
 		/// <summary>Host entry: the Back key — to the top dialog if one shows, else to the top activity.</summary>

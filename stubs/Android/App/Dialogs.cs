@@ -24,10 +24,6 @@ namespace Android.App
 			Context = context;
 		}
 
-		public Dialog(Context context, int themeResId) : this(context)
-		{
-		}
-
 		protected Dialog(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
 		{
 		}
@@ -43,21 +39,9 @@ namespace Android.App
 		/// <summary>The content view (SetContentView), null when none was set.</summary>
 		public View ContentView => content != null && content.ChildCount > 0 ? content.GetChildAt(0) : null;
 
-		public event EventHandler ShowEvent;
-
-		public event EventHandler DismissEvent;
-
-		public event EventHandler CancelEvent;
-
 		public virtual void SetTitle(string title) => Title = title;
 
-		public void SetTitle(int titleId) => SetTitle(Context.GetString(titleId));
-
 		public void SetCancelable(bool flag) => Cancelable = flag;
-
-		public void SetCanceledOnTouchOutside(bool cancel)
-		{
-		}
 
 		public virtual void SetContentView(View view)
 		{
@@ -78,10 +62,6 @@ namespace Android.App
 			LayoutInflater.From(Context).Inflate(layoutResID, content, true);
 		}
 
-		public View FindViewById(int id) => content?.FindViewById(id);
-
-		public T FindViewById<T>(int id) where T : View => content?.FindViewById<T>(id);
-
 		public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => dismissListener = listener;
 
 		public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => cancelListener = listener;
@@ -100,7 +80,6 @@ namespace Android.App
 			if (first)
 			{
 				OnStart();
-				ShowEvent?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -124,13 +103,11 @@ namespace Android.App
 			IsShowing = false;
 			DeviceHost.RemoveDialog(this);
 			OnStop();
-			DismissEvent?.Invoke(this, EventArgs.Empty);
 			dismissListener?.OnDismiss(this);
 		}
 
 		public virtual void Cancel()
 		{
-			CancelEvent?.Invoke(this, EventArgs.Empty);
 			cancelListener?.OnCancel(this);
 			Dismiss();
 		}
@@ -190,9 +167,6 @@ namespace Android.App
 
 		public void SetView(View view) => SetContentView(view);
 
-		public void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler)
-			=> buttons[whichButton] = new ButtonInfo { Text = text, Handler = handler };
-
 		internal void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler, IDialogInterfaceOnClickListener listener)
 			=> buttons[whichButton] = new ButtonInfo { Text = text, Handler = handler, Listener = listener };
 
@@ -203,25 +177,6 @@ namespace Android.App
 			itemsListener = listener;
 			CheckedItem = checkedItem;
 			SingleChoice = singleChoice;
-		}
-
-		/// <summary>The button of a kind (a view whose click presses it), or null when not set.</summary>
-		public Button GetButton(int whichButton)
-		{
-			var kind = (DialogButtonType)whichButton;
-			if (!buttons.ContainsKey(kind))
-			{
-				return null;
-			}
-
-			if (!buttonViews.TryGetValue(kind, out var view))
-			{
-				view = new Button(Context) { Text = buttons[kind].Text };
-				view.Click += (sender, e) => Press(kind);
-				buttonViews[kind] = view;
-			}
-
-			return view;
 		}
 
 		/// <summary>Host entry: presses a button; its handler runs, then the dialog closes.</summary>
@@ -284,12 +239,6 @@ namespace Android.App
 				this.context = context;
 			}
 
-			public Builder(Context context, int themeResId) : this(context)
-			{
-			}
-
-			public Context Context => context;
-
 			Builder Step(Action<AlertDialog> step)
 			{
 				steps.Add(step);
@@ -304,17 +253,9 @@ namespace Android.App
 
 			public Builder SetMessage(int messageId) => SetMessage(context.GetString(messageId));
 
-			public Builder SetIcon(int iconId) => this;
-
 			public Builder SetView(View view) => Step(d => d.SetView(view));
 
 			public Builder SetView(int layoutResId) => Step(d => d.SetContentView(layoutResId));
-
-			public Builder SetCancelable(bool cancelable) => Step(d => d.SetCancelable(cancelable));
-
-			public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => Step(d => d.SetOnDismissListener(listener));
-
-			public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => Step(d => d.SetOnCancelListener(listener));
 
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Positive, text, handler, null));
 
@@ -328,18 +269,11 @@ namespace Android.App
 
 			public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) => Step(d => d.SetButton(DialogButtonType.Negative, text, null, listener));
 
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Neutral, text, handler, null));
-
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(context.GetString(textId), handler);
-
 			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetItems(items, handler, null, -1, false));
 
 			public Builder SetItems(string[] items, IDialogInterfaceOnClickListener listener) => Step(d => d.SetItems(items, null, listener, -1, false));
 
 			public Builder SetItems(int itemsId, EventHandler<DialogClickEventArgs> handler) => SetItems(context.Resources.GetStringArray(itemsId), handler);
-
-			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
-				=> Step(d => d.SetItems(items, handler, null, checkedItem, true));
 
 			public virtual AlertDialog Create()
 			{
@@ -351,20 +285,7 @@ namespace Android.App
 
 				return dialog;
 			}
-
-			public AlertDialog Show()
-			{
-				var dialog = Create();
-				dialog.Show();
-				return dialog;
-			}
 		}
-	}
-
-	public enum ProgressDialogStyle
-	{
-		Spinner = 0,
-		Horizontal = 1,
 	}
 
 	[Register("android/app/ProgressDialog", DoNotGenerateAcw = true)]
@@ -374,30 +295,11 @@ namespace Android.App
 		{
 		}
 
-		public ProgressDialog(Context context, int theme) : base(context)
-		{
-		}
-
-		public bool Indeterminate { get; set; }
-
-		public int Max { get; set; } = 100;
-
-		public int Progress { get; set; }
-
-		public ProgressDialogStyle Style { get; private set; }
-
-		public void SetProgressStyle(ProgressDialogStyle style) => Style = style;
-
-		public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false, false);
-
-		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) => Show(context, title, message, indeterminate, false);
-
 		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate, bool cancelable)
 		{
 			var dialog = new ProgressDialog(context);
 			dialog.SetTitle(title);
 			dialog.SetMessage(message);
-			dialog.Indeterminate = indeterminate;
 			dialog.SetCancelable(cancelable);
 			dialog.Show();
 			return dialog;

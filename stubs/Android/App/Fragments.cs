@@ -45,47 +45,13 @@ namespace Android.App
 
 		public string Tag { get; internal set; }
 
-		public int Id => ContainerId;
-
 		public View View { get; private set; }
 
 		public bool IsAdded => Manager != null && LifeState >= FragmentState.Created && !IsRemoving;
 
 		public bool IsRemoving { get; internal set; }
 
-		public bool IsDetached { get; internal set; }
-
-		public bool IsHidden { get; internal set; }
-
-		public bool IsVisible => IsAdded && !IsHidden && View != null;
-
-		public bool IsResumed => LifeState == FragmentState.Resumed;
-
-		public bool RetainInstance { get; set; }
-
-		public bool HasOptionsMenu { get; private set; }
-
-		public bool UserVisibleHint { get; set; } = true;
-
-		public Android.Content.Context Context => HostActivity;
-
-		public Resources Resources => HostActivity?.Resources ?? DeviceHost.DeviceContext.Resources;
-
-		public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
-
-		public string GetString(int resId) => Resources.GetString(resId);
-
-		public void StartActivity(Intent intent) => HostActivity.StartActivity(intent);
-
-		public void StartActivityForResult(Intent intent, int requestCode) => HostActivity.StartActivityForResult(intent, requestCode);
-
-		public virtual void OnAttach(Android.Content.Context context)
-		{
-			if (context is Activity activity)
-			{
-				OnAttach(activity);
-			}
-		}
+		public bool IsVisible => IsAdded && View != null;
 
 		public virtual void OnAttach(Activity activity)
 		{
@@ -130,28 +96,6 @@ namespace Android.App
 		}
 
 		public virtual void OnDetach()
-		{
-		}
-
-		public virtual void OnSaveInstanceState(Bundle outState)
-		{
-		}
-
-		public virtual void OnHiddenChanged(bool hidden)
-		{
-		}
-
-		public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
-		{
-		}
-
-		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
-		{
-		}
-
-		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-
-		public virtual void OnConfigurationChanged(Configuration newConfig)
 		{
 		}
 
@@ -210,11 +154,6 @@ namespace Android.App
 								}
 
 								container.AddView(View);
-							}
-
-							if (IsHidden)
-							{
-								View.Visibility = ViewStates.Gone;
 							}
 
 							OnViewCreated(View, null);
@@ -279,10 +218,6 @@ namespace Android.App
 		{
 			Add,
 			Remove,
-			Show,
-			Hide,
-			Attach,
-			Detach,
 		}
 
 		internal sealed class Operation
@@ -317,8 +252,6 @@ namespace Android.App
 
 		public int BackStackEntryCount => backStack.Count;
 
-		public event EventHandler BackStackChanged;
-
 		static FragmentState StateFor(ActivityState state)
 		{
 			switch (state)
@@ -344,19 +277,6 @@ namespace Android.App
 				if (fragment.ContainerId == id || fragment.View?.Id == id)
 				{
 					return fragment;
-				}
-			}
-
-			return null;
-		}
-
-		internal FragmentBase FindByTag(string tag)
-		{
-			for (var i = added.Count - 1; i >= 0; i--)
-			{
-				if (added[i].Tag == tag)
-				{
-					return added[i];
 				}
 			}
 
@@ -431,28 +351,12 @@ namespace Android.App
 						}
 
 						break;
-					case Op.Show:
-					case Op.Hide:
-						SetHidden(fragment, operation.Kind == Op.Hide);
-						record?.Applied.Add(operation);
-						break;
-					case Op.Detach:
-						fragment.IsDetached = true;
-						fragment.MoveToState(FragmentState.Created);
-						record?.Applied.Add(operation);
-						break;
-					case Op.Attach:
-						fragment.IsDetached = false;
-						fragment.MoveToState(hostState);
-						record?.Applied.Add(operation);
-						break;
 				}
 			}
 
 			if (record != null)
 			{
 				backStack.Add(record);
-				BackStackChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -482,22 +386,6 @@ namespace Android.App
 			}
 		}
 
-		static void SetHidden(FragmentBase fragment, bool hidden)
-		{
-			if (fragment.IsHidden == hidden)
-			{
-				return;
-			}
-
-			fragment.IsHidden = hidden;
-			if (fragment.View != null)
-			{
-				fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-			}
-
-			fragment.OnHiddenChanged(hidden);
-		}
-
 		/// <summary>Reverses the last back stack transaction; false when the stack is empty.</summary>
 		public bool PopBackStackImmediate()
 		{
@@ -520,59 +408,31 @@ namespace Android.App
 					case Op.Remove:
 						AddFragment(operation.Fragment, operation.ContainerId, operation.Tag);
 						break;
-					case Op.Show:
-						SetHidden(operation.Fragment, true);
-						break;
-					case Op.Hide:
-						SetHidden(operation.Fragment, false);
-						break;
-					case Op.Attach:
-						operation.Fragment.IsDetached = true;
-						operation.Fragment.MoveToState(FragmentState.Created);
-						break;
-					case Op.Detach:
-						operation.Fragment.IsDetached = false;
-						operation.Fragment.MoveToState(hostState);
-						break;
 				}
 			}
 
-			BackStackChanged?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
-
-		public void PopBackStack() => DeviceHost.Post(() => PopBackStackImmediate());
 
 		internal void DispatchState(FragmentState state)
 		{
 			hostState = state;
 			foreach (var fragment in added.ToList())
 			{
-				if (!fragment.IsDetached)
-				{
-					fragment.MoveToState(state);
-				}
+				fragment.MoveToState(state);
 			}
 
 			ExecutePendingTransactions();
 		}
-
-		internal void DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
-		{
-			foreach (var fragment in added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList())
-			{
-				fragment.OnCreateOptionsMenu(menu, inflater);
-			}
-		}
-
-		internal bool DispatchOptionsItemSelected(IMenuItem item)
-		{
-			return added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList().Any(f => f.OnOptionsItemSelected(item));
-		}
 	}
 
-	/// <summary>What the two fragment transactions have in common: the operations in order.</summary>
-	public abstract class FragmentTransactionBase : Java.Lang.Object
+	/// <summary>
+	/// The fragment transaction of both fragment APIs (android.app and support.v4): the operations in order,
+	/// each call returning the transaction of its own API.
+	/// </summary>
+	public abstract class FragmentTransactionBase<TSelf, TFragment> : Java.Lang.Object
+		where TSelf : FragmentTransactionBase<TSelf, TFragment>
+		where TFragment : FragmentBase
 	{
 		internal readonly List<FragmentManagerBase.Operation> Operations = new List<FragmentManagerBase.Operation>();
 		readonly FragmentManagerBase manager;
@@ -585,36 +445,32 @@ namespace Android.App
 			this.manager = manager;
 		}
 
-		public int EnterAnimation { get; private set; }
-
-		public int ExitAnimation { get; private set; }
-
-		internal void Op(FragmentManagerBase.Op kind, FragmentBase fragment, int containerId, string tag)
+		TSelf Op(FragmentManagerBase.Op kind, FragmentBase fragment, int containerId, string tag)
 		{
 			Operations.Add(new FragmentManagerBase.Operation { Kind = kind, Fragment = fragment, ContainerId = containerId, Tag = tag });
+			return (TSelf)this;
 		}
 
-		internal void Replace(int containerViewId, FragmentBase fragment, string tag)
+		public TSelf Add(TFragment fragment, string tag) => Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
+
+		public TSelf Add(int containerViewId, TFragment fragment) => Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
+
+		public TSelf Replace(int containerViewId, TFragment fragment, string tag)
 		{
 			Op(FragmentManagerBase.Op.Remove, null, containerViewId, null);
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
+			return Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
 		}
 
-		internal void SetBackStack(string name)
+		public TSelf Remove(TFragment fragment) => Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
+
+		public TSelf AddToBackStack(string name)
 		{
 			addToBackStack = true;
 			backStackName = name;
+			return (TSelf)this;
 		}
 
-		internal void SetAnimations(int enter, int exit)
-		{
-			EnterAnimation = enter;
-			ExitAnimation = exit;
-		}
-
-		public bool IsAddToBackStackAllowed => true;
-
-		public bool IsEmpty => Operations.Count == 0;
+		public TSelf SetCustomAnimations(int enter, int exit) => (TSelf)this;
 
 		public int Commit()
 		{
@@ -629,14 +485,6 @@ namespace Android.App
 		}
 
 		public int CommitAllowingStateLoss() => Commit();
-
-		public void CommitNow()
-		{
-			Commit();
-			manager.ExecutePendingTransactions();
-		}
-
-		public void CommitNowAllowingStateLoss() => CommitNow();
 	}
 
 	[Register("android/app/Fragment", DoNotGenerateAcw = true)]
@@ -651,8 +499,6 @@ namespace Android.App
 		}
 
 		public Activity Activity => HostActivity;
-
-		public FragmentManager FragmentManager => Manager as FragmentManager;
 	}
 
 	[Register("android/app/FragmentManager", DoNotGenerateAcw = true)]
@@ -663,100 +509,14 @@ namespace Android.App
 		}
 
 		public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-		public Fragment FindFragmentById(int id) => FindById(id) as Fragment;
-
-		public Fragment FindFragmentByTag(string tag) => FindByTag(tag) as Fragment;
-
-		public IList<Fragment> Fragments => Added.OfType<Fragment>().ToList();
 	}
 
 	[Register("android/app/FragmentTransaction", DoNotGenerateAcw = true)]
-	public class FragmentTransaction : FragmentTransactionBase
+	public class FragmentTransaction : FragmentTransactionBase<FragmentTransaction, Fragment>
 	{
 		internal FragmentTransaction(FragmentManager manager) : base(manager)
 		{
 		}
-
-		public FragmentTransaction Add(Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, 0, tag);
-			return this;
-		}
-
-		public FragmentTransaction Add(int containerViewId, Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, null);
-			return this;
-		}
-
-		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
-		{
-			Op(FragmentManagerBase.Op.Add, fragment, containerViewId, tag);
-			return this;
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment)
-		{
-			Replace(containerViewId, fragment, null);
-			return this;
-		}
-
-		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
-		{
-			base.Replace(containerViewId, fragment, tag);
-			return this;
-		}
-
-		public FragmentTransaction Remove(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Remove, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Show(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Show, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Hide(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Hide, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Attach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Attach, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction Detach(Fragment fragment)
-		{
-			Op(FragmentManagerBase.Op.Detach, fragment, 0, null);
-			return this;
-		}
-
-		public FragmentTransaction AddToBackStack(string name)
-		{
-			SetBackStack(name);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit)
-		{
-			SetAnimations(enter, exit);
-			return this;
-		}
-
-		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
-		{
-			SetAnimations(enter, exit);
-			return this;
-		}
-
-		public FragmentTransaction SetTransition(int transit) => this;
 	}
 
 	[Register("android/app/DialogFragment", DoNotGenerateAcw = true)]
@@ -775,28 +535,13 @@ namespace Android.App
 
 		public Dialog Dialog { get; private set; }
 
-		public bool Cancelable { get; set; } = true;
+		public bool Cancelable { get; } = true;
 
-		public bool ShowsDialog { get; set; } = true;
+		public bool ShowsDialog { get; } = true;
 
 		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
-		public virtual void Show(FragmentManager manager, string tag)
-		{
-			dismissed = false;
-			manager.BeginTransaction().Add(this, tag).Commit();
-		}
-
-		public int Show(FragmentTransaction transaction, string tag)
-		{
-			dismissed = false;
-			transaction.Add(this, tag);
-			return transaction.Commit();
-		}
-
 		public virtual void Dismiss() => DismissInternal();
-
-		public virtual void DismissAllowingStateLoss() => DismissInternal();
 
 		void DismissInternal()
 		{

@@ -18,16 +18,11 @@ namespace Android.Util
 	[Register("android/util/AttributeSet", "", "Android.Util.IAttributeSetInvoker")]
 	public interface IAttributeSet : IJavaObject
 	{
-		int AttributeCount { get; }
 		string PositionDescription { get; }
-		string GetAttributeName(int index);
-		string GetAttributeNamespace(int index);
-		string GetAttributeValue(int index);
 		string GetAttributeValue(string namespaceURI, string name);
 		bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue);
 		int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue);
 		int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
-		string IdAttribute { get; }
 	}
 
 	/// <summary>The attributes of one layout XML element.</summary>
@@ -46,15 +41,7 @@ namespace Android.Util
 
 		public XElement Element { get; }
 
-		public int AttributeCount => attributes.Count;
-
 		public string PositionDescription => "Binary XML file line #" + ((IXmlLineInfo)Element).LineNumber;
-
-		public string GetAttributeName(int index) => attributes[index].Name.LocalName;
-
-		public string GetAttributeNamespace(int index) => attributes[index].Name.NamespaceName;
-
-		public string GetAttributeValue(int index) => attributes[index].Value;
 
 		/// <summary>
 		/// The value of an attribute; for the app namespace any non-android namespace matches
@@ -96,51 +83,6 @@ namespace Android.Util
 			var value = GetAttributeValue(namespaceURI, attribute);
 			var id = value == null ? 0 : ResourceTable.ResolveId(value, false);
 			return id == 0 ? defaultValue : id;
-		}
-
-		public string IdAttribute => GetAttributeValue(AndroidNs, "id");
-	}
-
-	[Register("android/util/DisplayMetrics", DoNotGenerateAcw = true)]
-	public sealed class DisplayMetrics : Java.Lang.Object
-	{
-		public float Density { get; set; } = 2;
-		public float ScaledDensity { get; set; } = 2;
-		public int WidthPixels { get; set; } = 720;
-		public int HeightPixels { get; set; } = 1280;
-		public int DensityDpi { get; set; } = 320;
-	}
-
-	public enum ComplexUnitType
-	{
-		Px = 0,
-		Dip = 1,
-		Sp = 2,
-	}
-
-	public static class TypedValue
-	{
-		public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
-			=> unit == ComplexUnitType.Px ? value : value * (unit == ComplexUnitType.Sp ? metrics.ScaledDensity : metrics.Density);
-	}
-
-	/// <summary>Android log: written to standard error.</summary>
-	public static class Log
-	{
-		public static int Debug(string tag, string msg) => Write("D", tag, msg);
-		public static int Info(string tag, string msg) => Write("I", tag, msg);
-		public static int Warn(string tag, string msg) => Write("W", tag, msg);
-		public static int Error(string tag, string msg) => Write("E", tag, msg);
-		public static int Verbose(string tag, string msg) => Write("V", tag, msg);
-
-		static int Write(string level, string tag, string msg)
-		{
-			if (Environment.GetEnvironmentVariable("ANDROID_LOG") != null)
-			{
-				Console.Error.WriteLine(level + "/" + tag + ": " + msg);
-			}
-
-			return 0;
 		}
 	}
 }
@@ -206,8 +148,6 @@ namespace Android.Views
 		{
 			View OnCreateView(View parent, string name, Context context, IAttributeSet attrs);
 		}
-
-		public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
 		public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot)
 		{
@@ -479,25 +419,13 @@ namespace Android.Views
 		}
 	}
 
-	public enum ShowAsAction
-	{
-		Never = 0,
-		IfRoom = 1,
-		Always = 2,
-		WithText = 4,
-		CollapseActionView = 8,
-	}
-
 	public interface IMenu : IJavaObject
 	{
 		int Size();
 		IMenuItem GetItem(int index);
 		IMenuItem FindItem(int id);
 		IMenuItem Add(int groupId, int itemId, int order, string title);
-		IMenuItem Add(string title);
 		ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
-		void RemoveItem(int id);
-		void Clear();
 		bool HasVisibleItems { get; }
 	}
 
@@ -509,22 +437,17 @@ namespace Android.Views
 	public interface IMenuItem : IJavaObject
 	{
 		int ItemId { get; }
-		int GroupId { get; }
-		int Order { get; }
 		string Title { get; }
-		Java.Lang.ICharSequence TitleFormatted { get; }
 		IMenuItem SetTitle(string title);
 		IMenuItem SetTitle(int title);
 		bool IsVisible { get; }
 		IMenuItem SetVisible(bool visible);
 		bool IsChecked { get; }
 		IMenuItem SetChecked(bool @checked);
-		bool IsCheckable { get; }
 		IMenuItem SetCheckable(bool checkable);
 		bool IsEnabled { get; }
 		IMenuItem SetEnabled(bool enabled);
 		IMenuItem SetIcon(int iconRes);
-		void SetShowAsAction(ShowAsAction actionEnum);
 		bool HasSubMenu { get; }
 		ISubMenu SubMenu { get; }
 	}
@@ -533,8 +456,6 @@ namespace Android.Views
 	public class MenuBuilder : Java.Lang.Object, IMenu
 	{
 		readonly List<MenuItemImpl> items = new List<MenuItemImpl>();
-
-		public IReadOnlyList<MenuItemImpl> Items => items;
 
 		public int Size() => items.Count;
 
@@ -561,12 +482,10 @@ namespace Android.Views
 
 		public IMenuItem Add(int groupId, int itemId, int order, string title)
 		{
-			var item = new MenuItemImpl(itemId, groupId, order, title);
+			var item = new MenuItemImpl(itemId, title);
 			items.Add(item);
 			return item;
 		}
-
-		public IMenuItem Add(string title) => Add(0, 0, 0, title);
 
 		public ISubMenu AddSubMenu(int groupId, int itemId, int order, string title)
 		{
@@ -574,10 +493,6 @@ namespace Android.Views
 			item.SetSubMenu(new SubMenuBuilder(item));
 			return item.SubMenu;
 		}
-
-		public void RemoveItem(int id) => items.RemoveAll(i => i.ItemId == id);
-
-		public void Clear() => items.Clear();
 
 		public bool HasVisibleItems => items.Any(i => i.IsVisible);
 	}
@@ -591,25 +506,17 @@ namespace Android.Views
 
 	public sealed class MenuItemImpl : Java.Lang.Object, IMenuItem
 	{
-		public MenuItemImpl(int itemId, int groupId, int order, string title)
+		public MenuItemImpl(int itemId, string title)
 		{
 			ItemId = itemId;
-			GroupId = groupId;
-			Order = order;
 			Title = title;
 		}
 
 		public int ItemId { get; }
-		public int GroupId { get; }
-		public int Order { get; }
 		public string Title { get; private set; }
-		public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Java.Lang.String(Title);
 		public bool IsVisible { get; private set; } = true;
 		public bool IsChecked { get; private set; }
-		public bool IsCheckable { get; private set; }
 		public bool IsEnabled { get; private set; } = true;
-		public int IconRes { get; private set; }
-		public ShowAsAction ShowAsAction { get; private set; }
 		public bool HasSubMenu => SubMenu != null;
 		public ISubMenu SubMenu { get; private set; }
 
@@ -635,11 +542,7 @@ namespace Android.Views
 			return this;
 		}
 
-		public IMenuItem SetCheckable(bool checkable)
-		{
-			IsCheckable = checkable;
-			return this;
-		}
+		public IMenuItem SetCheckable(bool checkable) => this;
 
 		public IMenuItem SetEnabled(bool enabled)
 		{
@@ -647,13 +550,7 @@ namespace Android.Views
 			return this;
 		}
 
-		public IMenuItem SetIcon(int iconRes)
-		{
-			IconRes = iconRes;
-			return this;
-		}
-
-		public void SetShowAsAction(ShowAsAction actionEnum) => ShowAsAction = actionEnum;
+		public IMenuItem SetIcon(int iconRes) => this;
 
 		public override string ToString() => Title;
 	}
@@ -663,10 +560,7 @@ namespace Android.Views
 	{
 		public MenuInflater(Context context)
 		{
-			Context = context;
 		}
-
-		public Context Context { get; }
 
 		/// <summary>Adds the items of Resources/menu/&lt;name&gt;.xml to the menu.</summary>
 		public virtual void Inflate(int menuRes, IMenu menu)
@@ -733,12 +627,7 @@ namespace Android
 			public const int Content = 16908290;
 			public const int List = 16908298;
 			public const int Empty = 16908292;
-			public const int Text1 = 16908308;
-			public const int Text2 = 16908309;
 			public const int Title = 16908310;
-			public const int Button1 = 16908313;
-			public const int Button2 = 16908314;
-			public const int Button3 = 16908315;
 			public const int Message = 16908299;
 			public const int Edit = 16908291;
 			public const int Icon = 16908294;
@@ -747,11 +636,6 @@ namespace Android
 
 		public sealed class Layout
 		{
-			public const int SimpleListItem1 = 17367043;
-			public const int SimpleListItem2 = 17367044;
-			public const int SimpleSpinnerItem = 17367048;
-			public const int SimpleSpinnerDropDownItem = 17367049;
-			public const int SimpleDropDownItem1Line = 17367050;
 		}
 
 		public sealed class String

@@ -1,75 +1,31 @@
-// Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, the
-// device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it), and a host
-// can deliver a notification tap through OneSignal.Current.
+// Stand-in for the OneSignal push SDK (Com.OneSignal, Com.OneSignal.Abstractions): init keeps the handlers, and the
+// device gets a player id (kept in the device folder, INSPECTOR_DEVICE_HOME, as an installed app keeps it).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace Com.OneSignal.Abstractions
 {
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-	public delegate void NotificationReceived(OSNotification notification);
-
 	public delegate void IdsAvailableCallback(string playerID, string pushToken);
-
-	public enum OSInFocusDisplayOption
-	{
-		None,
-		InAppAlert,
-		Notification,
-	}
-
-	public sealed class OSNotificationPayload
-	{
-		public string notificationID;
-		public string title;
-		public string body;
-		public Dictionary<string, object> additionalData;
-	}
-
-	public sealed class OSNotification
-	{
-		public OSNotificationPayload payload;
-		public bool isAppInFocus;
-		public bool shown;
-	}
-
-	public enum OSNotificationActionType
-	{
-		Opened,
-		ActionTaken,
-	}
-
-	public sealed class OSNotificationAction
-	{
-		public string actionID;
-		public OSNotificationActionType type;
-	}
 
 	public sealed class OSNotificationOpenedResult
 	{
-		public OSNotificationAction action;
-		public OSNotification notification;
 	}
 
 	public interface IOneSignal
 	{
 		Builder StartInit(string appId);
 		void IdsAvailable(IdsAvailableCallback callback);
-		void SetSubscription(bool enable);
-		void SendTag(string key, string value);
-		void DeleteTag(string key);
 	}
 
 	public sealed class Builder
 	{
 		readonly OneSignalDevice owner;
 
-		internal Builder(OneSignalDevice owner, string appId)
+		internal Builder(OneSignalDevice owner)
 		{
 			this.owner = owner;
-			owner.AppId = appId;
 		}
 
 		public Builder HandleNotificationOpened(NotificationOpened handler)
@@ -78,14 +34,6 @@ namespace Com.OneSignal.Abstractions
 			return this;
 		}
 
-		public Builder HandleNotificationReceived(NotificationReceived handler)
-		{
-			owner.Received = handler;
-			return this;
-		}
-
-		public Builder InFocusDisplaying(OSInFocusDisplayOption display) => this;
-
 		public void EndInit() => owner.Initialized = true;
 	}
 
@@ -93,9 +41,6 @@ namespace Com.OneSignal.Abstractions
 	public sealed class OneSignalDevice : IOneSignal
 	{
 		internal NotificationOpened Opened;
-		internal NotificationReceived Received;
-
-		public string AppId { get; internal set; }
 
 		public bool Initialized { get; internal set; }
 
@@ -117,29 +62,9 @@ namespace Com.OneSignal.Abstractions
 			return id;
 		}
 
-		public IDictionary<string, string> Tags { get; } = new Dictionary<string, string>();
-
-		public Builder StartInit(string appId) => new Builder(this, appId);
+		public Builder StartInit(string appId) => new Builder(this);
 
 		public void IdsAvailable(IdsAvailableCallback callback) => callback?.Invoke(Initialized && Subscribed ? PlayerId : null, null);
-
-		public void SetSubscription(bool enable) => Subscribed = enable;
-
-		public void SendTag(string key, string value) => Tags[key] = value;
-
-		public void DeleteTag(string key) => Tags.Remove(key);
-
-		/// <summary>Host entry: a notification arrives (received handler) and the user taps it (opened handler).</summary>
-		public void DeliverAndOpen(string title, string body, Dictionary<string, object> data = null)
-		{
-			var notification = new OSNotification
-			{
-				payload = new OSNotificationPayload { notificationID = Guid.NewGuid().ToString(), title = title, body = body, additionalData = data },
-				shown = true,
-			};
-			Received?.Invoke(notification);
-			Opened?.Invoke(new OSNotificationOpenedResult { notification = notification, action = new OSNotificationAction { type = OSNotificationActionType.Opened } });
-		}
 	}
 }
 
@@ -152,7 +77,5 @@ namespace Com.OneSignal
 		static readonly OneSignalDevice device = new OneSignalDevice();
 
 		public static IOneSignal Current => device;
-
-		public static OneSignalDevice Device => device;
 	}
 }

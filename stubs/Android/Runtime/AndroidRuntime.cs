@@ -1,4 +1,4 @@
-// Stand-in for the Android.Runtime API of Xamarin.Android (JNIEnv, JValue, Register/Preserve attributes,
+// Stand-in for the Android.Runtime API of Xamarin.Android (JNIEnv, JValue, Register/GeneratedEnum attributes,
 // handle ownership), working against the in-process handle table of JavaInterop.cs.
 using System;
 using Java.Interop;
@@ -9,8 +9,6 @@ namespace Android.Runtime
 	{
 		DoNotTransfer = 0,
 		TransferLocalRef = 1,
-		TransferGlobalRef = 2,
-		DoNotRegister = 16,
 	}
 
 	public interface IJavaObject : IDisposable
@@ -24,25 +22,10 @@ namespace Android.Runtime
 	{
 		public RegisterAttribute(string name) { Name = name; }
 
-		public RegisterAttribute(string name, string signature, string connector)
-		{
-			Name = name;
-			Signature = signature;
-			Connector = connector;
-		}
+		public RegisterAttribute(string name, string signature, string connector) { Name = name; }
 
 		public string Name { get; }
-		public string Signature { get; set; }
-		public string Connector { get; set; }
 		public bool DoNotGenerateAcw { get; set; }
-		public int ApiSince { get; set; }
-	}
-
-	[AttributeUsage(AttributeTargets.All)]
-	public sealed class PreserveAttribute : Attribute
-	{
-		public bool AllMembers;
-		public bool Conditional;
 	}
 
 	[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

@@ -12,34 +12,17 @@ namespace Android.Text
 	{
 	}
 
-	public interface IEditable : ISpanned
-	{
-		void Clear();
-		IEditable Append(string text);
-	}
-
 	public interface IInputFilter : IJavaObject
 	{
 		ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend);
 	}
 
-	public interface ITextWatcher : IJavaObject
+	/// <summary>An immutable piece of text.</summary>
+	public sealed class SpannedString : Java.Lang.Object, ISpanned
 	{
-		void AfterTextChanged(IEditable s);
-		void BeforeTextChanged(ICharSequence s, int start, int count, int after);
-		void OnTextChanged(ICharSequence s, int start, int before, int count);
-	}
+		readonly string value;
 
-	/// <summary>An immutable or editable piece of text (SpannedString / SpannableStringBuilder).</summary>
-	public class SpannableStringBuilder : Java.Lang.Object, IEditable
-	{
-		string value;
-
-		public SpannableStringBuilder() : this(string.Empty) { }
-
-		public SpannableStringBuilder(string value) { this.value = value ?? string.Empty; }
-
-		public char CharAt(int index) => value[index];
+		public SpannedString(string value) { this.value = value ?? string.Empty; }
 
 		public int Length() => value.Length;
 
@@ -49,20 +32,7 @@ namespace Android.Text
 
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-		public void Clear() => value = string.Empty;
-
-		public IEditable Append(string text)
-		{
-			value += text;
-			return this;
-		}
-
 		public override string ToString() => value;
-	}
-
-	public sealed class SpannedString : SpannableStringBuilder
-	{
-		public SpannedString(string value) : base(value) { }
 	}
 
 	public sealed class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
@@ -70,8 +40,6 @@ namespace Android.Text
 		readonly int max;
 
 		public InputFilterLengthFilter(int max) { this.max = max; }
-
-		public int Max => max;
 
 		public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
 		{
@@ -92,25 +60,10 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
-		{
-			Text = text;
-			Start = start;
-			BeforeCount = before;
-			AfterCount = after;
-		}
-
-		public IEnumerable<char> Text { get; }
-		public int Start { get; }
-		public int BeforeCount { get; }
-		public int AfterCount { get; }
 	}
 
 	public class AfterTextChangedEventArgs : EventArgs
 	{
-		public AfterTextChangedEventArgs(IEditable editable) { Editable = editable; }
-
-		public IEditable Editable { get; }
 	}
 
 	[Flags]
@@ -120,20 +73,11 @@ namespace Android.Text
 		ClassText = 1,
 		ClassNumber = 2,
 		ClassPhone = 3,
-		ClassDatetime = 4,
 		TextVariationEmailAddress = 32,
 		TextVariationPassword = 128,
-		TextVariationVisiblePassword = 144,
 		TextFlagMultiLine = 131072,
-		TextFlagCapSentences = 16384,
 		NumberFlagSigned = 4096,
 		NumberFlagDecimal = 8192,
-		NumberVariationPassword = 16,
-	}
-
-	public static class TextUtils
-	{
-		public static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
 	}
 }
 
@@ -141,26 +85,5 @@ namespace Android.Text.Method
 {
 	public interface ITransformationMethod : IJavaObject
 	{
-	}
-
-	public interface IKeyListener : IJavaObject
-	{
-	}
-
-	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-	{
-		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
-	}
-
-	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
-	{
-		public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
-	}
-
-	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
-	{
-		public static DigitsKeyListener GetInstance(string accepted) => new DigitsKeyListener { Accepted = accepted };
-
-		public string Accepted { get; private set; }
 	}
 }

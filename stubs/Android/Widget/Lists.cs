@@ -18,10 +18,6 @@ namespace Android.Database
 		public virtual void OnChanged()
 		{
 		}
-
-		public virtual void OnInvalidated()
-		{
-		}
 	}
 
 	internal sealed class ActionDataSetObserver : DataSetObserver
@@ -31,8 +27,6 @@ namespace Android.Database
 		public ActionDataSetObserver(Action changed) { this.changed = changed; }
 
 		public override void OnChanged() => changed();
-
-		public override void OnInvalidated() => changed();
 	}
 }
 
@@ -109,26 +103,10 @@ namespace Android.Widget
 				observer.OnChanged();
 			}
 		}
-
-		public virtual void NotifyDataSetInvalidated()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnInvalidated();
-			}
-		}
 	}
 
 	public abstract class BaseAdapter<T> : BaseAdapter
 	{
-		protected BaseAdapter()
-		{
-		}
-
-		protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-		{
-		}
-
 		public abstract T this[int position] { get; }
 
 		public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
@@ -137,9 +115,7 @@ namespace Android.Widget
 	[Register("android/widget/AdapterView", DoNotGenerateAcw = true)]
 	public abstract class AdapterView : ViewGroup
 	{
-		protected AdapterView(Context context) : base(context) { }
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public const int InvalidPosition = -1;
@@ -150,94 +126,45 @@ namespace Android.Widget
 
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-		public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
-		/// <summary>Raises ItemClick for a row (what a tap on it does); true when someone listens.</summary>
-		public virtual bool PerformItemClick(View view, int position, long id)
+		protected void RaiseItemSelected(int position)
 		{
-			if (ItemClick == null)
+			if (position >= 0)
 			{
-				return false;
-			}
-
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-			return true;
-		}
-
-		public virtual bool PerformItemLongClick(View view, int position, long id)
-		{
-			var args = new ItemLongClickEventArgs(true, this, view, position, id);
-			ItemLongClick?.Invoke(this, args);
-			return ItemLongClick != null && args.Handled;
-		}
-
-		protected void RaiseItemSelected(View view, int position, long id)
-		{
-			if (position < 0)
-			{
-				NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
-			}
-			else
-			{
-				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
 			}
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+			public ItemClickEventArgs(int position)
 			{
-				Parent = parent;
-				View = view;
 				Position = position;
-				Id = id;
 			}
 
-			public AdapterView Parent { get; }
-			public View View { get; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 
 		public class ItemLongClickEventArgs : ItemClickEventArgs
 		{
-			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			public ItemLongClickEventArgs(int position) : base(position)
 			{
-				Handled = handled;
 			}
-
-			public bool Handled { get; set; }
 		}
 
 		public class ItemSelectedEventArgs : ItemClickEventArgs
 		{
-			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
+			public ItemSelectedEventArgs(int position) : base(position)
 			{
 			}
-		}
-
-		public class NothingSelectedEventArgs : EventArgs
-		{
-			public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-			public AdapterView Parent { get; }
 		}
 	}
 
 	public abstract class AdapterView<T> : AdapterView where T : class, IAdapter
 	{
-		protected AdapterView(Context context) : base(context) { }
 		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public abstract T Adapter { get; set; }
-	}
-
-	public enum ChoiceMode
-	{
-		None = 0,
-		Single = 1,
-		Multiple = 2,
 	}
 
 	[Register("android/widget/ListView", DoNotGenerateAcw = true)]
@@ -246,9 +173,7 @@ namespace Android.Widget
 		IListAdapter adapter;
 		DataSetObserver observer;
 
-		public ListView(Context context) : base(context) { }
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public override IListAdapter Adapter
@@ -271,16 +196,6 @@ namespace Android.Widget
 				RefreshRows();
 			}
 		}
-
-		public ChoiceMode ChoiceMode { get; set; }
-
-		public int CheckedItemPosition { get; private set; } = InvalidPosition;
-
-		public void SetItemChecked(int position, bool value) => CheckedItemPosition = value ? position : InvalidPosition;
-
-		public int DividerHeight { get; set; }
-
-		public View EmptyView { get; set; }
 
 		/// <summary>Asks the adapter for every row again and keeps them as this view's children.</summary>
 		public virtual void RefreshRows()
@@ -305,33 +220,6 @@ namespace Android.Widget
 				}
 			}
 		}
-
-		/// <summary>Host entry: taps the row at a position.</summary>
-		public bool PerformItemClick(int position)
-		{
-			var row = GetChildAt(position);
-			return PerformItemClick(row, position, adapter?.GetItemId(position) ?? position);
-		}
-
-		public override bool PerformItemClick(View view, int position, long id)
-		{
-			if (ChoiceMode != ChoiceMode.None)
-			{
-				CheckedItemPosition = position;
-			}
-
-			return base.PerformItemClick(view, position, id);
-		}
-	}
-
-	[Register("android/widget/GridView", DoNotGenerateAcw = true)]
-	public class GridView : ListView
-	{
-		public GridView(Context context) : base(context) { }
-		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public int NumColumns { get; set; } = 1;
 	}
 
 	[Register("android/widget/Spinner", DoNotGenerateAcw = true)]
@@ -340,7 +228,6 @@ namespace Android.Widget
 		ISpinnerAdapter adapter;
 		int selected = InvalidPosition;
 
-		public Spinner(Context context) : base(context) { }
 		public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
@@ -366,7 +253,7 @@ namespace Android.Widget
 			}
 
 			selected = position;
-			RaiseItemSelected(null, position, position < 0 || adapter == null ? InvalidPosition : adapter.GetItemId(position));
+			RaiseItemSelected(position);
 		}
 	}
 
@@ -395,14 +282,6 @@ namespace Android.Widget
 	{
 		readonly List<DataSetObserver> observers = new List<DataSetObserver>();
 
-		protected BaseExpandableListAdapter()
-		{
-		}
-
-		protected BaseExpandableListAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-		{
-		}
-
 		public abstract int GroupCount { get; }
 		public abstract bool HasStableIds { get; }
 		public abstract int GetChildrenCount(int groupPosition);
@@ -429,22 +308,6 @@ namespace Android.Widget
 		public virtual void RegisterDataSetObserver(DataSetObserver observer) => observers.Add(observer);
 
 		public virtual void UnregisterDataSetObserver(DataSetObserver observer) => observers.Remove(observer);
-
-		public virtual void NotifyDataSetChanged()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnChanged();
-			}
-		}
-
-		public virtual void NotifyDataSetInvalidated()
-		{
-			foreach (var observer in observers.ToList())
-			{
-				observer.OnInvalidated();
-			}
-		}
 	}
 
 	[Register("android/widget/ExpandableListView", DoNotGenerateAcw = true)]
@@ -454,9 +317,7 @@ namespace Android.Widget
 		DataSetObserver groupObserver;
 		readonly HashSet<int> expanded = new HashSet<int>();
 
-		public ExpandableListView(Context context) : base(context) { }
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public ExpandableListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 		protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
 		public IExpandableListAdapter ExpandableListAdapter => expandableAdapter;
@@ -489,7 +350,6 @@ namespace Android.Widget
 			}
 
 			expandableAdapter?.OnGroupExpanded(groupPosition);
-			GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
 			RefreshRows();
 			return true;
 		}
@@ -502,7 +362,6 @@ namespace Android.Widget
 			}
 
 			expandableAdapter?.OnGroupCollapsed(groupPosition);
-			GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(groupPosition));
 			RefreshRows();
 			return true;
 		}
@@ -547,87 +406,13 @@ namespace Android.Widget
 			AddView(row);
 		}
 
-		/// <summary>Host entry: taps a group row (raises GroupClick; unhandled, it expands or collapses).</summary>
-		public bool PerformGroupClick(int groupPosition)
-		{
-			var args = new GroupClickEventArgs(false, this, null, groupPosition, expandableAdapter?.GetGroupId(groupPosition) ?? groupPosition);
-			GroupClick?.Invoke(this, args);
-			if (!args.Handled)
-			{
-				if (IsGroupExpanded(groupPosition))
-				{
-					CollapseGroup(groupPosition);
-				}
-				else
-				{
-					ExpandGroup(groupPosition);
-				}
-			}
-
-			return true;
-		}
-
-		/// <summary>Host entry: taps a child row.</summary>
-		public bool PerformChildClick(int groupPosition, int childPosition)
-		{
-			var args = new ChildClickEventArgs(false, this, null, groupPosition, childPosition, expandableAdapter?.GetChildId(groupPosition, childPosition) ?? childPosition);
-			ChildClick?.Invoke(this, args);
-			return args.Handled;
-		}
-
-		public event EventHandler<GroupExpandEventArgs> GroupExpand;
-		public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
-		public event EventHandler<GroupClickEventArgs> GroupClick;
 		public event EventHandler<ChildClickEventArgs> ChildClick;
-
-		public class GroupExpandEventArgs : EventArgs
-		{
-			public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; }
-			public int GroupPosition { get; }
-		}
-
-		public class GroupCollapseEventArgs : EventArgs
-		{
-			public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; }
-			public int GroupPosition { get; }
-		}
-
-		public class GroupClickEventArgs : EventArgs
-		{
-			public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
-			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
-				GroupPosition = groupPosition;
-				Id = id;
-			}
-
-			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
-			public int GroupPosition { get; }
-			public long Id { get; }
-		}
 
 		public class ChildClickEventArgs : EventArgs
 		{
-			public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
-			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
-				GroupPosition = groupPosition;
-				ChildPosition = childPosition;
-				Id = id;
-			}
-
 			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
 			public int GroupPosition { get; }
 			public int ChildPosition { get; }
-			public long Id { get; }
 		}
 	}
 }
