@@ -78,8 +78,7 @@ namespace MvvmCross.Binding.Droid.BindingContext
 {
 	public interface IMvxAndroidBindingContext : IMvxBindingContext
 	{
-		IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
-		View BindingInflate(int resourceId, ViewGroup viewGroup);
+		IMvxLayoutInflaterHolder LayoutInflaterHolder { get; }
 		View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
 	}
 
@@ -94,11 +93,9 @@ namespace MvvmCross.Binding.Droid.BindingContext
 			LayoutInflaterHolder = layoutInflaterHolder;
 		}
 
-		public IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
+		public IMvxLayoutInflaterHolder LayoutInflaterHolder { get; }
 
 		LayoutInflater Inflater => LayoutInflaterHolder?.LayoutInflater ?? LayoutInflater.From(droidContext ?? Android.App.Application.Context);
-
-		public virtual View BindingInflate(int resourceId, ViewGroup viewGroup) => BindingInflate(resourceId, viewGroup, viewGroup != null);
 
 		public virtual View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
 			=> MvxBindingInflation.Inflate(this, () => Inflater.Inflate(resourceId, viewGroup, attachToRoot));
@@ -112,9 +109,6 @@ namespace MvvmCross.Binding.Droid.BindingContext
 
 	public static class MvxAndroidBindingContextOwnerExtensions
 	{
-		public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup)
-			=> AndroidContext(owner).BindingInflate(resourceId, viewGroup);
-
 		public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup, bool attachToRoot)
 			=> AndroidContext(owner).BindingInflate(resourceId, viewGroup, attachToRoot);
 

@@ -16,7 +16,6 @@ namespace MvvmCross.Binding.BindingContext
 	public interface IMvxBindingContext
 	{
 		object DataContext { get; set; }
-		void RegisterBinding(object target, IMvxUpdateableBinding binding);
 		void ClearAllBindings();
 	}
 
@@ -51,9 +50,6 @@ namespace MvvmCross.Binding.BindingContext
 					binding.Value.DataContext = value;
 			}
 		}
-
-		/// <summary>The bindings now registered, with their targets (views).</summary>
-		public IReadOnlyList<KeyValuePair<object, IMvxUpdateableBinding>> Bindings => bindings.ToList();
 
 		public void RegisterBinding(object target, IMvxUpdateableBinding binding)
 		{

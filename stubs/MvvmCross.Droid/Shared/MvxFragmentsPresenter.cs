@@ -66,8 +66,6 @@ namespace MvvmCross.Droid.Shared.Presenter
 
 		public bool IsTypeRegisteredAsFragment(Type viewModelType) => viewModelType != null && Fragments.ContainsKey(viewModelType);
 
-		public Type GetFragmentTypeAssociatedWith(Type viewModelType) => Fragments[viewModelType][0].Key;
-
 		/// <summary>The fragment type and its attribute: the registration hosted by the given host view model, else the first.</summary>
 		public KeyValuePair<Type, MvxFragmentAttribute> GetFragmentRegistration(Type viewModelType, IMvxViewModel hostViewModel)
 		{
@@ -80,8 +78,6 @@ namespace MvvmCross.Droid.Shared.Presenter
 
 			return list[0];
 		}
-
-		public Type GetFragmentHostViewModelType(Type viewModelType) => Fragments[viewModelType][0].Value.ParentActivityViewModelType;
 	}
 
 	public class MvxFragmentsPresenter : MvxBaseViewPresenter, IMvxAndroidViewPresenter

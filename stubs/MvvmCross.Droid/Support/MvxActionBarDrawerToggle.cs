@@ -9,16 +9,6 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 {
 	public class ActionBarDrawerEventArgs : EventArgs
 	{
-		public ActionBarDrawerEventArgs(View drawerView, float slideOffset, int newState)
-		{
-			DrawerView = drawerView;
-			SlideOffset = slideOffset;
-			NewState = newState;
-		}
-
-		public View DrawerView { get; }
-		public float SlideOffset { get; }
-		public int NewState { get; }
 	}
 
 	public class MvxActionBarDrawerToggle : Android.Support.V7.App.ActionBarDrawerToggle
@@ -34,7 +24,7 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 		public override void OnDrawerClosed(View drawerView)
 		{
 			base.OnDrawerClosed(drawerView);
-			DrawerClosed?.Invoke(this, new ActionBarDrawerEventArgs(drawerView, 0, 0));
+			DrawerClosed?.Invoke(this, new ActionBarDrawerEventArgs());
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for MvvmCross.Droid.Support.V7.AppCompat's MvxAppCompatActivity (and <TViewModel>): an AppCompat activity
+// Stands in for MvvmCross.Droid.Support.V7.AppCompat's MvxAppCompatActivity: an AppCompat activity
 // with a binding context whose data context is its view model; on create it loads the view model of the request
 // in its intent; SetContentView(layout) inflates the layout bound to it.
 using System;
@@ -83,24 +83,6 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 		{
 			base.OnDestroy();
 			BindingContext?.ClearAllBindings();
-		}
-	}
-
-	public class MvxAppCompatActivity<TViewModel> : MvxAppCompatActivity, IMvxAndroidView<TViewModel>
-		where TViewModel : class, IMvxViewModel
-	{
-		protected MvxAppCompatActivity()
-		{
-		}
-
-		protected MvxAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-		{
-		}
-
-		public new TViewModel ViewModel
-		{
-			get => (TViewModel)base.ViewModel;
-			set => base.ViewModel = value;
 		}
 	}
 

@@ -63,7 +63,7 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 			var tag = GetFragmentTag(request, bundle, fragmentType);
 			if (!CacheFragments || !fragmentCache.TryGetValue(tag, out var info))
 			{
-				info = new MvxCachedFragmentInfo(tag, fragmentType, request.ViewModelType, attribute.FragmentContentId, attribute.AddToBackStack);
+				info = new MvxCachedFragmentInfo(tag, attribute.FragmentContentId, attribute.AddToBackStack);
 				fragmentCache[tag] = info;
 			}
 

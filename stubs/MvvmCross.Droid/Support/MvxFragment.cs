@@ -1,4 +1,4 @@
-// Stands in for MvvmCross.Droid.Support.V4's MvxFragment (and <TViewModel>, IMvxFragmentView): a support fragment with
+// Stands in for MvvmCross.Droid.Support.V4's MvxFragment (and <TViewModel>): a support fragment with
 // a binding context whose data context is its view model, loaded on create from the request its host put into its
 // arguments; BindingInflate in OnCreateView binds the layout; the bindings go with the view.
 using System;
@@ -15,11 +15,7 @@ using MvvmCross.Platform;
 
 namespace MvvmCross.Droid.Support.V4
 {
-	public interface IMvxFragmentView : IMvxBindingContextOwner, IMvxView
-	{
-	}
-
-	public class MvxFragment : Android.Support.V4.App.Fragment, IMvxFragmentView, IMvxLayoutInflaterHolder
+	public class MvxFragment : Android.Support.V4.App.Fragment, IMvxBindingContextOwner, IMvxView, IMvxLayoutInflaterHolder
 	{
 		public MvxFragment()
 		{

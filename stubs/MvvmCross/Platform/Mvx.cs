@@ -26,23 +26,6 @@ namespace MvvmCross.Platform
 			Provider.RegisterSingleton(typeof(TInterface), Provider.IoCConstruct(typeof(TType)));
 		}
 
-		/// <summary>Like ConstructAndRegisterSingleton, but the instance is built at the first resolve.</summary>
-		public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
-		{
-			Provider.RegisterSingleton(typeof(TInterface), () => Provider.IoCConstruct(typeof(TType)));
-		}
-
-		/// <summary>Each resolve builds a new TType.</summary>
-		public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
-		{
-			Provider.RegisterType(typeof(TInterface), () => Provider.IoCConstruct(typeof(TType)));
-		}
-
-		public static void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-		{
-			Provider.RegisterType(typeof(TInterface), () => constructor());
-		}
-
 		public static bool CanResolve<T>() where T : class
 		{
 			return Provider.CanResolve(typeof(T));
@@ -61,16 +44,6 @@ namespace MvvmCross.Platform
 			return (T)Provider.Resolve(typeof(T));
 		}
 
-		public static object Resolve(Type type)
-		{
-			return Provider.Resolve(type);
-		}
-
-		public static T IocConstruct<T>() where T : class
-		{
-			return (T)Provider.IoCConstruct(typeof(T));
-		}
-
 		public static object IocConstruct(Type type)
 		{
 			return Provider.IoCConstruct(type);
@@ -79,11 +52,6 @@ namespace MvvmCross.Platform
 		public static void Trace(string format, params object[] args)
 		{
 			MvxTrace.Trace(format, args);
-		}
-
-		public static void Warning(string format, params object[] args)
-		{
-			MvxTrace.Warning(format, args);
 		}
 
 		public static void Error(string format, params object[] args)

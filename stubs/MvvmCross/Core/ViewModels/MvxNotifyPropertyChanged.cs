@@ -14,7 +14,7 @@ namespace MvvmCross.Core.ViewModels
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 
-		public bool ShouldAlwaysRaiseInpcOnUserInterfaceThread { get; set; } = true;
+		public bool ShouldAlwaysRaiseInpcOnUserInterfaceThread { get; } = true;
 
 		public void RaisePropertyChanged<T>(Expression<Func<T>> property)
 		{
@@ -36,15 +36,6 @@ namespace MvvmCross.Core.ViewModels
 				dispatcher.RequestMainThreadAction(() => PropertyChanged?.Invoke(this, changedArgs));
 			else
 				PropertyChanged?.Invoke(this, changedArgs);
-		}
-
-		protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
-		{
-			if (EqualityComparer<T>.Default.Equals(storage, value))
-				return false;
-			storage = value;
-			RaisePropertyChanged(propertyName);
-			return true;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for MvvmCross's MvxObservableCollection<T>: the observable list view models expose.
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace MvvmCross.Core.ViewModels
@@ -7,10 +6,6 @@ namespace MvvmCross.Core.ViewModels
 	public class MvxObservableCollection<T> : ObservableCollection<T>
 	{
 		public MvxObservableCollection()
-		{
-		}
-
-		public MvxObservableCollection(IEnumerable<T> items) : base(items)
 		{
 		}
 	}

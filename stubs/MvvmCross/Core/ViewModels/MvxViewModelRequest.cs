@@ -39,13 +39,11 @@ namespace MvvmCross.Core.ViewModels
 		public static readonly MvxRequestedBy Bootstrap = new MvxRequestedBy(MvxRequestedByType.Bootstrap);
 		public static readonly MvxRequestedBy UserAction = new MvxRequestedBy(MvxRequestedByType.UserAction);
 
-		public MvxRequestedBy(MvxRequestedByType type, string additionalInfo = null)
+		public MvxRequestedBy(MvxRequestedByType type)
 		{
 			Type = type;
-			AdditionalInfo = additionalInfo;
 		}
 
 		public MvxRequestedByType Type { get; }
-		public string AdditionalInfo { get; }
 	}
 }

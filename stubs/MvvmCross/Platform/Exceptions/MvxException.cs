@@ -5,10 +5,6 @@ namespace MvvmCross.Platform.Exceptions
 {
 	public class MvxException : Exception
 	{
-		public MvxException(string message) : base(message)
-		{
-		}
-
 		public MvxException(string messageFormat, params object[] args) : base(string.Format(messageFormat, args))
 		{
 		}

@@ -11,6 +11,5 @@ namespace MvvmCross.Platform.IoC
 		object IoCConstruct(Type type);
 		void RegisterSingleton(Type type, object instance);
 		void RegisterSingleton(Type type, Func<object> constructor);
-		void RegisterType(Type type, Func<object> constructor);
 	}
 }

@@ -83,14 +83,6 @@ namespace MvvmCross.Platform.IoC
 			}
 		}
 
-		public void RegisterType(Type type, Func<object> constructor)
-		{
-			lock (sync)
-			{
-				resolvers[type] = constructor;
-			}
-		}
-
 		public object IoCConstruct(Type type)
 		{
 			var constructors = type.GetConstructors(BindingFlags.Public | BindingFlags.Instance)

@@ -9,7 +9,6 @@ namespace MvvmCross.Platform.Plugins
 	public interface IMvxPluginManager
 	{
 		void EnsurePluginLoaded<TLoader>() where TLoader : IMvxPluginLoader;
-		bool IsPluginLoaded<TLoader>() where TLoader : IMvxPluginLoader;
 	}
 
 	/// <summary>A startup step the platform setup finds by type and runs before the app is built.</summary>

@@ -22,13 +22,5 @@ namespace MvvmCross.Platform.Plugins
 				loaded.Add(typeof(TLoader));
 			}
 		}
-
-		public bool IsPluginLoaded<TLoader>() where TLoader : IMvxPluginLoader
-		{
-			lock (loaded)
-			{
-				return loaded.Contains(typeof(TLoader));
-			}
-		}
 	}
 }

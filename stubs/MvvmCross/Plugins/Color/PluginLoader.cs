@@ -8,11 +8,8 @@ namespace MvvmCross.Plugins.Color
 	{
 		public static readonly PluginLoader Instance = new PluginLoader();
 
-		public bool IsLoaded { get; private set; }
-
 		public void EnsureLoaded()
 		{
-			IsLoaded = true;
 		}
 	}
 }
