@@ -37,7 +37,6 @@ namespace MvvmCross.Binding.Droid.Views
 	public interface IMvxListItemView : IMvxBindingContextOwner, IMvxDataConsumer
 	{
 		int TemplateId { get; }
-		View Content { get; }
 	}
 
 	/// <summary>A list row: the item template inflated into this frame and bound to the row's item.</summary>
@@ -55,7 +54,6 @@ namespace MvvmCross.Binding.Droid.Views
 			var bindingContext = new MvxAndroidBindingContext(context, layoutInflaterHolder, dataContext);
 			BindingContext = bindingContext;
 			bindingContext.BindingInflate(templateId, this, true);
-			Content = ChildCount > 0 ? GetChildAt(0) : null;
 		}
 
 		protected MvxListItemView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -72,8 +70,6 @@ namespace MvvmCross.Binding.Droid.Views
 
 		public int TemplateId { get; }
 
-		public View Content { get; }
-
 		public override string ToString() => "row " + DataContext;
 	}
 
@@ -84,7 +80,6 @@ namespace MvvmCross.Binding.Droid.Views
 		int DropDownItemTemplateId { get; set; }
 		object GetRawItem(int position);
 		int GetPosition(object item);
-		void NotifyDataSetChanged();
 	}
 
 	public class MvxAdapter : BaseAdapter, IMvxAdapter

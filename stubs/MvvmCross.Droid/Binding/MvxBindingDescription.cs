@@ -1,27 +1,19 @@
 // Stands in for MvvmCross.Binding's binding description parser ("Swiss" syntax as written in MvxBind attributes):
-// "Text Login; Click LoginCommand; Visibility Visibility(IsVisible); Text Name, Mode=TwoWay, FallbackValue='-';
-// ImageResource ResourceId(Icon, 'param'), Converter=X, ConverterParameter=Y", converters nested or not.
+// "Text Login; Click LoginCommand; Visibility Visibility(IsVisible); Text Role.Name", converters nested or not.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Text;
 
 namespace MvvmCross.Binding.Parse
 {
 	public sealed class MvxConverterStep
 	{
 		public string ConverterName { get; set; }
-		public object ConverterParameter { get; set; }
 	}
 
 	public sealed class MvxSourceDescription
 	{
 		/// <summary>The property path on the data context ("" for the data context itself).</summary>
 		public string Path { get; set; } = string.Empty;
-
-		public bool IsLiteral { get; set; }
-
-		public object Literal { get; set; }
 
 		/// <summary>Converters in the order they apply to the source value (innermost first).</summary>
 		public List<MvxConverterStep> Converters { get; } = new List<MvxConverterStep>();
@@ -31,11 +23,8 @@ namespace MvvmCross.Binding.Parse
 	{
 		public string TargetName { get; set; }
 		public MvxSourceDescription Source { get; set; }
-		public MvxBindingMode Mode { get; set; }
-		public bool HasFallbackValue { get; set; }
-		public object FallbackValue { get; set; }
 
-		public override string ToString() => TargetName + " " + (Source.IsLiteral ? "'" + Source.Literal + "'" : Source.Path);
+		public override string ToString() => TargetName + " " + Source.Path;
 	}
 
 	public sealed class MvxBindingParser
@@ -87,19 +76,8 @@ namespace MvvmCross.Binding.Parse
 		{
 			SkipSpace();
 			var start = pos;
-			while (!AtEnd && (char.IsLetterOrDigit(Peek) || Peek == '_' || Peek == '.' || Peek == '['))
-			{
-				if (Peek == '[')
-				{
-					var end = text.IndexOf(']', pos);
-					if (end < 0)
-						throw Error("Missing ]");
-					pos = end + 1;
-					continue;
-				}
-
+			while (!AtEnd && (char.IsLetterOrDigit(Peek) || Peek == '_' || Peek == '.'))
 				pos++;
-			}
 
 			return text.Substring(start, pos - start);
 		}
@@ -110,46 +88,8 @@ namespace MvvmCross.Binding.Parse
 			if (description.TargetName.Length == 0)
 				throw Error("Expected a target name");
 			SkipSpace();
-			description.Source = AtEnd || Peek == ';' || Peek == ',' ? new MvxSourceDescription() : ReadSource();
+			description.Source = AtEnd || Peek == ';' ? new MvxSourceDescription() : ReadSource();
 			SkipSpace();
-			while (!AtEnd && Peek == ',')
-			{
-				pos++;
-				var key = ReadName();
-				SkipSpace();
-				if (AtEnd || Peek != '=')
-					throw Error("Expected = after " + key);
-				pos++;
-				SkipSpace();
-				switch (key)
-				{
-					case "Mode":
-						description.Mode = (MvxBindingMode)Enum.Parse(typeof(MvxBindingMode), ReadName(), true);
-						break;
-					case "Converter":
-						description.Source.Converters.Add(new MvxConverterStep { ConverterName = ReadName() });
-						break;
-					case "ConverterParameter":
-						var parameter = ReadLiteralOrName();
-						if (description.Source.Converters.Count == 0)
-							throw Error("ConverterParameter without Converter");
-						description.Source.Converters[description.Source.Converters.Count - 1].ConverterParameter = parameter;
-						break;
-					case "FallbackValue":
-					case "TargetNullValue":
-						description.HasFallbackValue = true;
-						description.FallbackValue = ReadLiteralOrName();
-						break;
-					case "Path":
-						description.Source.Path = ReadName();
-						break;
-					default:
-						throw Error("Unknown binding option " + key);
-				}
-
-				SkipSpace();
-			}
-
 			if (!AtEnd && Peek != ';')
 				throw Error("Unexpected '" + Peek + "'");
 			return description;
@@ -157,10 +97,6 @@ namespace MvvmCross.Binding.Parse
 
 		MvxSourceDescription ReadSource()
 		{
-			SkipSpace();
-			if (TryReadLiteral(out var literal))
-				return new MvxSourceDescription { IsLiteral = true, Literal = literal };
-
 			var name = ReadName();
 			SkipSpace();
 			if (!AtEnd && Peek == '(')
@@ -169,79 +105,14 @@ namespace MvvmCross.Binding.Parse
 				SkipSpace();
 				var inner = !AtEnd && Peek == ')' ? new MvxSourceDescription() : ReadSource();
 				SkipSpace();
-				object parameter = null;
-				if (!AtEnd && Peek == ',')
-				{
-					pos++;
-					parameter = ReadLiteralOrName();
-					SkipSpace();
-				}
-
 				if (AtEnd || Peek != ')')
 					throw Error("Expected )");
 				pos++;
-				inner.Converters.Add(new MvxConverterStep { ConverterName = name, ConverterParameter = parameter });
+				inner.Converters.Add(new MvxConverterStep { ConverterName = name });
 				return inner;
 			}
 
 			return new MvxSourceDescription { Path = name == "." ? string.Empty : name };
-		}
-
-		object ReadLiteralOrName()
-		{
-			SkipSpace();
-			return TryReadLiteral(out var literal) ? literal : ReadName();
-		}
-
-		bool TryReadLiteral(out object literal)
-		{
-			literal = null;
-			SkipSpace();
-			if (AtEnd)
-				return false;
-			var c = Peek;
-			if (c == '\'' || c == '"')
-			{
-				pos++;
-				var builder = new StringBuilder();
-				while (!AtEnd && Peek != c)
-				{
-					if (Peek == '\\' && pos + 1 < text.Length)
-						pos++;
-					builder.Append(Peek);
-					pos++;
-				}
-
-				if (AtEnd)
-					throw Error("Unterminated text");
-				pos++;
-				literal = builder.ToString();
-				return true;
-			}
-
-			if (char.IsDigit(c) || c == '-')
-			{
-				var start = pos;
-				pos++;
-				while (!AtEnd && (char.IsDigit(Peek) || Peek == '.'))
-					pos++;
-				var number = text.Substring(start, pos - start);
-				literal = number.Contains(".") ? (object)double.Parse(number, CultureInfo.InvariantCulture) : long.Parse(number, CultureInfo.InvariantCulture);
-				return true;
-			}
-
-			foreach (var word in new[] { "true", "false", "null" })
-			{
-				if (string.CompareOrdinal(text, pos, word, 0, word.Length) == 0
-					&& (pos + word.Length == text.Length || !char.IsLetterOrDigit(text[pos + word.Length])))
-				{
-					pos += word.Length;
-					literal = word == "null" ? null : (object)(word == "true");
-					return true;
-				}
-			}
-
-			return false;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for MvvmCross.Binding's MvxFullBinding: one source path (or literal) tied to one target binding,
+// Stands in for MvvmCross.Binding's MvxFullBinding: one source path tied to one target binding,
 // values passed through the named value converters; source changes reach the view on the main thread, and in
 // two-way mode the view's edits are converted back and written into the source.
 using System;
@@ -25,29 +25,21 @@ namespace MvvmCross.Binding.Bindings
 		IMvxTargetBinding targetBinding;
 		MvxSourcePath source;
 		object dataContext;
-		bool targetSetOnce;
 
 		public MvxFullBinding(MvxBindingDescription description, IMvxTargetBinding targetBinding)
 		{
 			this.description = description;
 			this.targetBinding = targetBinding;
-			mode = description.Mode == MvxBindingMode.Default ? targetBinding.DefaultMode : description.Mode;
-			if (mode == MvxBindingMode.Default)
-				mode = MvxBindingMode.OneWay;
-			if (!description.Source.IsLiteral)
-			{
-				source = new MvxSourcePath(description.Source.Path);
-				source.Changed += OnSourceChanged;
-			}
+			mode = targetBinding.DefaultMode;
+			source = new MvxSourcePath(description.Source.Path);
+			source.Changed += OnSourceChanged;
 
-			if (mode == MvxBindingMode.TwoWay || mode == MvxBindingMode.OneWayToSource)
+			if (mode == MvxBindingMode.TwoWay)
 			{
 				targetBinding.SubscribeToEvents();
 				targetBinding.ValueChanged += OnTargetChanged;
 			}
 		}
-
-		public MvxBindingDescription Description => description;
 
 		public object DataContext
 		{
@@ -63,8 +55,6 @@ namespace MvvmCross.Binding.Bindings
 
 		void OnSourceChanged(object sender, EventArgs e)
 		{
-			if (mode != MvxBindingMode.OneWay && mode != MvxBindingMode.TwoWay)
-				return;
 			if (Mvx.TryResolve(out IMvxMainThreadDispatcher dispatcher))
 				dispatcher.RequestMainThreadAction(UpdateTargetFromSource);
 			else
@@ -74,17 +64,14 @@ namespace MvvmCross.Binding.Bindings
 		void UpdateTargetFromSource()
 		{
 			var target = targetBinding;
-			if (target == null || mode == MvxBindingMode.OneWayToSource || (mode == MvxBindingMode.OneTime && targetSetOnce))
+			if (target == null)
 				return;
 			if (source != null && dataContext == null)
 				return;
 
 			try
 			{
-				object value = null;
-				if (description.Source.IsLiteral)
-					value = description.Source.Literal;
-				else if (!source.TryGetValue(out value))
+				if (!source.TryGetValue(out var value))
 					value = null;
 
 				for (var i = 0; i < description.Source.Converters.Count; i++)
@@ -94,12 +81,9 @@ namespace MvvmCross.Binding.Bindings
 					if (converter == null)
 						continue;
 					var targetType = i == description.Source.Converters.Count - 1 ? target.TargetType : typeof(object);
-					value = converter.Convert(value, targetType, step.ConverterParameter, CultureInfo.CurrentUICulture);
+					value = converter.Convert(value, targetType, null, CultureInfo.CurrentUICulture);
 				}
 
-				if (value == null && description.HasFallbackValue)
-					value = description.FallbackValue;
-				targetSetOnce = true;
 				target.SetValue(value);
 			}
 			catch (Exception e)
@@ -122,7 +106,7 @@ namespace MvvmCross.Binding.Bindings
 					if (converter == null)
 						continue;
 					var sourceType = i == 0 ? source.ValueType ?? typeof(object) : typeof(object);
-					value = converter.ConvertBack(value, sourceType, step.ConverterParameter, CultureInfo.CurrentUICulture);
+					value = converter.ConvertBack(value, sourceType, null, CultureInfo.CurrentUICulture);
 				}
 
 				source.TrySetValue(value);

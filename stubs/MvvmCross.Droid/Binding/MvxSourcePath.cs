@@ -1,14 +1,9 @@
-// Stands in for MvvmCross.Binding's source steps: a property path such as "Audit.Items[2].Name" on a data
-// context, read and written by reflection and watched through INotifyPropertyChanged / INotifyCollectionChanged
+// Stands in for MvvmCross.Binding's source steps: a property path such as "ProcessedTask.Name" on a data
+// context, read and written by reflection and watched through INotifyPropertyChanged
 // at every step (weakly, so a dropped view is not kept alive by its view model).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.ComponentModel;
-using System.Globalization;
-using System.Linq;
-using System.Reflection;
 using MvvmCross.Binding.Bindings.Target.Construction;
 
 namespace MvvmCross.Binding.Bindings.Source
@@ -18,7 +13,6 @@ namespace MvvmCross.Binding.Bindings.Source
 		sealed class Step
 		{
 			public string Property;
-			public string Index;
 		}
 
 		readonly List<Step> steps = new List<Step>();
@@ -46,18 +40,10 @@ namespace MvvmCross.Binding.Bindings.Source
 				{
 					i++;
 				}
-				else if (c == '[')
-				{
-					var end = path.IndexOf(']', i);
-					if (end < 0)
-						throw new FormatException("Missing ] in binding path " + path);
-					steps.Add(new Step { Index = path.Substring(i + 1, end - i - 1).Trim().Trim('\'', '"') });
-					i = end + 1;
-				}
 				else
 				{
 					var start = i;
-					while (i < path.Length && path[i] != '.' && path[i] != '[')
+					while (i < path.Length && path[i] != '.')
 						i++;
 					steps.Add(new Step { Property = path.Substring(start, i - start).Trim() });
 				}
@@ -66,7 +52,6 @@ namespace MvvmCross.Binding.Bindings.Source
 
 		public object Root
 		{
-			get => root;
 			set
 			{
 				root = value;
@@ -106,28 +91,11 @@ namespace MvvmCross.Binding.Bindings.Source
 					}
 
 					var name = e.PropertyName;
-					if (string.IsNullOrEmpty(name) || name == step.Property || (step.Index != null && name == "Item[]"))
+					if (string.IsNullOrEmpty(name) || name == step.Property)
 						self.OnStepChanged();
 				};
 				inpc.PropertyChanged += handler;
 				subscriptions.Add(new Unsubscriber(() => inpc.PropertyChanged -= handler));
-			}
-
-			if (step.Index != null && source is INotifyCollectionChanged incc)
-			{
-				NotifyCollectionChangedEventHandler handler = null;
-				handler = (s, e) =>
-				{
-					if (!weakSelf.TryGetTarget(out var self))
-					{
-						incc.CollectionChanged -= handler;
-						return;
-					}
-
-					self.OnStepChanged();
-				};
-				incc.CollectionChanged += handler;
-				subscriptions.Add(new Unsubscriber(() => incc.CollectionChanged -= handler));
 			}
 		}
 
@@ -170,9 +138,7 @@ namespace MvvmCross.Binding.Bindings.Source
 				if (owner == null)
 					return null;
 				var last = steps[steps.Count - 1];
-				if (last.Property != null)
-					return MvxPropertyInfoTargetBinding.FindProperty(owner.GetType(), last.Property)?.PropertyType;
-				return FindIndexer(owner.GetType())?.PropertyType ?? typeof(object);
+				return MvxPropertyInfoTargetBinding.FindProperty(owner.GetType(), last.Property)?.PropertyType;
 			}
 		}
 
@@ -191,80 +157,24 @@ namespace MvvmCross.Binding.Bindings.Source
 			if (owner == null)
 				return false;
 			var last = steps[steps.Count - 1];
-			if (last.Property != null)
-			{
-				var property = MvxPropertyInfoTargetBinding.FindProperty(owner.GetType(), last.Property);
-				if (property == null || !property.CanWrite || property.GetIndexParameters().Length > 0)
-					return false;
-				if (!MvvmCross.Binding.Bindings.Target.Construction.MvxValueCoercion.TryCoerce(value, property.PropertyType, out var coerced))
-					return false;
-				property.SetValue(owner, coerced);
-				return true;
-			}
-
-			if (owner is IList list && int.TryParse(last.Index, NumberStyles.Integer, CultureInfo.InvariantCulture, out var position) && !list.IsReadOnly)
-			{
-				list[position] = value;
-				return true;
-			}
-
-			var indexer = FindIndexer(owner.GetType());
-			if (indexer == null || !indexer.CanWrite)
+			var property = MvxPropertyInfoTargetBinding.FindProperty(owner.GetType(), last.Property);
+			if (property == null || !property.CanWrite || property.GetIndexParameters().Length > 0)
 				return false;
-			var key = Convert.ChangeType(last.Index, indexer.GetIndexParameters()[0].ParameterType, CultureInfo.InvariantCulture);
-			indexer.SetValue(owner, value, new[] { key });
+			if (!MvvmCross.Binding.Bindings.Target.Construction.MvxValueCoercion.TryCoerce(value, property.PropertyType, out var coerced))
+				return false;
+			property.SetValue(owner, coerced);
 			return true;
 		}
 
 		static bool TryStep(object source, Step step, out object value)
 		{
 			value = null;
-			if (step.Property != null)
-			{
-				var property = MvxPropertyInfoTargetBinding.FindProperty(source.GetType(), step.Property);
-				if (property == null || !property.CanRead || property.GetIndexParameters().Length > 0)
-					return false;
-				value = property.GetValue(source);
-				return true;
-			}
-
-			if (source is IList list && int.TryParse(step.Index, NumberStyles.Integer, CultureInfo.InvariantCulture, out var position))
-			{
-				if (position < 0 || position >= list.Count)
-					return false;
-				value = list[position];
-				return true;
-			}
-
-			var indexer = FindIndexer(source.GetType());
-			if (indexer == null)
-			{
-				if (source is IEnumerable enumerable && int.TryParse(step.Index, out position))
-				{
-					var item = enumerable.Cast<object>().Skip(position).Take(1).ToList();
-					if (item.Count == 0)
-						return false;
-					value = item[0];
-					return true;
-				}
-
+			var property = MvxPropertyInfoTargetBinding.FindProperty(source.GetType(), step.Property);
+			if (property == null || !property.CanRead || property.GetIndexParameters().Length > 0)
 				return false;
-			}
-
-			try
-			{
-				var key = Convert.ChangeType(step.Index, indexer.GetIndexParameters()[0].ParameterType, CultureInfo.InvariantCulture);
-				value = indexer.GetValue(source, new[] { key });
-				return true;
-			}
-			catch (TargetInvocationException e) when (e.InnerException is KeyNotFoundException || e.InnerException is ArgumentOutOfRangeException)
-			{
-				return false;
-			}
+			value = property.GetValue(source);
+			return true;
 		}
-
-		static PropertyInfo FindIndexer(Type type)
-			=> type.GetProperties(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(p => p.GetIndexParameters().Length == 1);
 
 		public void Dispose()
 		{

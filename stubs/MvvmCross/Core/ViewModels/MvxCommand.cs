@@ -9,9 +9,6 @@ namespace MvvmCross.Core.ViewModels
 {
 	public interface IMvxCommand : ICommand
 	{
-		void RaiseCanExecuteChanged();
-		void Execute();
-		bool CanExecute();
 	}
 
 	public abstract class MvxCommandBase
@@ -44,11 +41,6 @@ namespace MvvmCross.Core.ViewModels
 			return canExecute == null || canExecute();
 		}
 
-		public bool CanExecute()
-		{
-			return CanExecute(null);
-		}
-
 		public void Execute(object parameter)
 		{
 			if (CanExecute(parameter))
@@ -77,20 +69,10 @@ namespace MvvmCross.Core.ViewModels
 			return canExecute == null || canExecute(Cast(parameter));
 		}
 
-		public bool CanExecute()
-		{
-			return CanExecute(null);
-		}
-
 		public void Execute(object parameter)
 		{
 			if (CanExecute(parameter))
 				execute(Cast(parameter));
-		}
-
-		public void Execute()
-		{
-			Execute(null);
 		}
 
 		static T Cast(object parameter)

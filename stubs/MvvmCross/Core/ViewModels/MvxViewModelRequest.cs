@@ -29,8 +29,7 @@ namespace MvvmCross.Core.ViewModels
 	{
 		Unknown,
 		Bootstrap,
-		UserAction,
-		Other
+		UserAction
 	}
 
 	public class MvxRequestedBy
