@@ -1,9 +1,7 @@
 // Stand-in for MvvmCross's IMvxCommand/MvxCommand/MvxCommand<T>: ICommand over delegates; Execute runs
-// only when CanExecute allows it; CanExecuteChanged is raised on the main thread.
+// only when CanExecute allows it.
 using System;
 using System.Windows.Input;
-using MvvmCross.Platform;
-using MvvmCross.Platform.Core;
 
 namespace MvvmCross.Core.ViewModels
 {
@@ -14,15 +12,6 @@ namespace MvvmCross.Core.ViewModels
 	public abstract class MvxCommandBase
 	{
 		public event EventHandler CanExecuteChanged;
-
-		public void RaiseCanExecuteChanged()
-		{
-			IMvxMainThreadDispatcher dispatcher;
-			if (Mvx.TryResolve(out dispatcher))
-				dispatcher.RequestMainThreadAction(() => CanExecuteChanged?.Invoke(this, EventArgs.Empty));
-			else
-				CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-		}
 	}
 
 	public class MvxCommand : MvxCommandBase, IMvxCommand
