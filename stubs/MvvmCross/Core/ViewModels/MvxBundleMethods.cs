@@ -14,11 +14,6 @@ namespace MvvmCross.Core.ViewModels
 	{
 		public static IMvxBundle ToBundle(object parameterValuesObject)
 		{
-			if (parameterValuesObject is IMvxBundle bundle)
-				return new MvxBundle(bundle.Data);
-			if (parameterValuesObject is IDictionary<string, string> dictionary)
-				return new MvxBundle(dictionary);
-
 			var data = new Dictionary<string, string>();
 			if (parameterValuesObject != null)
 			{

@@ -1,6 +1,5 @@
 // Stand-in for MvvmCross's MvxNavigatingObject: ShowViewModel/Close/ChangePresentation build a request
 // or hint and hand it to the registered IMvxViewDispatcher.
-using System;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 
@@ -11,19 +10,13 @@ namespace MvvmCross.Core.ViewModels
 		protected IMvxViewDispatcher ViewDispatcher { get { return Mvx.Resolve<IMvxViewDispatcher>(); } }
 
 		/// <summary>
-		/// The parameter object's public properties (or a bundle's or dictionary's entries) become the
-		/// request's parameters, which fill the new view model's Init parameters of the same names.
+		/// The parameter object's public properties become the request's parameters, which fill the new
+		/// view model's Init parameters of the same names.
 		/// </summary>
 		protected bool ShowViewModel<TViewModel>(object parameterValuesObject = null, IMvxBundle presentationBundle = null,
 			MvxRequestedBy requestedBy = null) where TViewModel : IMvxViewModel
 		{
-			return ShowViewModel(typeof(TViewModel), parameterValuesObject, presentationBundle, requestedBy);
-		}
-
-		protected bool ShowViewModel(Type viewModelType, object parameterValuesObject = null, IMvxBundle presentationBundle = null,
-			MvxRequestedBy requestedBy = null)
-		{
-			var request = new MvxViewModelRequest(viewModelType, MvxBundleMethods.ToBundle(parameterValuesObject), presentationBundle,
+			var request = new MvxViewModelRequest(typeof(TViewModel), MvxBundleMethods.ToBundle(parameterValuesObject), presentationBundle,
 				requestedBy ?? MvxRequestedBy.UserAction);
 			return ViewDispatcher.ShowViewModel(request);
 		}

@@ -1,5 +1,5 @@
-// Stand-in for MvvmCross's MvxSimpleIoCContainer: singletons (given, or built once on first resolve),
-// per-resolve types, and constructor injection choosing the widest public constructor it can fill.
+// Stand-in for MvvmCross's MvxSimpleIoCContainer: singletons (given, or built once on first resolve)
+// and constructor injection choosing the widest public constructor it can fill.
 using System;
 using System.Collections.Generic;
 using System.Linq;
