@@ -12,8 +12,8 @@ namespace MvvmCross.Binding.Parse
 
 	public sealed class MvxSourceDescription
 	{
-		/// <summary>The property path on the data context ("" for the data context itself).</summary>
-		public string Path { get; set; } = string.Empty;
+		/// <summary>The property path on the data context.</summary>
+		public string Path { get; set; }
 
 		/// <summary>Converters in the order they apply to the source value (innermost first).</summary>
 		public List<MvxConverterStep> Converters { get; } = new List<MvxConverterStep>();
@@ -88,7 +88,7 @@ namespace MvvmCross.Binding.Parse
 			if (description.TargetName.Length == 0)
 				throw Error("Expected a target name");
 			SkipSpace();
-			description.Source = AtEnd || Peek == ';' ? new MvxSourceDescription() : ReadSource();
+			description.Source = ReadSource();
 			SkipSpace();
 			if (!AtEnd && Peek != ';')
 				throw Error("Unexpected '" + Peek + "'");
@@ -103,7 +103,7 @@ namespace MvvmCross.Binding.Parse
 			{
 				pos++;
 				SkipSpace();
-				var inner = !AtEnd && Peek == ')' ? new MvxSourceDescription() : ReadSource();
+				var inner = ReadSource();
 				SkipSpace();
 				if (AtEnd || Peek != ')')
 					throw Error("Expected )");
@@ -112,7 +112,7 @@ namespace MvvmCross.Binding.Parse
 				return inner;
 			}
 
-			return new MvxSourceDescription { Path = name == "." ? string.Empty : name };
+			return new MvxSourceDescription { Path = name };
 		}
 	}
 }
