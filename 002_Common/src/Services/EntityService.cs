@@ -144,12 +144,12 @@ namespace Common.Services
 			}
 
 			/// <summary>
-			/// Called on the main thread; an observer that unsubscribes while being notified
-			/// changes the list being iterated.
+			/// Called on the main thread; a copy of the list is notified, so an observer may
+			/// unsubscribe while being notified.
 			/// </summary>
 			public void OnNext(EntitiesChangedEventArgs<TEntity> value)
 			{
-				observers.ForEach(o => o.OnNext(value));
+				observers.ToList().ForEach(o => o.OnNext(value));
 			}
 
 			public void OnCompleted()

@@ -199,6 +199,7 @@ namespace Inspector.Core.Controllers
 
                 if (hasRequiredPermissions == false)
                 {
+                    this._takePictureInProcess = false;
                     return;
                 }
 
@@ -214,11 +215,12 @@ namespace Inspector.Core.Controllers
                             this._takePictureInProcess = false;
                         });
             }
-            finally
+            catch
             {
-                // Runs as soon as the chooser has been started, not when it finishes, so the flag
-                // does not block for the whole capture.
+                // The chooser's callbacks clear the flag once it finishes; a failure before that
+                // clears it here.
                 this._takePictureInProcess = false;
+                throw;
             }
         }
 
@@ -251,6 +253,7 @@ namespace Inspector.Core.Controllers
 
                 if (hasRequiredPermissions == false)
                 {
+                    this._takePictureInProcess = false;
                     return;
                 }
 
@@ -266,9 +269,10 @@ namespace Inspector.Core.Controllers
                             this._takePictureInProcess = false;
                         });
             }
-            finally
+            catch
             {
                 this._takePictureInProcess = false;
+                throw;
             }
         }
         

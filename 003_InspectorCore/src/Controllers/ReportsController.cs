@@ -79,6 +79,10 @@ namespace Inspector.Core.Controllers
                                 {
                                     _popUpController.ShowErrorAlert(error.InnerException.Message);
                                 }
+                                else
+                                {
+                                    _popUpController.ShowCommonError();
+                                }
                             }
                         );
                     }

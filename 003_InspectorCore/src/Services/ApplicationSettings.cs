@@ -21,7 +21,7 @@ namespace Inspector.Core.Services
                     ServerUrl = "http://192.168.0.100:8088";
                     break;
                 case BuildType.Release:
-                    ServerUrl = "http://server.audit-host.example";
+                    ServerUrl = "https://server.audit-host.example";
                     break;
             }
             ServerUrl = Environment.GetEnvironmentVariable("INSPECTOR_SERVER_URL") ?? ServerUrl;

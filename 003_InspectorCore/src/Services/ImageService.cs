@@ -27,6 +27,7 @@ namespace Inspector.Core.Services
 
         private readonly object lockForInUploadFlag = new object();
         private bool inUpload;
+        private bool syncAgain;
 
         [UsedImplicitly]
         public ImageService(IEntityService entityService, IMvxFileStore mvxFileStore, 
@@ -154,6 +155,8 @@ namespace Inspector.Core.Services
             {
                 if (this.inUpload)
                 {
+                    // The running sync has already read its list, so it runs once more when done.
+                    this.syncAgain = true;
                     return;
                 }
 
@@ -235,9 +238,17 @@ namespace Inspector.Core.Services
                 }
                 finally
                 {
+                    bool again;
                     lock (this.lockForInUploadFlag)
                     {
                         this.inUpload = false;
+                        again = this.syncAgain;
+                        this.syncAgain = false;
+                    }
+
+                    if (again)
+                    {
+                        SyncImagesIfNeeded();
                     }
                 }
             });

@@ -94,7 +94,7 @@ namespace Inspector.Core.Services
             request.Method = "GET";
 
             // ReSharper disable once MethodSupportsCancellation
-            request.GetResponseAsync().Wait();
+            request.GetResponseAsync().Result.Dispose();
         }
 
         /// <inheritdoc />

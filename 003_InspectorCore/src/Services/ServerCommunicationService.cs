@@ -112,9 +112,8 @@ namespace Inspector.Core.Services
         public void SendReportOnEmail(string email, Guid reportId)
         {
             var url = $"{_applicationSettings.ServerUrl}/{pdfReportsController}/{"SendAuditReport"}";
-            // The email is inserted without URL encoding, so characters such as '+' or '&' in it
-            // change the query.
-            var getParam = $"?auditId={reportId}&email={email}";
+            // The email is URL encoded, so characters such as '+' or '&' in it stay part of it.
+            var getParam = $"?auditId={reportId}&email={Uri.EscapeDataString(email)}";
             _restService.SendGetRequestWithoutAnswer(url, getParam);
         }
 
@@ -140,12 +139,12 @@ namespace Inspector.Core.Services
             }
             catch (AggregateException ae)
             {
-                // Only a WebException carrying a server response is turned into an error code, and
-                // its body must be an ErrorDto JSON.
+                // Only a WebException carrying a server response is turned into the server's error
+                // code, and its body must be an ErrorDto JSON; any other failure is an unknown problem.
                 var werror = ae.Flatten().InnerExceptions
                     .OfType<WebException>()
                     .FirstOrDefault();
-                if (werror != null)
+                if (werror?.Response != null)
                 {
                     using (var sr = new StreamReader(werror.Response.GetResponseStream()))
                     {
@@ -153,8 +152,9 @@ namespace Inspector.Core.Services
                         return error.ErrorCode;
                     }
                 }
+                return ErrorCode.UnknownProblem;
             }
-            // Null means either success or a failure that produced no WebException.
+            // Null means success.
             return null;
         }
 

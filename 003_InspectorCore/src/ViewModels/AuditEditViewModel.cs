@@ -171,10 +171,11 @@ namespace Inspector.Core.ViewModels
 
             // Dragging a task renumbers every task: Order restarts at 0 after each checklist row,
             // and each task is assigned to the checklist row above it, so a task dropped under
-            // another checklist moves to that checklist.
+            // another checklist moves to that checklist. A task dropped above the first checklist
+            // row goes to the top of that first checklist.
             var taskOrder = 0;
             var tasks = new List<TaskTemplate>();
-            CheckListTemplate checkList = null;
+            CheckListTemplate checkList = Rows.OfType<AuditEditCheckListRowModel>().FirstOrDefault()?.Template;
 
 
             foreach (var row in Rows)
@@ -183,14 +184,15 @@ namespace Inspector.Core.ViewModels
 
                 if (checkListRow != null)
                 {
-                    taskOrder = 0;
+                    if (checkList != checkListRow.Template)
+                    {
+                        taskOrder = 0;
+                    }
                     checkList = checkListRow.Template;
                     continue;
                 }
 
-                // Every row that is not a checklist row is cast to a task row here; the first row
-                // is expected to be a checklist, because checkList is still null until one is
-                // seen.
+                // Every row that is not a checklist row is cast to a task row here.
                 var taskRow = (AuditEditTaskRowModel)row;
                 var task = taskRow.Template;
                 task.Order = taskOrder++;

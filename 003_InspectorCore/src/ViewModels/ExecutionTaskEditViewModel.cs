@@ -459,7 +459,7 @@ namespace Inspector.Core.ViewModels
 
             var name = imageInfo.EmployeeId != null && imageInfo.EmployeeId == _appSessionService.User.Id
                 ? _appSessionService.User.Name
-                : EntityService.Get<Employee>(imageInfo.EmployeeId.Value).Name;
+                : imageInfo.EmployeeId == null ? null : EntityService.Get<Employee>(imageInfo.EmployeeId.Value).Name;
 
             // Previews are kept sorted by image time, oldest first. A new preview goes before the
             // first one that is later, or at the end if none is later. Example: with previews at
@@ -536,7 +536,7 @@ namespace Inspector.Core.ViewModels
             else
             {
                 _scheduledTask.Status = SelectedStatus.Status;
-                _scheduledTask.AssigneeId = AssigneeEmployee.Employee.Id;
+                _scheduledTask.AssigneeId = AssigneeEmployee?.Employee?.Id;
                 _scheduledTask.Comment = Comment;
                 _scheduledTask.SelectedInspectObjectId = SelectedInspectObject.InspectObject?.Id;
 

@@ -89,10 +89,12 @@ namespace Inspector.Core.ViewModels
 
         /// <summary>
         /// Blocks on the async photo load; a null key means the photo could not be read, so an
-        /// alert shows and no task is resolved.
+        /// alert shows, no task is resolved and the image info stays the one passed in.
         /// </summary>
         private void Update(ImageInfo imageInfo, GlobalTaskType type)
         {
+            // Delete, retake and the title use the stored image info while the photo cannot be read.
+            _currentImageInfo = imageInfo;
             var image = _imagesController.GetPhotoForTaskSafe(imageInfo).Result;
             if (image.Key == null)
             {

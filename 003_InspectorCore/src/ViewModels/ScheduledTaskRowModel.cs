@@ -302,13 +302,18 @@ namespace Inspector.Core.ViewModels
                     AssigneeName = _entityService.Get<Employee>(updatedScheduledTask.AssigneeId.Value).Name;
                 }
             }
+            else
+            {
+                AssigneeName = null;
+                AssigneeNotEmpty = false;
+            }
 
             // A null list leaves Assignees and AssigneesNotEmpty as they were; an empty list sets
-            // Assignees to "" yet AssigneesNotEmpty to true.
+            // Assignees to "" and AssigneesNotEmpty to false.
             if (employeesNames != null)
             {
                 Assignees = string.Join("; ", employeesNames);
-                AssigneesNotEmpty = true;
+                AssigneesNotEmpty = employeesNames.Count > 0;
             }
 
             if (!AssigneeName.IsNullOrEmpty())

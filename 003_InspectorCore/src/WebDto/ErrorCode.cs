@@ -18,7 +18,7 @@ namespace Inspector.Core.WebDto
         EmployeeWithSameLoginAlreadyExists = 203,
         EmployeeInOrganizationWithSamePinAlreadyExists = 204,
         CanNotRestorePasswordOrganizationWithSpecifyEmailNotFound = 205,
-        OrganizationWithSamePinExists = 205,
+        OrganizationWithSamePinExists = 208,
         EmployeeWithSpecifiedPinNotFound = 206,
         OrganizationMustContainsEmployeeCanLoginInAdminPanelRight = 207,
 

@@ -75,9 +75,9 @@ namespace Inspector.Droid.Controllers
 
         protected override void StopProgressBar()
         {
-            // Dismisses only when the same activity is still on top. Either way the references are
+            // Dismisses unless its activity is already destroyed. Either way the references are
             // cleared, so a later Stop does nothing.
-            if (currentProgress != null && currentActivity == Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity)
+            if (currentProgress != null && !currentActivity.IsDestroyed)
             {
                 currentProgress.Dismiss();
             }
@@ -88,8 +88,8 @@ namespace Inspector.Droid.Controllers
 
         public override void RunInUiThread(Action action)
         {
-            // Runs the action on the calling thread, with no switch to the UI thread.
-            action();
+            // Runs the action on the UI thread: at once when called there, else queued to it.
+            InvokeOnMainThread(action);
         }
 
         public override void OpenUrl(string url)

@@ -19,9 +19,9 @@ namespace Inspector.Droid.Converters
 
         public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
         {
-            // Builds the text the edit would produce. Clearing the field gives an empty string,
-            // which fails to parse, so the field cannot be emptied.
-            if (!int.TryParse(dest.ToString().Insert(dstart, source.ToString()), out var input))
+            // Builds the text the edit would produce, with the replaced span taken out. Clearing the
+            // field gives an empty string, which fails to parse, so the field cannot be emptied.
+            if (!int.TryParse(dest.ToString().Remove(dstart, dend - dstart).Insert(dstart, source.ToString()), out var input))
             {
                 return new String(string.Empty);
             }

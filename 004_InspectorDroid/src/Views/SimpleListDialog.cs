@@ -35,6 +35,14 @@ namespace Inspector.Droid.Views
 
 		public override Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
+			// Recreated by the system after the process was killed, the dialog has lost its static
+			// items and callback, so it closes.
+			if (items == null)
+			{
+				Dismiss();
+				return base.OnCreateDialog(savedInstanceState);
+			}
+
 			var topActivity = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
 			AlertDialog.Builder builder = new AlertDialog.Builder(topActivity);
 
@@ -43,7 +51,6 @@ namespace Inspector.Droid.Views
 				builder.SetTitle(title);
 			}
 
-			// items must not be null here.
 			builder.SetItems(items.Values.ToArray(), (EventHandler<DialogClickEventArgs>)((sender, args) =>
 			{
 				// An out-of-range position closes the dialog without calling onSelected.

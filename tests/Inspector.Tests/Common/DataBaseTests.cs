@@ -129,6 +129,19 @@ namespace Inspector.Tests.Common
 		}
 
 		[Fact]
+		public void AnObserverMayUnsubscribeWhileBeingNotifiedAndTheOthersStillHear()
+		{
+			var service = CreateService();
+			var heard = new List<EntitiesChangedEventArgs<Note>>();
+			IDisposable first = null;
+			first = service.GetEntitiesObservable<Note>().Subscribe(new Observer<Note>(e => first.Dispose()));
+			service.GetEntitiesObservable<Note>().Subscribe(new Observer<Note>(heard.Add));
+			service.Save(new Note());
+
+			Assert.Single(heard);
+		}
+
+		[Fact]
 		public void GetAllByRevisionReturnsOnlyLaterChanges()
 		{
 			var service = CreateService();

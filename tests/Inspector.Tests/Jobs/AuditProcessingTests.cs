@@ -81,20 +81,20 @@ namespace Inspector.Tests.Jobs
 				"set Comment All fine",
 				"do ExportAuditCommand",
 				"press Send audit report by email",
-				"type boss@demo.example; owner@demo.example",
+				"type boss+audits@demo.example; owner@demo.example",
 				"press Send",
 				"press OK",
 				"do ExportAuditCommand",
 				"press Audit report preview",
 			}).ToArray());
 
-			Assert.Contains("The report was successfully sent to boss@demo.example; owner@demo.example", text);
+			Assert.Contains("The report was successfully sent to boss+audits@demo.example; owner@demo.example", text);
 			var auditId = Regex.Match(text, @"ReportUrl: ""[^""]*/PdfReports/AuditPdfReport/([0-9a-f-]{36})""").Groups[1].Value;
 			Assert.NotEmpty(auditId);
 			using (var db = new SQLiteConnection(server.DataBasePath))
 			{
 				var emails = db.Query<Recorded>("select Email from ReportEmailRequest where AuditId = ?", Guid.Parse(auditId)).Select(r => r.Email);
-				Assert.Equal(new[] { "boss@demo.example", "owner@demo.example" }, emails.OrderBy(e => e));
+				Assert.Equal(new[] { "boss+audits@demo.example", "owner@demo.example" }, emails.OrderBy(e => e));
 			}
 
 			using var http = new HttpClient();

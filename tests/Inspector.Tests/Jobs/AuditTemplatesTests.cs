@@ -59,6 +59,7 @@ namespace Inspector.Tests.Jobs
 				"back",
 				"drag 3 0",
 				"do Rows[3].DeleteCommand",
+				"drag 2 0",
 				"back",
 				"do Audits[1].DeleteAuditCommand",
 			}).ToArray());
@@ -72,7 +73,8 @@ namespace Inspector.Tests.Jobs
 			{
 				var list = text.Substring(0, text.LastIndexOf("\n> "));
 				Assert.Equal(new[] { "Kitchen check" }, AuditScreens.Names(AuditScreens.Last(list)));
-				Assert.Equal(new[] { "New block", "Fridges", "Cleanliness" }, AuditScreens.Names(AuditScreens.Last(text)));
+				// The task dragged above the first checklist went to the top of that checklist.
+				Assert.Equal(new[] { "New block", "Cleanliness", "Fridges" }, AuditScreens.Names(AuditScreens.Last(text)));
 			}
 		}
 

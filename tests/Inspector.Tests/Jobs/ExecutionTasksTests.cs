@@ -25,7 +25,7 @@ namespace Inspector.Tests.Jobs
 		{
 			using var first = new Device(server);
 			var photo = Path.Combine(first.Home, "door.png");
-			File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg=="));
+			File.WriteAllBytes(photo, Png);
 			var text = first.Run(
 				"do RegisterCommand", "press Register", "set Name Task Service", "set Email " + Login, "set Phone 5550100",
 				"set Password secret1", "set OrganizationType OrganizationTypes[1]", "do RegisterOrganizationCommand", "click btnStart",
@@ -71,6 +71,7 @@ namespace Inspector.Tests.Jobs
 				"back",
 				"do ExecutionTasks[2].ShowExecutionTaskEditCommand",
 				"set SelectedStatus StatusModels[1]",
+				"set AssigneeEmployee AvailableEmployes[0]",
 				"do SaveAndCloseCommand",
 				"do ShowFilterSelectorCommand",
 				"choose 1");
@@ -84,7 +85,10 @@ namespace Inspector.Tests.Jobs
 			Assert.Contains("Description: \"Fix the door\"", edit);
 			Assert.Contains("AssigneeEmployee: {IsEmpty=False, StringView=\"Administrator\"}", edit);
 			Assert.Matches(@"PhotoModel1: \{PhotoData\(73 items\)", edit);
-			Assert.Contains("IsExecutionTask: False", After(text, "do ExecutionTasks[2].ShowExecutionTaskEditCommand"));
+			var scheduled = After(text, "do ExecutionTasks[2].ShowExecutionTaskEditCommand");
+			Assert.Contains("IsExecutionTask: False", scheduled);
+			// Its photo, which has no employee, is listed too.
+			Assert.Matches(@"PhotoModel1: \{PhotoData\(73 items\)", scheduled);
 			Assert.Matches(Row(2, "Weekly fridge check", "In progress"), After(text, "do SaveAndCloseCommand"));
 			completed = After(text, "choose 1");
 			Assert.Contains("ExecutionTasks: 3 items", completed);
@@ -120,10 +124,16 @@ namespace Inspector.Tests.Jobs
 			};
 
 			Put("ScheduledTaskToEmployeeBindings", new { Id = Guid.NewGuid(), EmployeeId = account.EmployeeId, ScheduledTaskTemplateId = template, Deleted = false });
-			Put("ScheduledTasks", Task("Weekly fridge check", now.AddHours(-1), now.AddDays(1), "WaitForExecution", null));
+			var weekly = Task("Weekly fridge check", now.AddHours(-1), now.AddDays(1), "WaitForExecution", null);
+			Put("ScheduledTasks", weekly);
+			var image = Guid.NewGuid();
+			db.Execute("insert into ImageBlob (Id, ChainId, Data) values (?, ?, ?)", image.ToString(), account.ChainId.ToString(), Png);
+			Put("ImageInfos", new { Id = image, Deleted = false, Url = server.BaseUrl + "/Images/" + image.ToString("N"), TaskId = weekly.GetType().GetProperty("Id").GetValue(weekly), EmployeeId = (Guid?)null, DateTime = now });
 			Put("ScheduledTasks", Task("Clean the freezer", now.AddDays(-3), now.AddDays(-2), "WaitForExecution", null));
 			Put("ScheduledTasks", Task("Count the stock", now.AddDays(-2), now.AddDays(-1), "Done", account.EmployeeId));
 		}
+
+		static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg==");
 
 		static string Row(int index, string description, string status) =>
 			$@"(?m)^\s+\[{index}\] (?=.*Description=""{description}"")(?=.*TaskStatusInStringView=""{status}"")";

@@ -83,6 +83,29 @@ namespace Inspector.Tests.Server
 				device.InBackground(() => device.Server.RegisterOrganization(Registration("Second shop", email, "pw-2", null))));
 		}
 
+		[Fact]
+		public void ARegistrationThatGetsNoAnswerIsAnUnknownProblemNotASuccess()
+		{
+			var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			closed.Start();
+			var url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			var device = new Device(server, url);
+
+			Assert.Equal(ErrorCode.UnknownProblem, device.InBackground(() => device.Server.RegisterOrganization(Registration("Closed shop", "closed@example.org", "pw-1", null))));
+		}
+
+		[Fact]
+		public void AReportTheServerRefusesShowsAnError()
+		{
+			var device = new Device(server);
+			device.Entities.SaveAsSingleton(new LoginInformation());
+			device.PopUps.InputAnswer = "boss@example.org";
+
+			Mvx.Resolve<IReportsController>().ExportAudit(Guid.NewGuid());
+			Assert.Equal(Resources.UnknownErrorException, device.NextAlert());
+		}
+
 		/// <summary>What RegisterOrganizationViewModel sends.</summary>
 		static OrganizationRegistrationInfoDto Registration(string name, string email, string password, OrganizationTypeDto type) =>
 			new OrganizationRegistrationInfoDto
@@ -112,11 +135,11 @@ namespace Inspector.Tests.Server
 			readonly MvxMainThreadDispatcher dispatcher = new MvxMainThreadDispatcher();
 			readonly ServerFixture server;
 
-			public Device(ServerFixture server)
+			public Device(ServerFixture server, string url = null)
 			{
 				this.server = server;
 				var previousUrl = Environment.GetEnvironmentVariable("INSPECTOR_SERVER_URL");
-				Environment.SetEnvironmentVariable("INSPECTOR_SERVER_URL", server.BaseUrl);
+				Environment.SetEnvironmentVariable("INSPECTOR_SERVER_URL", url ?? server.BaseUrl);
 				try
 				{
 					Mvx.RegisterSingleton<IApplicationSettings>(new ApplicationSettings(BuildType.Debug, OSIdiom.Android, action => dispatcher.RequestMainThreadAction(action)));
@@ -148,14 +171,27 @@ namespace Inspector.Tests.Server
 				var signedIn = false;
 				var alerts = PopUps.Alerts.Count;
 				loginController.Login(login, password, () => signedIn = true);
+				Pump(() => signedIn || PopUps.Alerts.Count != alerts, "Login did not finish. ");
+				return signedIn;
+			}
+
+			/// <summary>Pumps the main thread until the next alert shows, and returns its text.</summary>
+			public string NextAlert()
+			{
+				var alerts = PopUps.Alerts.Count;
+				Pump(() => PopUps.Alerts.Count != alerts, "No alert showed. ");
+				return PopUps.Alerts.Last();
+			}
+
+			void Pump(Func<bool> done, string timeout)
+			{
 				var deadline = DateTime.UtcNow.AddSeconds(60);
-				while (!signedIn && PopUps.Alerts.Count == alerts)
+				while (!done())
 				{
 					if (DateTime.UtcNow > deadline)
-						throw new TimeoutException("Login did not finish. " + Report());
+						throw new TimeoutException(timeout + Report());
 					dispatcher.WaitAndRunPending(TimeSpan.FromMilliseconds(200));
 				}
-				return signedIn;
 			}
 
 			/// <summary>
@@ -189,13 +225,15 @@ namespace Inspector.Tests.Server
 		sealed class RecordingPopUps : BasePopUpController
 		{
 			public readonly List<string> Alerts = new List<string>();
+			public string InputAnswer;
 
 			protected override void ShowAlert(string title, string message, string okButton, string cancelButton, Action<bool> onSelectAction)
 			{
 				lock (Alerts) Alerts.Add(message);
 			}
 
-			public override void ShowAlertViewWithInput(string message, string defaultInputValue, string okButton, string cancelButton, Action<KeyValuePair<bool, string>> actionOnSelect, InputDialogType dialogType, int textMaxLength) {}
+			public override void ShowAlertViewWithInput(string message, string defaultInputValue, string okButton, string cancelButton, Action<KeyValuePair<bool, string>> actionOnSelect, InputDialogType dialogType, int textMaxLength) =>
+				actionOnSelect(new KeyValuePair<bool, string>(InputAnswer != null, InputAnswer));
 			public override void ShowListDialog(string title, Dictionary<int, string> items, Action<int> onSelected) {}
 			protected override void StartProgressBar(string title, string message) {}
 			protected override void StopProgressBar() {}

@@ -294,13 +294,13 @@ namespace Inspector.Droid.Views.Controls
         /// </param>
         protected override void Dispose(bool disposing)
         {
-            base.Dispose(disposing);
             // Unsubscribes only when the handler was attached, which is true exactly when
-            // clickOverloaded is set.
+            // clickOverloaded is set, and before the native peer is released.
             if (disposing && clickOverloaded)
             {
                 Click -= OnClick;
             }
+            base.Dispose(disposing);
         }
 
         /// <summary>

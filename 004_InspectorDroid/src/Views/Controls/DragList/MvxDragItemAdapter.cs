@@ -195,9 +195,8 @@ namespace Inspector.Droid.Views.Controls.DragList
                 subscription = newObservable.WeakSubscribe(OnItemsSourceCollectionChanged);
             }
 
-            // Copies only items of type T; other items are dropped. A null value throws here,
-            // after the old subscription is already gone.
-            ItemList = value.OfType<T>().ToList();
+            // Copies only items of type T; other items are dropped. A null value shows no items.
+            ItemList = value?.OfType<T>().ToList();
         }
 
         /// <summary>
