@@ -110,11 +110,12 @@ namespace Inspector.Tests.Jobs
 			var account = db.Query<AccountRow>("select EmployeeId, ChainId from Account where Login = ?", Login).Single();
 			var template = Guid.NewGuid();
 			var now = DateTime.UtcNow;
-			void Put(string type, object entity)
+			Guid Put(string type, object entity)
 			{
 				var id = (Guid)entity.GetType().GetProperty("Id").GetValue(entity);
 				db.Execute("insert into EntityRow (Key, ChainId, Type, Id, Revision, Deleted, Json) values (?, ?, ?, ?, (select ifnull(max(Revision), 0) + 1 from EntityRow), 0, ?)",
 					type + "/" + id, account.ChainId.ToString(), type, id.ToString(), JsonConvert.SerializeObject(entity));
+				return id;
 			}
 
 			object Task(string name, DateTime start, DateTime due, string status, Guid? assignee) => new
@@ -124,11 +125,10 @@ namespace Inspector.Tests.Jobs
 			};
 
 			Put("ScheduledTaskToEmployeeBindings", new { Id = Guid.NewGuid(), EmployeeId = account.EmployeeId, ScheduledTaskTemplateId = template, Deleted = false });
-			var weekly = Task("Weekly fridge check", now.AddHours(-1), now.AddDays(1), "WaitForExecution", null);
-			Put("ScheduledTasks", weekly);
+			var weekly = Put("ScheduledTasks", Task("Weekly fridge check", now.AddHours(-1), now.AddDays(1), "WaitForExecution", null));
 			var image = Guid.NewGuid();
 			db.Execute("insert into ImageBlob (Id, ChainId, Data) values (?, ?, ?)", image.ToString(), account.ChainId.ToString(), Png);
-			Put("ImageInfos", new { Id = image, Deleted = false, Url = server.BaseUrl + "/Images/" + image.ToString("N"), TaskId = weekly.GetType().GetProperty("Id").GetValue(weekly), EmployeeId = (Guid?)null, DateTime = now });
+			Put("ImageInfos", new { Id = image, Deleted = false, Url = server.BaseUrl + "/Images/" + image.ToString("N"), TaskId = weekly, EmployeeId = (Guid?)null, DateTime = now });
 			Put("ScheduledTasks", Task("Clean the freezer", now.AddDays(-3), now.AddDays(-2), "WaitForExecution", null));
 			Put("ScheduledTasks", Task("Count the stock", now.AddDays(-2), now.AddDays(-1), "Done", account.EmployeeId));
 		}
