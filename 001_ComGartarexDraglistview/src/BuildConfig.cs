@@ -15,29 +15,29 @@ namespace Com.Gartarex.Draglistview
         ///   <para>Fully-qualified application ID. </para>
         /// </summary>
         [global::Android.Runtime.Register ("APPLICATION_ID")]
-        public const string ApplicationId = (string) "com.gartarex.draglistview";
+        public const string ApplicationId = "com.gartarex.draglistview";
 
         /// <summary>
         ///   <para>Build type, e.g. &quot;debug&quot;, &quot;release&quot;. </para>
         /// </summary>
         [global::Android.Runtime.Register ("BUILD_TYPE")]
-        public const string BuildType = (string) "release";
+        public const string BuildType = "release";
 
         /// <summary>
         /// These are C# constants, so their values are copied into every calling assembly at build
         /// time. Callers see a change only after they are rebuilt.
         /// </summary>
         [global::Android.Runtime.Register ("DEBUG")]
-        public const bool Debug = (bool) false;
+        public const bool Debug = false;
 
         [global::Android.Runtime.Register ("FLAVOR")]
-        public const string Flavor = (string) "";
+        public const string Flavor = "";
 
         [global::Android.Runtime.Register ("VERSION_CODE")]
-        public const int VersionCode = (int) 1;
+        public const int VersionCode = 1;
 
         [global::Android.Runtime.Register ("VERSION_NAME")]
-        public const string VersionName = (string) "1.0";
+        public const string VersionName = "1.0";
 
         internal static IntPtr class_ref {
             get {

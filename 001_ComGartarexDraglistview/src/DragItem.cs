@@ -13,7 +13,7 @@ namespace Com.Gartarex.Draglistview
 
 		// Metadata.xml XPath field reference: path="/package[@name='com.gartarex.draglistview']/class[@name='DragItem']/field[@name='ANIMATION_DURATION']"
 		[global::Android.Runtime.Register ("ANIMATION_DURATION")]
-		protected const int AnimationDuration = (int) 250;
+		protected const int AnimationDuration = 250;
 
 		internal static IntPtr class_ref {
 			get {
