@@ -67,7 +67,7 @@ namespace Com.Gartarex.Draglistview
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [1];
                 // A null context is passed on as a null Java reference.
-                __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : ((global::Java.Lang.Object) context).Handle);
+                __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : context.Handle);
                 // Passing GetType() lets a managed subclass create its own Java type, so Java
                 // calls to overridden methods reach managed code.
                 var __id = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;)V", GetType (), __args);
@@ -91,7 +91,7 @@ namespace Com.Gartarex.Draglistview
             // unchanged as a Java int.
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [2];
-                __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : ((global::Java.Lang.Object) context).Handle);
+                __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : context.Handle);
                 __args [1] = new JniArgumentValue (layoutId);
                 var __id = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;I)V", GetType (), __args);
                 SetHandle (__id.Handle, JniHandleOwnership.TransferLocalRef);
@@ -138,9 +138,9 @@ namespace Com.Gartarex.Draglistview
         {
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [2];
-                __args [0] = new JniArgumentValue ((clickedView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) clickedView).Handle);
+                __args [0] = new JniArgumentValue ((clickedView == null) ? IntPtr.Zero : clickedView.Handle);
 
-                __args [1] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) dragView).Handle);
+                __args [1] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : dragView.Handle);
 
                 // For a managed subclass this becomes a non-virtual call to the Java
                 // implementation, so base.OnBindDragView inside an override does not loop back
@@ -180,7 +180,7 @@ namespace Com.Gartarex.Draglistview
         {
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [1];
-                __args [0] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) dragView).Handle);
+                __args [0] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : dragView.Handle);
 
                 // The descriptor must match the Register attribute. A call from a managed subclass
                 // goes to the Java implementation non-virtually.
@@ -216,9 +216,9 @@ namespace Com.Gartarex.Draglistview
         {
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [2];
-                __args [0] = new JniArgumentValue ((clickedView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) clickedView).Handle);
+                __args [0] = new JniArgumentValue ((clickedView == null) ? IntPtr.Zero : clickedView.Handle);
 
-                __args [1] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) dragView).Handle);
+                __args [1] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : dragView.Handle);
 
                 // As in OnBindDragView, a subclass call reaches the Java implementation without
                 // re-entering the override.
@@ -252,7 +252,7 @@ namespace Com.Gartarex.Draglistview
         {
             try {
                 JniArgumentValue* __args = stackalloc JniArgumentValue [1];
-                __args [0] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : ((global::Java.Lang.Object) dragView).Handle);
+                __args [0] = new JniArgumentValue ((dragView == null) ? IntPtr.Zero : dragView.Handle);
 
                 // The descriptor must match the Register attribute, or the method lookup fails at
                 // call time.

@@ -343,7 +343,7 @@ namespace Com.Gartarex.Draglistview
 			try
 			{
 				JniArgumentValue* __args = stackalloc JniArgumentValue[2];
-				__args[0] = new JniArgumentValue(adapter == null ? IntPtr.Zero : ((Java.Lang.Object)adapter).Handle);
+				__args[0] = new JniArgumentValue(adapter == null ? IntPtr.Zero : adapter.Handle);
 				__args[1] = new JniArgumentValue(hasFixedItemSize);
 				_members.InstanceMethods.InvokeVirtualVoidMethod("setAdapter.(Lcom/gartarex/draglistview/DragItemAdapter;Z)V", this, __args);
 			}

@@ -85,7 +85,7 @@ namespace Com.Gartarex.Draglistview.Swipe
             try
             {
                 JniArgumentValue* args = stackalloc JniArgumentValue[2];
-                args[0] = new JniArgumentValue(applicationContext == null ? IntPtr.Zero : ((Java.Lang.Object)applicationContext).Handle);
+                args[0] = new JniArgumentValue(applicationContext == null ? IntPtr.Zero : applicationContext.Handle);
                 // The listener must be a Java.Lang.Object subclass; any other implementation fails
                 // this cast with InvalidCastException. Null is passed to Java as null.
                 args[1] = new JniArgumentValue(listener == null ? IntPtr.Zero : ((Java.Lang.Object)listener).Handle);
