@@ -31,13 +31,13 @@ namespace Com.Gartarex.Draglistview
 		{
 			try
 			{
-				JniArgumentValue* value = stackalloc JniArgumentValue[2];
+				JniArgumentValue* __args = stackalloc JniArgumentValue[2];
 				// A null holder is passed to Java as null.
-				value[0] = new JniArgumentValue(holder == null ? IntPtr.Zero : holder.Handle);
-				value[1] = new JniArgumentValue(position);
+				__args[0] = new JniArgumentValue(holder == null ? IntPtr.Zero : holder.Handle);
+				__args[1] = new JniArgumentValue(position);
 				// The key must match the name and JNI signature in Register exactly. The abstract
 				// call dispatches to the Java subclass's implementation.
-				_members.InstanceMethods.InvokeAbstractVoidMethod("onBindViewHolder.(Landroid/support/v7/widget/RecyclerView$ViewHolder;I)V", this, value);
+				_members.InstanceMethods.InvokeAbstractVoidMethod("onBindViewHolder.(Landroid/support/v7/widget/RecyclerView$ViewHolder;I)V", this, __args);
 			}
 			finally
 			{
@@ -52,10 +52,10 @@ namespace Com.Gartarex.Draglistview
 		{
 			try
 			{
-				JniArgumentValue* value = stackalloc JniArgumentValue[2];
-				value[0] = new JniArgumentValue(parent == null ? IntPtr.Zero : parent.Handle);
-				value[1] = new JniArgumentValue(viewType);
-				JniObjectReference jniObjectReference = _members.InstanceMethods.InvokeAbstractObjectMethod("onCreateViewHolder.(Landroid/view/ViewGroup;I)Landroid/support/v7/widget/RecyclerView$ViewHolder;", this, value);
+				JniArgumentValue* __args = stackalloc JniArgumentValue[2];
+				__args[0] = new JniArgumentValue(parent == null ? IntPtr.Zero : parent.Handle);
+				__args[1] = new JniArgumentValue(viewType);
+				JniObjectReference jniObjectReference = _members.InstanceMethods.InvokeAbstractObjectMethod("onCreateViewHolder.(Landroid/view/ViewGroup;I)Landroid/support/v7/widget/RecyclerView$ViewHolder;", this, __args);
 				// TransferLocalRef hands the returned local reference to the wrapper, which then
 				// releases it.
 				return Java.Lang.Object.GetObject<RecyclerView.ViewHolder>(jniObjectReference.Handle, JniHandleOwnership.TransferLocalRef);
