@@ -75,10 +75,10 @@ namespace Com.Gartarex.Draglistview
             if (Handle != IntPtr.Zero)
                 return;
 
-            var __id = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
+            var __r = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
             // The handle must be set before FinishCreateInstance, which completes construction on
             // this object.
-            SetHandle (__id.Handle, JniHandleOwnership.TransferLocalRef);
+            SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
             _members.InstanceMethods.FinishCreateInstance ("()V", this, null);
         }
     }

@@ -70,8 +70,8 @@ namespace Com.Gartarex.Draglistview
                 __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : context.Handle);
                 // Passing GetType() lets a managed subclass create its own Java type, so Java
                 // calls to overridden methods reach managed code.
-                var __id = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;)V", GetType (), __args);
-                SetHandle (__id.Handle, JniHandleOwnership.TransferLocalRef);
+                var __r = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;)V", GetType (), __args);
+                SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
                 _members.InstanceMethods.FinishCreateInstance ("(Landroid/content/Context;)V", this, __args);
             } finally {
                 // This keeps context reachable until the Java constructor has returned, so its
@@ -93,8 +93,8 @@ namespace Com.Gartarex.Draglistview
                 JniArgumentValue* __args = stackalloc JniArgumentValue [2];
                 __args [0] = new JniArgumentValue ((context == null) ? IntPtr.Zero : context.Handle);
                 __args [1] = new JniArgumentValue (layoutId);
-                var __id = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;I)V", GetType (), __args);
-                SetHandle (__id.Handle, JniHandleOwnership.TransferLocalRef);
+                var __r = _members.InstanceMethods.StartCreateInstance ("(Landroid/content/Context;I)V", GetType (), __args);
+                SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
                 _members.InstanceMethods.FinishCreateInstance ("(Landroid/content/Context;I)V", this, __args);
             } finally {
                 global::System.GC.KeepAlive (context);
