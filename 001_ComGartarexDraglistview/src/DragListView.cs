@@ -473,10 +473,10 @@ namespace Com.Gartarex.Draglistview
 			return cb_setDragListCallback_Lcom_gartarex_draglistview_DragListView_DragListCallback_;
 		}
 
-		static void n_SetDragListCallback_Lcom_gartarex_draglistview_DragListView_DragListCallback_(IntPtr jnienv, IntPtr native__this, IntPtr native__callback)
+		static void n_SetDragListCallback_Lcom_gartarex_draglistview_DragListView_DragListCallback_(IntPtr jnienv, IntPtr native__this, IntPtr native_callback)
 		{
 			var __this = Java.Lang.Object.GetObject<DragListView>(jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			var callback = Java.Lang.Object.GetObject<IDragListCallback>(native__callback, JniHandleOwnership.DoNotTransfer);
+			var callback = Java.Lang.Object.GetObject<IDragListCallback>(native_callback, JniHandleOwnership.DoNotTransfer);
 			__this.SetDragListCallback(callback);
 		}
 
