@@ -52,9 +52,9 @@ namespace Com.Gartarex.Draglistview
 		protected IList MItemList { get; set; }
 
 		/// <summary>
-		/// The id of the item being dragged, or -1. Its row is bound invisible while the drag lasts.
+		/// The id of the item being dragged, or RecyclerView.NoId. Its row is bound invisible while the drag lasts.
 		/// </summary>
-		protected long MDragItemId { get; set; } = -1;
+		protected long MDragItemId { get; set; } = RecyclerView.NoId;
 
 		public virtual IList ItemList
 		{
@@ -104,7 +104,7 @@ namespace Com.Gartarex.Draglistview
 		{
 			var viewHolder = (ViewHolder)holder;
 			viewHolder.MItemId = GetItemId(position);
-			viewHolder.ItemView.Visibility = MDragItemId != -1 && viewHolder.MItemId == MDragItemId ? ViewStates.Invisible : ViewStates.Visible;
+			viewHolder.ItemView.Visibility = MDragItemId != RecyclerView.NoId && viewHolder.MItemId == MDragItemId ? ViewStates.Invisible : ViewStates.Visible;
 		}
 
 		public override long GetItemId(int position) => MItemList == null || position < 0 || position >= MItemList.Count ? RecyclerView.NoId : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(MItemList[position]);
@@ -131,7 +131,7 @@ namespace Com.Gartarex.Draglistview
 
 			public View MGrabView { get; set; }
 
-			public long MItemId { get; set; } = -1;
+			public long MItemId { get; set; } = RecyclerView.NoId;
 
 			protected bool MDragOnLongPress { get; set; }
 
