@@ -207,8 +207,7 @@ namespace Common.Services
 
 		public T TryGet<T>(Guid id) where T : Entity, new()
 		{
-			T entity = GetAll<T>(e => e.Id == id).SingleOrDefault();
-			return entity;
+			return GetAll<T>(e => e.Id == id).SingleOrDefault();
 		}
 
 		public List<T> GetAll<T>() where T : Entity, new()
