@@ -238,10 +238,10 @@ namespace Common.Services
 
 			// For JSON entities the filter runs in memory after every row of the type has been
 			// deserialized.
-			Func<T, bool> selector = preicate.Compile();
+			Func<T, bool> compiledPredicate = preicate.Compile();
 
 			return rows.Select(row => (T)JsonConvert.DeserializeObject(row.JsonBody, typeof(T)))
-				.Where(e => selector(e))
+				.Where(e => compiledPredicate(e))
 				.ToList();
 		}
 
