@@ -207,8 +207,7 @@ namespace Common.Services
 
 		public T TryGet<T>(Guid id) where T : Entity, new()
 		{
-			T entity = GetAll<T>(e => e.Id == id).SingleOrDefault();
-			return entity;
+			return GetAll<T>(e => e.Id == id).SingleOrDefault();
 		}
 
 		public List<T> GetAll<T>() where T : Entity, new()
@@ -239,10 +238,10 @@ namespace Common.Services
 
 			// For JSON entities the filter runs in memory after every row of the type has been
 			// deserialized.
-			Func<T, bool> selector = preicate.Compile();
+			Func<T, bool> compiledPredicate = preicate.Compile();
 
 			return rows.Select(row => (T)JsonConvert.DeserializeObject(row.JsonBody, typeof(T)))
-				.Where(e => selector(e))
+				.Where(e => compiledPredicate(e))
 				.ToList();
 		}
 
