@@ -46,7 +46,7 @@ namespace Inspector.Core.Converters
         /// A null dto reaches the shared helper and raises ArgumentNullException from there.
         /// </summary>
         [PublicAPI]
-        public static AuditTemplate ConverAuditTemplate([JetBrains.Annotations.NotNull] AuditTemplateDto dto)
+        public static AuditTemplate ConvertAuditTemplate([JetBrains.Annotations.NotNull] AuditTemplateDto dto)
         {
             var auditTemplate = new AuditTemplate();
             auditTemplate.SetFieldsFromNamedEntityDto(dto);
@@ -217,9 +217,9 @@ namespace Inspector.Core.Converters
         [PublicAPI]
         public static Role ConvertRole([JetBrains.Annotations.NotNull] RoleDto dto)
         {
-            var templateRole = new Role();
-            templateRole.SetFieldsFromNamedEntityDto(dto);
-            return templateRole;
+            var role = new Role();
+            role.SetFieldsFromNamedEntityDto(dto);
+            return role;
         }
 
         /// <summary>

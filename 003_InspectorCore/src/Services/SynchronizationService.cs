@@ -139,7 +139,7 @@ namespace Inspector.Core.Services
 
                 // Null collections in the response are treated as empty, so a missing list saves
                 // nothing for that type.
-                var auditTemplatesEntities = syncResult.AuditTemplates.ToEnumerableIfNull().Select(DtoToEntityConverter.ConverAuditTemplate).ToList();
+                var auditTemplatesEntities = syncResult.AuditTemplates.ToEnumerableIfNull().Select(DtoToEntityConverter.ConvertAuditTemplate).ToList();
                 var auditToRoleBindingsEntities = syncResult.AuditToRoleBindings.ToEnumerableIfNull().Select(DtoToEntityConverter.ConvertAuditAvailableForRoleBinding).ToList();
                 var employeeToInspectObjectBindings = syncResult.EmployeeToInspectObjectBindings.ToEnumerableIfNull().Select(DtoToEntityConverter.ConvertEmployeeToInspectObjectBinding).ToList();
                 var checkListTemplatesEntities = syncResult.CheckListTemplates.ToEnumerableIfNull().Select(DtoToEntityConverter.ConvertCheckListTemplate).ToList();

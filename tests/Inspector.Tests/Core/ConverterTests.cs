@@ -15,7 +15,7 @@ namespace Inspector.Tests.Core
 		/// <summary>Each type the server sends, with its converter to the stored entity.</summary>
 		public static IEnumerable<object[]> Downloads()
 		{
-			yield return Download<AuditTemplateDto>(DtoToEntityConverter.ConverAuditTemplate);
+			yield return Download<AuditTemplateDto>(DtoToEntityConverter.ConvertAuditTemplate);
 			yield return Download<AuditToRoleBindingDto>(DtoToEntityConverter.ConvertAuditAvailableForRoleBinding);
 			yield return Download<CheckListTemplateDto>(DtoToEntityConverter.ConvertCheckListTemplate);
 			yield return Download<TaskTemplateDto>(DtoToEntityConverter.ConvertTaskTemplate);
