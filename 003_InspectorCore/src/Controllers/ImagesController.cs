@@ -129,11 +129,11 @@ namespace Inspector.Core.Controllers
             {
                 this._popUpController.ShowListDialog(Resources.AddImage, 
                                                      new Dictionary<int, string> { { 0, Resources.TakePhoto }, { 1, Resources.SelectPickture } },
-                    i =>
+                    selectedKey =>
                     {
                         // Key 0 is the camera entry of the dialog; every other key goes to the
                         // gallery.
-                        if (i == 0)
+                        if (selectedKey == 0)
                         {
                             this.TakePicture(taskId, forReplace, onSuccess);
                         }
@@ -302,7 +302,7 @@ namespace Inspector.Core.Controllers
                 data = ms.ToArray();
             }
 
-            var imgeInfo = new ImageInfo
+            var imageInfo = new ImageInfo
             {
                 TaskId = taskId, 
                 DateTime = DateTime.Now,
@@ -310,12 +310,12 @@ namespace Inspector.Core.Controllers
             };
 
             // Image bytes are written before the record is saved, outside the transaction.
-            this._imageService.SaveImageData(imgeInfo, data);
+            this._imageService.SaveImageData(imageInfo, data);
 
             // Saving the new record and deleting the replaced image happen in one transaction.
             this._entityService.RunInTransaction(() =>
                 {
-                    this._entityService.Save(imgeInfo, true);
+                    this._entityService.Save(imageInfo, true);
 
                     if (forReplace != null)
                     {
@@ -327,7 +327,7 @@ namespace Inspector.Core.Controllers
             if (onSuccess != null)
             {
                 // The callback runs on the UI thread because it usually updates the view.
-                this._popUpController.RunInUiThread(() => onSuccess(imgeInfo));
+                this._popUpController.RunInUiThread(() => onSuccess(imageInfo));
             }
         }
 
@@ -346,19 +346,17 @@ namespace Inspector.Core.Controllers
             // requested, and any exception is logged and counts as refused.
             try
             {
-                var cameraPermission = await this._permissionsService.CheckPermissionStatusAsync(additionalPermission);
-
-                var hasCameraPermission = cameraPermission == PermissionStatus.Granted;
+                var hasAdditionalPermission = await this._permissionsService.CheckPermissionStatusAsync(additionalPermission) == PermissionStatus.Granted;
                 var hasExternalStoragePermission = await this._permissionsService.CheckPermissionStatusAsync(Permission.Storage) == PermissionStatus.Granted;
 
-                if (hasCameraPermission && hasExternalStoragePermission)
+                if (hasAdditionalPermission && hasExternalStoragePermission)
                 {
                     return true;
                 }
 
                 var permissionsForCheck = new List<Permission>();
 
-                if (hasCameraPermission == false)
+                if (hasAdditionalPermission == false)
                 {
                     permissionsForCheck.Add(additionalPermission);
                 }
