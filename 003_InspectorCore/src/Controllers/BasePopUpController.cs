@@ -46,10 +46,10 @@ namespace Inspector.Core.Controllers
             ShowErrorAlert(Resources.UnknownErrorException);
         }
 
-        public void ShowAlertWithAction(string messgae, string okButton, string cancelButton,
+        public void ShowAlertWithAction(string message, string okButton, string cancelButton,
             Action<bool> actionOnSelect)
         {
-            ShowAlert(null, messgae, okButton,cancelButton,actionOnSelect);
+            ShowAlert(null, message, okButton,cancelButton,actionOnSelect);
         }
 
         public void InvokeOnMainThread(Action action)

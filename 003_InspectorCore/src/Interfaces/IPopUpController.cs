@@ -11,7 +11,7 @@ namespace Inspector.Core.Interfaces
 		void ShowOkAlert (string message);
 		void ShowErrorAlert (string message, Action<bool> onSelectAction = null);
 		void ShowCommonError ();
-		void ShowAlertWithAction(string messgae, string okButton, string cancelButton, Action<bool> actionOnSelect);
+		void ShowAlertWithAction(string message, string okButton, string cancelButton, Action<bool> actionOnSelect);
 		/// <summary>
 		/// The callback gets a pair: the bool says which button was chosen and the string holds the
 		/// entered text. Input is capped at 256 characters unless another limit is passed.
