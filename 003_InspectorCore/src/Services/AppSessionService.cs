@@ -27,8 +27,7 @@ namespace Inspector.Core.Services
         {
             get
             {
-                var loginInformation = _entityService.TryGetSingleton<LoginInformation>();
-                return loginInformation;
+                return _entityService.TryGetSingleton<LoginInformation>();
             }
         }
 
@@ -43,8 +42,7 @@ namespace Inspector.Core.Services
                 var loginInformation = LoginInformation;
                 if (loginInformation == null)
                     throw new InvalidOperationException("LoginInformation is null");
-                var user = _entityService.Get<Employee>(loginInformation.AuthorizedEmployeeId);
-                return user;
+                return _entityService.Get<Employee>(loginInformation.AuthorizedEmployeeId);
             }
         }
 
@@ -55,8 +53,7 @@ namespace Inspector.Core.Services
         {
             get
             {
-                var loginInformation = LoginInformation;
-                return loginInformation?.ChainId;
+                return LoginInformation?.ChainId;
             }
         }
 
