@@ -59,17 +59,17 @@ namespace Inspector.Core.Services
 
         public override void ClearDBAndCreateInfrastructure(bool isUpgrade = false)
         {
-            LoginInformation li = null;
+            LoginInformation loginInformation = null;
             if (isUpgrade && this.TableExists(typeof(RowForJsonTable)))
             {
-                li = TryGetSingleton<LoginInformation>();
+                loginInformation = TryGetSingleton<LoginInformation>();
             }
             
             base.ClearDBAndCreateInfrastructure(false); //conscious false
          
-            if (li != null)
+            if (loginInformation != null)
             {
-                this.Save(li); //special set to try id - for not breaking refential ineqgrity on this table (with images etc).
+                this.Save(loginInformation); //special set to try id - for not breaking refential ineqgrity on this table (with images etc).
             }
         }
 
