@@ -72,8 +72,7 @@ namespace Inspector.Core.Services
             }
             else
             {
-                var newRecord = new EntityUpdateEvent { EntityType = entityType.Name, KnownServerRevision = -1, LastSendLocalRevision = -1 };
-                this.entityService.Save(newRecord);
+                this.entityService.Save(new EntityUpdateEvent { EntityType = entityType.Name, KnownServerRevision = -1, LastSendLocalRevision = -1 });
             }
         }
     }
