@@ -98,11 +98,11 @@ namespace Inspector.Core.Services
 
             // Keys are the CheckListTemplate instances returned by GetAll. The dictionary stays
             // valid only while each template appears once in that result.
-            var createCheckListTemplateTasksDictionary = allCheckListTemplatesFromAudit
+            var checkListTemplatesWithTasks = allCheckListTemplatesFromAudit
                 .ToDictionary(c => c, c => allTaskTemplateFromCheckLists.Where(a => a.CheckListId == c.Id).ToList());
             // Checklists without live tasks are skipped, so a processed audit never holds an empty
             // processed checklist.
-            var processedCheckListsWithTaskTemplates = createCheckListTemplateTasksDictionary
+            var processedCheckListsWithTasks = checkListTemplatesWithTasks
                 .Where(pair => pair.Value.Any())
                 .Select(pair =>
                 {
@@ -117,8 +117,8 @@ namespace Inspector.Core.Services
                         Order = pair.Key.Order,
                         ProcessedAuditId = processedAudit.Id
                     };
-                    // This is a deferred query. It is enumerated when line 131 saves it, inside
-                    // the transaction.
+                    // This is a deferred query. It is enumerated when the transaction below saves
+                    // it.
                     IEnumerable<ProcessedTask> tasks = pair.Value.Select(taskTemplate => new ProcessedTask
                     {
                         Name = taskTemplate.Name,
@@ -144,8 +144,8 @@ namespace Inspector.Core.Services
             entityService.RunInTransaction(() =>
             {
                 entityService.Save(processedAudit);
-                entityService.Save(processedCheckListsWithTaskTemplates.Keys);
-                entityService.Save(CollectionHelper.Concat(processedCheckListsWithTaskTemplates.Values));
+                entityService.Save(processedCheckListsWithTasks.Keys);
+                entityService.Save(CollectionHelper.Concat(processedCheckListsWithTasks.Values));
             });
             return processedAudit;
         }
@@ -255,8 +255,8 @@ namespace Inspector.Core.Services
                 throw new ArgumentNullException(nameof(processedAudit));
             }
 
-            var processedCheckList = GetProcessedCheckListsWithTasks(processedAudit);
-            var allTasks = CollectionHelper.Concat(processedCheckList.Values).ToList();
+            var processedCheckListsWithTasks = GetProcessedCheckListsWithTasks(processedAudit);
+            var allTasks = CollectionHelper.Concat(processedCheckListsWithTasks.Values).ToList();
             return CalculatePercentOfCompletedTasks(allTasks);
         }
 
@@ -278,8 +278,8 @@ namespace Inspector.Core.Services
 
         private float CalculatePercentOfCompletedTasks(List<ProcessedTask> tasks)
         {
-            // Skipped tasks drop out of the denominator, but line 260 still sums every task. The
-            // result therefore relies on skipped tasks contributing a zero product.
+            // Skipped tasks drop out of the denominator, but the numerator still sums every task.
+            // The result therefore relies on skipped tasks contributing a zero product.
             var maxWeight = tasks.Where(t => t.CheckResult != CheckResultType.Skip).Sum(t => t.Weight);
             // If every task is skipped, or all weights are zero, this returns 100 rather than
             // dividing by zero. An empty list also ends up here.
@@ -292,7 +292,7 @@ namespace Inspector.Core.Services
             // Rounds to two decimals in double and then narrows to float. With a Mark task of
             // weight 50 at multiplier 0.8 and a Question task of weight 50 at multiplier 1, the
             // result is 90 * 100 / 100 = 90.00.
-            return (float)Math.Round(checkListWeight * 100d / (float)maxWeight, 2);
+            return (float)Math.Round(checkListWeight * 100d / (float)maxWeight, CommonConstants.AuditResultDigits);
         }
 
         public bool CurrentUserCanEditAudit(ProcessedAudit audit)
