@@ -230,9 +230,8 @@ namespace Inspector.Core.Services
             }
 
             var checkLists = entityService.GetAll<CheckListTemplate>(c => !c.Deleted && c.AuditTemplateId == audit.Id);
-            var result = checkLists.ToDictionary(checkList => checkList, 
+            return checkLists.ToDictionary(checkList => checkList, 
                 checkList => entityService.GetAll<TaskTemplate>(t => !t.Deleted && t.CheckListId == checkList.Id).ToList());
-            return result;
         }
 
         public Dictionary<ProcessedCheckList, List<ProcessedTask>> GetProcessedCheckListsWithTasks(ProcessedAudit audit)
@@ -243,9 +242,8 @@ namespace Inspector.Core.Services
             }
 
             var checkLists = entityService.GetAll<ProcessedCheckList>(c => !c.Deleted && c.ProcessedAuditId == audit.Id);
-            var result = checkLists.ToDictionary(checkList => checkList,
+            return checkLists.ToDictionary(checkList => checkList,
                 checkList => entityService.GetAll<ProcessedTask>(t => !t.Deleted && t.ProcessedCheckListId == checkList.Id).ToList());
-            return result;
         }
 
         public float CalculateAuditCompletePercent(ProcessedAudit processedAudit)
@@ -321,8 +319,7 @@ where e.Deleted = 0 and b.InspectObjectId = '{0}' and b.Deleted = 0", inspectObj
 select e.* from Employee as e 
 where e.Deleted = 0 and e.Id not in (select distinct(b.EmployeeId) from EmployeeToInspectObjectBinding as b where b.Deleted = 0)");
 
-            var employees = employeesOnObject.Concat(employeesWhoDoNotWorkHere);
-            return employees.ToList();
+            return employeesOnObject.Concat(employeesWhoDoNotWorkHere).ToList();
         }
 
         public List<InspectObject> GetEmployeeWorkPlaces(Employee employee)
