@@ -46,16 +46,14 @@ namespace Inspector.Core.Services
                 // login fails.
                 _analyticService.SetUserId(request.Login);
             }
-            var result = SendPostRequestToServerSync<LoginResponce, LoginRequest>("Login", request);
-            return result;
+            return SendPostRequestToServerSync<LoginResponce, LoginRequest>("Login", request);
         }
 
         /// <inheritdoc />
         public SyncResponce Sync(SyncRequest request)
         {
             // Sync responses are requested with gzip because they can be large.
-            var response = SendPostRequestToServerSync<SyncResponce, SyncRequest>("Sync", request, true);
-            return response;
+            return SendPostRequestToServerSync<SyncResponce, SyncRequest>("Sync", request, true);
         }
 
         /// <inheritdoc />
@@ -63,19 +61,17 @@ namespace Inspector.Core.Services
         {
             // Blocks on the async call with .Result; any failure, including the offline check,
             // surfaces as an AggregateException.
-            var answer =_restService.SendPostRequest<UploadImageResponse, UploadImageRequest>(_applicationSettings.ServerUrl,
+            return _restService.SendPostRequest<UploadImageResponse, UploadImageRequest>(_applicationSettings.ServerUrl,
                 $"{imagesController}/{"upload_image"}",
                 request).Result;
-            return answer;
         }
 
         /// <inheritdoc />
         public DeleteImageResponse DeleteImage([NotNull] DeleteImageRequest request)
         {
-            var answer = _restService.SendPostRequest<DeleteImageResponse, DeleteImageRequest>(_applicationSettings.ServerUrl,
+            return _restService.SendPostRequest<DeleteImageResponse, DeleteImageRequest>(_applicationSettings.ServerUrl,
                 $"{imagesController}/{"delete_image"}",
                 request).Result;
-            return answer;
         }
 
         /// <inheritdoc />
@@ -85,8 +81,7 @@ namespace Inspector.Core.Services
             // Passed as getParam, so the final URL is
             // ".../GetAllSharedAuditTemplates/?cultureType=..." with a slash before the query.
             var getParam = $"?cultureType={_localeService.DeviceCultureType}";
-            var answer = _restService.SendGetRequest<AllSharedAuditTemplatesResponce>(url, getParam).Result;
-            return answer;
+            return _restService.SendGetRequest<AllSharedAuditTemplatesResponce>(url, getParam).Result;
         }
 
         /// <inheritdoc />
@@ -97,8 +92,7 @@ namespace Inspector.Core.Services
                 AuditId = auditId,
                 ChainId = chainId
             };
-            var result = SendPostRequestToServerSync<ServerResponse, AuditTemplateSelectedRequest>("AuditTemplateSelected", request);
-            return result;
+            return SendPostRequestToServerSync<ServerResponse, AuditTemplateSelectedRequest>("AuditTemplateSelected", request);
         }
 
         /// <inheritdoc />
@@ -167,8 +161,7 @@ namespace Inspector.Core.Services
                          _applicationSettings.ServerUrl,
                          commonController,
                          _localeService.DeviceCultureType);
-            var answer = _restService.SendGetRequest<OrganizationTypeDto[]>(url).Result;
-            return answer;
+            return _restService.SendGetRequest<OrganizationTypeDto[]>(url).Result;
         }
         #endregion
 
@@ -189,10 +182,9 @@ namespace Inspector.Core.Services
         {
             // With param set, the path is "InspectorAPI/{action}/{param}"; without it,
             // "InspectorAPI/{action}".
-            var answer = _restService.SendGetRequest<TResult>(
+            return _restService.SendGetRequest<TResult>(
                 _applicationSettings.ServerUrl,
                 param == null ? $"{inspectorController}/{action}" : $"{inspectorController}/{action}/{param}").Result;
-            return answer;
         }
 
         /// <summary>
@@ -211,12 +203,11 @@ namespace Inspector.Core.Services
         {
             // All InspectorAPI POST actions go through here as
             // "{ServerUrl}/InspectorAPI/{action}", blocking until the result arrives.
-            var answer = _restService.SendPostRequest<TResult, TRequest>(
+            return _restService.SendPostRequest<TResult, TRequest>(
                 _applicationSettings.ServerUrl,
                 $"{inspectorController}/{action}",
                 request,
                 acceptGzip).Result;
-            return answer;
         }
         #endregion
 
@@ -235,8 +226,7 @@ namespace Inspector.Core.Services
             var getParam = $"?cultureType={_localeService.DeviceCultureType}";
             // Blocks with .Result like the other synchronous wrappers, so errors arrive wrapped in
             // an AggregateException.
-            var result = _restService.SendGetRequest<CheckShowModalWindowWithDownloadNewAppForAndroidResponse>(url, getParam).Result;
-            return result;
+            return _restService.SendGetRequest<CheckShowModalWindowWithDownloadNewAppForAndroidResponse>(url, getParam).Result;
         }
     }
 }
