@@ -135,12 +135,12 @@ namespace Inspector.Core.Services
             {
                 // Only a WebException carrying a server response is turned into the server's error
                 // code, and its body must be an ErrorDto JSON; any other failure is an unknown problem.
-                var werror = ae.Flatten().InnerExceptions
+                var webException = ae.Flatten().InnerExceptions
                     .OfType<WebException>()
                     .FirstOrDefault();
-                if (werror?.Response != null)
+                if (webException?.Response != null)
                 {
-                    using (var sr = new StreamReader(werror.Response.GetResponseStream()))
+                    using (var sr = new StreamReader(webException.Response.GetResponseStream()))
                     {
                         var error = JsonConvert.DeserializeObject<ErrorDto>(sr.ReadToEnd());
                         return error.ErrorCode;
