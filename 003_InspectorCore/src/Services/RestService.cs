@@ -64,7 +64,7 @@ namespace Inspector.Core.Services
             WebResponse response;
             // The timer aborts the request after ConnectionTimeOut (10 000 ms) if the response has
             // not arrived; disposing it once the await returns stops the abort from firing later.
-            using (AboardRequestIfConnectionTimeout(request))
+            using (AbortRequestIfConnectionTimeout(request))
             {
                 response = await request.GetResponseAsync();
             }
@@ -123,7 +123,7 @@ namespace Inspector.Core.Services
             Stream requestStream;
             // The timeout covers only obtaining the request stream; the later GetResponseAsync
             // call runs without the abort timer.
-            using (AboardRequestIfConnectionTimeout(request))
+            using (AbortRequestIfConnectionTimeout(request))
             {
                 requestStream = await request.GetRequestStreamAsync();
             }
@@ -175,8 +175,8 @@ namespace Inspector.Core.Services
             disableInternetConnectionCheck = true;
         }
 
-        //Be aware of IDisposable objects when using aboard, Dispose methos is not automatically called after refernce to disposable object is lost(i.e. in case of exception)
-        private IDisposable AboardRequestIfConnectionTimeout(WebRequest request)
+        //Be aware of IDisposable objects when using abort, Dispose methos is not automatically called after refernce to disposable object is lost(i.e. in case of exception)
+        private IDisposable AbortRequestIfConnectionTimeout(WebRequest request)
         {
            // Fires request.Abort once after ConnectionTimeOut milliseconds unless disposed first.
            return new Common.Timer(request.Abort, ConnectionTimeOut, 1);
@@ -195,7 +195,7 @@ namespace Inspector.Core.Services
 
             // The first call reads the current state and subscribes once; later calls only consult
             // the cached flag, which the event handler keeps up to date.
-            lock (checkInerentConnectionLock)
+            lock (checkInternetConnectionLock)
             {
                 if (internetConnected.HasValue)
                 {
@@ -223,6 +223,6 @@ namespace Inspector.Core.Services
             }
         }
 
-        private object checkInerentConnectionLock = new object();
+        private object checkInternetConnectionLock = new object();
     }
 }
