@@ -80,48 +80,48 @@ namespace Inspector.Core.ViewModels
 
 		protected override void UpdateViewModel()
 		{
-			List<ITaskWithDeadline> list = new List<ITaskWithDeadline>();
+			List<ITaskWithDeadline> tasks = new List<ITaskWithDeadline>();
 			// Execution task rows and the seven-day cutoff use local time, while scheduled task
 			// queries and rows use UTC. Each value must go to the matching consumer.
 			DateTime now = DateTime.Now;
-			DateTime now2 = now.ToUniversalTime();
+			DateTime utcNow = now.ToUniversalTime();
 			Guid currentUserId = this._appSessionService.User.Id;
 			if (this._showType == ExecutionTasksViewFilterType.OnlyActive)
 			{
 				// Only tasks the current user is assigned to or created are included, whichever
 				// filter is active.
-				List<ExecutionTask> range = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.InProgress || t.Status == ExecutionTaskStatus.WaitForExecution));
-				List<ScheduledTask> range2 = this._businessLogicService.ActiveTasks(now2, currentUserId);
-				list.AddRange(range);
-				list.AddRange(range2);
+				List<ExecutionTask> activeExecutionTasks = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.InProgress || t.Status == ExecutionTaskStatus.WaitForExecution));
+				List<ScheduledTask> activeScheduledTasks = this._businessLogicService.ActiveTasks(utcNow, currentUserId);
+				tasks.AddRange(activeExecutionTasks);
+				tasks.AddRange(activeScheduledTasks);
 			}
 			else
 			{
 				// The cutoff is exactly seven days before now, including the time of day. Run at
 				// 10:00, it keeps tasks due at or after 10:00 seven days earlier.
 				DateTime minDate = now.AddDays(-7.0);
-				List<ExecutionTask> range3 = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.Done || t.Status == ExecutionTaskStatus.NonExecutable) && t.DueDate >= minDate);
-				List<ScheduledTask> range4 = this._businessLogicService.CompletedAndMissedTasks(now2, currentUserId);
-				list.AddRange(range3);
-				list.AddRange(range4);
+				List<ExecutionTask> closedExecutionTasks = this._entityService.GetAll<ExecutionTask>(t => (t.AssigneeId == currentUserId || t.CreatorId == currentUserId) && (t.Status == ExecutionTaskStatus.Done || t.Status == ExecutionTaskStatus.NonExecutable) && t.DueDate >= minDate);
+				List<ScheduledTask> completedAndMissedTasks = this._businessLogicService.CompletedAndMissedTasks(utcNow, currentUserId);
+				tasks.AddRange(closedExecutionTasks);
+				tasks.AddRange(completedAndMissedTasks);
 			}
 			// The comparer defines ascending order. The completed and missed view is then reversed
 			// so the newest tasks come first.
-			list.Sort(new ExecutionTaskComparer());
+			tasks.Sort(new ExecutionTaskComparer());
 			if (this._showType == ExecutionTasksViewFilterType.CompletedAndMissed)
 			{
-				list.Reverse();
+				tasks.Reverse();
 			}
 			int i = 0;
-			while (i < list.Count)
+			while (i < tasks.Count)
 			{
-				ITaskWithDeadline task = list[i];
+				ITaskWithDeadline task = tasks[i];
 				// Rows are matched to tasks by Id, so a row survives a refresh and is updated in
 				// place instead of being rebuilt. SingleOrDefault throws if two rows ever share an
 				// Id, so the list must never hold an ExecutionTask and a ScheduledTask with the
 				// same Id.
-				IExecutionScheduledTaskRowModel executionTaskRowModel = this._executionTasks.SingleOrDefault((IExecutionScheduledTaskRowModel t) => t.Task.Id == task.Id);
-				if (executionTaskRowModel == null)
+				IExecutionScheduledTaskRowModel row = this._executionTasks.SingleOrDefault((IExecutionScheduledTaskRowModel t) => t.Task.Id == task.Id);
+				if (row == null)
 				{
 					ExecutionTask executionTask = task as ExecutionTask;
 					if (executionTask != null)
@@ -130,64 +130,64 @@ namespace Inspector.Core.ViewModels
 					}
 					else
 					{
-						ScheduledTask st = task as ScheduledTask;
+						ScheduledTask scheduledTask = task as ScheduledTask;
 						// This lists the names of the other employees bound to the task's
 						// template, excluding deleted bindings and the assignee when one is set.
 						// The same steps run again when an existing row is updated.
-						IEnumerable<Guid> employeeIds2 = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == st.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
-						Guid? assigneeId3 = st.AssigneeId;
+						IEnumerable<Guid> employeeIds = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == scheduledTask.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
+						Guid? assigneeId3 = scheduledTask.AssigneeId;
 						if (assigneeId3 != null)
 						{
-							employeeIds2 = from id in employeeIds2
-							where id != st.AssigneeId.Value
+							employeeIds = from id in employeeIds
+							where id != scheduledTask.AssigneeId.Value
 							select id;
 						}
-						List<string> employees2 = (from id in employeeIds2
+						List<string> employeeNames = (from id in employeeIds
 						select this._entityService.Get<Employee>(id).Name).ToList();
-						this._executionTasks.Insert(i, new ScheduledTaskRowModel(this._entityService, st, now2, this.ShowExecutionTaskEdit, employees2));
+						this._executionTasks.Insert(i, new ScheduledTaskRowModel(this._entityService, scheduledTask, utcNow, this.ShowExecutionTaskEdit, employeeNames));
 					}
 				}
 				else
 				{
-					ExecutionTaskRowModel executionTaskRowModel2 = executionTaskRowModel as ExecutionTaskRowModel;
-					if (executionTaskRowModel2 != null)
+					ExecutionTaskRowModel executionTaskRow = row as ExecutionTaskRowModel;
+					if (executionTaskRow != null)
 					{
-						executionTaskRowModel2.Update((ExecutionTask)task, now);
+						executionTaskRow.Update((ExecutionTask)task, now);
 					}
 					else
 					{
-						ScheduledTaskRowModel executionTaskRowModel3 = executionTaskRowModel as ScheduledTaskRowModel;
-						if (executionTaskRowModel3 != null)
+						ScheduledTaskRowModel scheduledTaskRow = row as ScheduledTaskRowModel;
+						if (scheduledTaskRow != null)
 						{
-							ScheduledTask st = task as ScheduledTask;
-							IEnumerable<Guid> employeeIds = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == st.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
-							Guid? assigneeId2 = st.AssigneeId;
+							ScheduledTask scheduledTask = task as ScheduledTask;
+							IEnumerable<Guid> employeeIds = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == scheduledTask.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
+							Guid? assigneeId2 = scheduledTask.AssigneeId;
 							if (assigneeId2 != null)
 							{
 								employeeIds = from id in employeeIds
-								where id != st.AssigneeId.Value
+								where id != scheduledTask.AssigneeId.Value
 								select id;
 							}
-							List<string> employees = (from id in employeeIds
+							List<string> employeeNames = (from id in employeeIds
 							select this._entityService.Get<Employee>(id).Name).ToList();
-							executionTaskRowModel3.Update(st, now2, employees);
+							scheduledTaskRow.Update(scheduledTask, utcNow, employeeNames);
 						}
 					}
 					// After row i is placed, rows 0..i already match list order, so moving this
 					// row to i keeps the collection aligned with the sorted list one position at a
 					// time.
-					if (this._executionTasks.IndexOf(executionTaskRowModel) != i)
+					if (this._executionTasks.IndexOf(row) != i)
 					{
-						this._executionTasks.Remove(executionTaskRowModel);
-						this._executionTasks.Insert(i, executionTaskRowModel);
+						this._executionTasks.Remove(row);
+						this._executionTasks.Insert(i, row);
 					}
 				}
 				i++;
 			}
-			// Every kept task now sits at indexes 0..list.Count-1, so anything beyond that index
+			// Every kept task now sits at indexes 0..tasks.Count-1, so anything beyond that index
 			// is a task that dropped out of the filter. With 5 rows and 3 tasks, the last 2 rows
 			// are removed.
-			if (this._executionTasks.Count > list.Count)
+			if (this._executionTasks.Count > tasks.Count)
 			{
 				// The removals are grouped so one Reset notification is raised instead of one per
 				// removed row.
@@ -195,7 +195,7 @@ namespace Inspector.Core.ViewModels
 				{
 					// ToList copies the tail first, because removing while enumerating the live
 					// collection would invalidate the enumerator.
-					foreach (IExecutionScheduledTaskRowModel item in this._executionTasks.Skip(list.Count).ToList())
+					foreach (IExecutionScheduledTaskRowModel item in this._executionTasks.Skip(tasks.Count).ToList())
 					{
 						this._executionTasks.Remove(item);
 					}
