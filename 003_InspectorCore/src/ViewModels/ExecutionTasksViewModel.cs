@@ -29,10 +29,10 @@ namespace Inspector.Core.ViewModels
 		{
 			this._entityService = entityService;
 			this._businessLogicService = businessLogicService;
-			this.PresentMasterCommand = new MvxCommand(new Action(this.PresentMaster));
-			this.ShowFilterSelectorCommand = new MvxCommand(new Action(this.ShowFilterSelector));
-			this.AddNewExecutionTaskCommand = new MvxCommand(new Action(this.AddNewExecutionTask));
-			this.ShowExecutionTaskEditCommand = new MvxCommand<IExecutionScheduledTaskRowModel>(new Action<IExecutionScheduledTaskRowModel>(this.ShowExecutionTaskEdit));
+			this.PresentMasterCommand = new MvxCommand(this.PresentMaster);
+			this.ShowFilterSelectorCommand = new MvxCommand(this.ShowFilterSelector);
+			this.AddNewExecutionTaskCommand = new MvxCommand(this.AddNewExecutionTask);
+			this.ShowExecutionTaskEditCommand = new MvxCommand<IExecutionScheduledTaskRowModel>(this.ShowExecutionTaskEdit);
 			// Any stored change to execution or scheduled tasks rebuilds the list. The
 			// subscriptions are disposed along with the view model.
 			base.AddDisposable<IDisposable>(ObservableExtensions.Subscribe<EntitiesChangedEventArgs<ExecutionTask>>(entityService.GetEntitiesObservable<ExecutionTask>(), delegate(EntitiesChangedEventArgs<ExecutionTask> args)
@@ -135,8 +135,7 @@ namespace Inspector.Core.ViewModels
 						// template, excluding deleted bindings and the assignee when one is set.
 						// The same steps run again when an existing row is updated.
 						IEnumerable<Guid> employeeIds = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == scheduledTask.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
-						Guid? assigneeId3 = scheduledTask.AssigneeId;
-						if (assigneeId3 != null)
+						if (scheduledTask.AssigneeId != null)
 						{
 							employeeIds = from id in employeeIds
 							where id != scheduledTask.AssigneeId.Value
@@ -161,8 +160,7 @@ namespace Inspector.Core.ViewModels
 						{
 							ScheduledTask scheduledTask = task as ScheduledTask;
 							IEnumerable<Guid> employeeIds = this._entityService.GetAll<ScheduledTaskToEmployeeBinding>(b => b.ScheduledTaskTemplateId == scheduledTask.TemplateId && !b.Deleted).Select(b => b.EmployeeId);
-							Guid? assigneeId2 = scheduledTask.AssigneeId;
-							if (assigneeId2 != null)
+							if (scheduledTask.AssigneeId != null)
 							{
 								employeeIds = from id in employeeIds
 								where id != scheduledTask.AssigneeId.Value
@@ -256,18 +254,14 @@ namespace Inspector.Core.ViewModels
 				}
 				else if (!(scheduledTaskRowModel.StartDate <= utcNow && scheduledTaskRowModel.DueDate > utcNow))
 				{
-					IPopUpController popUpController = this._popUpController;
-					string scheduledTaskNotAvailable = Resources.ScheduledTaskNotAvailable;
-					object[] obj = new object[2]
+					object[] dateTexts = new object[2]
 					{
 						null,
 						null
 					};
-					DateTime startDate = scheduledTaskRowModel.StartDate;
-					obj[0] = startDate.ToLocalTime().ToFullDateWithoutSeconds(Resources.Culture);
-					DateTime dueDate = scheduledTaskRowModel.DueDate;
-					obj[1] = dueDate.ToLocalTime().ToFullDateWithoutSeconds(Resources.Culture);
-					popUpController.ShowOkAlert(string.Format(scheduledTaskNotAvailable, obj));
+					dateTexts[0] = scheduledTaskRowModel.StartDate.ToLocalTime().ToFullDateWithoutSeconds(Resources.Culture);
+					dateTexts[1] = scheduledTaskRowModel.DueDate.ToLocalTime().ToFullDateWithoutSeconds(Resources.Culture);
+					this._popUpController.ShowOkAlert(string.Format(Resources.ScheduledTaskNotAvailable, dateTexts));
 				}
 				else
 				{
