@@ -206,11 +206,11 @@ namespace Inspector.Core.ViewModels
 			this._popUpController.ShowListDialog(Resources.ShowTasks, new Dictionary<int, string>
 			{
 				{
-					0,
+					(int)ExecutionTasksViewFilterType.OnlyActive,
 					Resources.Active
 				},
 				{
-					1,
+					(int)ExecutionTasksViewFilterType.CompletedAndMissed,
 					Resources.CompletedAndMissed
 				}
 			}, delegate(int i)
