@@ -233,9 +233,9 @@ namespace Inspector.Core.ViewModels
         public MvxCommand TakePhotoCommand => new MvxCommand(() =>
         {
             // At most 16 photos are kept per task; the same number is used in the alert text.
-            if (PhotoPreviewModels.Count >= 16)
+            if (PhotoPreviewModels.Count >= CommonConstants.MaxPhotosLength)
             {
-                _popUpController.ShowOkAlert(string.Format(Resources.LimitOfPhotosFormat, 16));
+                _popUpController.ShowOkAlert(string.Format(Resources.LimitOfPhotosFormat, CommonConstants.MaxPhotosLength));
                 return;
             }
 

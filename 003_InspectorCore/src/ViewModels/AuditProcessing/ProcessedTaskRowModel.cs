@@ -397,9 +397,9 @@ namespace Inspector.Core.ViewModels.AuditProcessing
         {
             // Only loaded previews count toward the 16, so photos whose load has not finished are
             // not included.
-            if (PhotoPreviewModels.Count >= 16)
+            if (PhotoPreviewModels.Count >= CommonConstants.MaxPhotosLength)
             {
-                _popUpController.ShowOkAlert(string.Format(Resources.LimitOfPhotosFormat, 16));
+                _popUpController.ShowOkAlert(string.Format(Resources.LimitOfPhotosFormat, CommonConstants.MaxPhotosLength));
                 return;
             }
 
