@@ -210,7 +210,7 @@ namespace Inspector.Core.ViewModels
                                  {
                                      // Plain average of the members, rounded to 2 places, e.g. 50
                                      // and 75 give 62.5.
-                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), 2),
+                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), CommonConstants.AuditResultDigits),
                                                                                      group.First()
                                                                                           .AuditTemplateName);
                                      newRows.Add(itemGroup);
@@ -231,7 +231,7 @@ namespace Inspector.Core.ViewModels
                         .ForEach(group =>
                                  {
                                      InspectObject inspectObject = entityService.Get<InspectObject>(group.Key);
-                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), 2),
+                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), CommonConstants.AuditResultDigits),
                                                                                      inspectObject.Name);
                                      newRows.Add(itemGroup);
                                      group.OrderByDescending(row => row.StartTime).ForEach(row =>
@@ -248,7 +248,7 @@ namespace Inspector.Core.ViewModels
                         .GroupBy(row => row.StartTime.Date)
                         .ForEach(group =>
                                  {
-                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), 2),
+                                     HistoryGroupRowModel itemGroup = new HistoryGroupRowModel((float)Math.Round(group.Sum(row => row.PercentOfCompletedTasks) / group.Count(), CommonConstants.AuditResultDigits),
                                                                                      group.Key.ToShortDate(Resources.Culture));
                                      newRows.Add(itemGroup);
                                      group.OrderByDescending(row => row.StartTime).ForEach(row =>
