@@ -136,8 +136,7 @@ namespace Inspector.Core.ViewModels
                                                    // history is not wiped and reloaded needlessly.
                                                    if (selectedFilterType == (HistoryFilterByDateType)i)
                                                        return;
-                                                   HistoryFilterByDateType periodType = (HistoryFilterByDateType)i;
-                                                   selectedFilterType = periodType;
+                                                   selectedFilterType = (HistoryFilterByDateType)i;
                                                    popUpController.RunWithProgressBar(
                                                                                       text: Resources.DataLoading,
                                                                                       backgroundFunc:
