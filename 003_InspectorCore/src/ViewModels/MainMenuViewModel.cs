@@ -91,13 +91,13 @@ namespace Inspector.Core.ViewModels
         {
             _loginController.LogOut();
             IsFirstPageLoginViewModel = true;
-            IMvxBundle parameterValuesBundle = new MvxBundle(new Dictionary<string, string>
-                                                             {
-                                                                 {
-                                                                     "PreventBackToPreviousPage", string.Empty
-                                                                 }
-                                                             });
-            ShowViewModel<LoginViewModel>(null, parameterValuesBundle);
+            IMvxBundle presentationBundle = new MvxBundle(new Dictionary<string, string>
+                                                          {
+                                                              {
+                                                                  "PreventBackToPreviousPage", string.Empty
+                                                              }
+                                                          });
+            ShowViewModel<LoginViewModel>(null, presentationBundle);
         }
 
         private readonly IAppSessionService _appSessionService;

@@ -96,13 +96,13 @@ namespace Inspector.Core.ViewModels
         {
             if (clearbackstack)
             {
-                IMvxBundle parameterValuesBundle = new MvxBundle(new Dictionary<string, string>
-                                                                 {
-                                                                     {
-                                                                         "PreventBackToPreviousPage", string.Empty
-                                                                     }
-                                                                 });
-                base.ShowViewModel<TViewModel>(null, parameterValuesBundle);
+                IMvxBundle presentationBundle = new MvxBundle(new Dictionary<string, string>
+                                                              {
+                                                                  {
+                                                                      "PreventBackToPreviousPage", string.Empty
+                                                                  }
+                                                              });
+                base.ShowViewModel<TViewModel>(null, presentationBundle);
             }
             else
             {
