@@ -108,10 +108,7 @@ namespace Inspector.Core.ViewModels
                             NavigateToAudit(selectedAuditTemplate, startedAudit);
                         else
                         {
-                            // Despite its name, this variable holds the current time. The check
-                            // below asks whether the audit started within the last 7 days.
-                            var yesterday = DateTime.Now;
-                            if (startedAudit.StartTime > yesterday.AddDays(-7))
+                            if (startedAudit.StartTime > DateTime.Now.AddDays(-7))
                             {
                                 // An audit started within the last 7 days is closed, and its
                                 // report is sent if needed, before the new audit opens. An older
