@@ -64,15 +64,15 @@ namespace Inspector.Core.ViewModels
         private void CreateNewEmployee()
         {
             // Creates an employee with no user attached; the save notification adds its row.
-            var user = _businessLogicService.GetNewEmployee(null);
-            _entityService.Save(user);
+            var employee = _businessLogicService.GetNewEmployee(null);
+            _entityService.Save(employee);
         }
 
-        private void EditEmployee([NotNull] EmployeeRowModel employee)
+        private void EditEmployee([NotNull] EmployeeRowModel rowModel)
         {
-            if (employee == null)
-                throw new ArgumentNullException("employee");
-            ShowViewModel<EmployeeEditViewModel>(new { employeeId = employee.Employee.Id });
+            if (rowModel == null)
+                throw new ArgumentNullException("rowModel");
+            ShowViewModel<EmployeeEditViewModel>(new { employeeId = rowModel.Employee.Id });
         }
 
         private void DeleteEmployee([NotNull] EmployeeRowModel rowModel)
