@@ -27,18 +27,18 @@ namespace Inspector.Core.ViewModels
 					yield return @group.Single();
 					continue;
 				}
-				var id = 0;
-				foreach (var grouping in @group)
+				var index = 0;
+				foreach (var row in @group)
 				{
-					if (id == 0)
-						yield return grouping;
+					if (index == 0)
+						yield return row;
 					else
 					{
 						// Mutates the rows themselves, so enumerating twice adds suffixes again.
-						grouping.StringView += string.Format(" ({0})", id);
-						yield return grouping;
+						row.StringView += string.Format(" ({0})", index);
+						yield return row;
 					}
-					id++;
+					index++;
 				}
 			}
 		}
