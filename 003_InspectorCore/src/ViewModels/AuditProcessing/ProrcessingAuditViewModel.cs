@@ -105,7 +105,7 @@ namespace Inspector.Core.ViewModels.AuditProcessing
             // Checklists are kept in their Order, and only those with at least one non-deleted
             // task are shown. Every index-based label and move below works on this filtered list,
             // not on all checklists of the audit.
-            var tasks = entityService.GetAll<ProcessedCheckList>(c => c.ProcessedAuditId == processedAudit.Id && !c.Deleted)
+            var checkListsWithTasks = entityService.GetAll<ProcessedCheckList>(c => c.ProcessedAuditId == processedAudit.Id && !c.Deleted)
                 .OrderBy(c => c.Order)
                 .ToDictionary(c => c, c => entityService.GetAll<ProcessedTask>(t => t.ProcessedCheckListId == c.Id && !t.Deleted).OrderBy(t => t.Order))
                 .Where(p => p.Value.Any())
@@ -120,7 +120,7 @@ namespace Inspector.Core.ViewModels.AuditProcessing
 
 			var canEditAudit = _businessLogicService.CurrentUserCanEditAudit(processedAudit);
 
-            ProrcessingCheckListViewModels.AddRange(tasks.Select(pair => CreateNewProrcessingCheckListViewModel(pair.Key, pair.Value, availableEmployes, canEditAudit, allExecutionTasksBindedToAudit, verifableCanBeEmpty)));
+            ProrcessingCheckListViewModels.AddRange(checkListsWithTasks.Select(pair => CreateNewProrcessingCheckListViewModel(pair.Key, pair.Value, availableEmployes, canEditAudit, allExecutionTasksBindedToAudit, verifableCanBeEmpty)));
 
             // Throws if no checklist has any live task, since Init expects at least one. This
             // assigns the field directly, skipping the setter's save and selector propagation; the
