@@ -34,7 +34,7 @@ namespace Inspector.Core.ViewModels
         [UsedImplicitly]
         public void Init([NotNull] string organizationType)
         {
-            OrganizationType = organizationType;
+            this.organizationType = organizationType;
         }
 
         [UsedImplicitly]
@@ -54,7 +54,7 @@ namespace Inspector.Core.ViewModels
                 // Filtering happens before sorting, so only templates of the organization type
                 // given to Init are shown, ordered by name.
                 rows.AddRange(LastLoadedTemlates
-                                .Where(t => t.OrganizationType == OrganizationType)
+                                .Where(t => t.OrganizationType == organizationType)
                                 .Select(t => new ExternalAuditTemplateRowModel(t.Id, t.Name, t.Description, LoadExternalAudit))
                                 .OrderBy(t => t.Name));
             }
@@ -118,6 +118,6 @@ namespace Inspector.Core.ViewModels
         /// Set by Init; Start filters against it, so a null value matches only templates whose type
         /// is also null.
         /// </summary>
-        private string OrganizationType;
+        private string organizationType;
     }
 }
