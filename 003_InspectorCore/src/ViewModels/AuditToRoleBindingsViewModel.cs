@@ -41,8 +41,7 @@ namespace Inspector.Core.ViewModels
 			foreach (var role in _entityService.GetAll<Role>(r => !r.Deleted).OrderBy(r => r.Name))
 			{
 				var binding = _existingBindings.FirstOrDefault(b => b.RoleId == role.Id);
-				var rowModel = new AuditToRoleBindingRowModel(role, binding != null);
-				rows.Add(rowModel);
+				rows.Add(new AuditToRoleBindingRowModel(role, binding != null));
 			}
 		}
 

@@ -70,8 +70,7 @@ namespace Inspector.Core.ViewModels
             foreach (var workPlace in _entityService.GetAll<InspectObject>(w => !w.Deleted).OrderBy(w => w.Name))
             {
                 var existingBinding = _existingBindings.FirstOrDefault(b => b.InspectObjectId == workPlace.Id);
-                var row = new EmployeeToInspectObjectBindingRowModel(workPlace, existingBinding != null);
-                _rows.Add(row);
+                _rows.Add(new EmployeeToInspectObjectBindingRowModel(workPlace, existingBinding != null));
             }
         }
 
