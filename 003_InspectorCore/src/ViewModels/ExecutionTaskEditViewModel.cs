@@ -310,9 +310,8 @@ namespace Inspector.Core.ViewModels
             // The inspected site can only be picked when the current user created an execution
             // task that has no source processed task, or when a scheduled task has no site yet. A
             // site that comes from a source task stays fixed.
-            var needSetObject = (CanEditAudit && _executionTask.SourceProcessedTaskId == null) ||
-                                (!IsExecutionTask && _scheduledTask.SelectedInspectObjectId == null);
-            SelectInspectObjectEnabled = needSetObject;
+            SelectInspectObjectEnabled = (CanEditAudit && _executionTask.SourceProcessedTaskId == null) ||
+                                         (!IsExecutionTask && _scheduledTask.SelectedInspectObjectId == null);
 
             StatusColor = IsExecutionTask
                 ? ExecutionTaskStatusConverter.ConvertToColor(_executionTask.Status)
@@ -409,8 +408,7 @@ namespace Inspector.Core.ViewModels
             {
                 // When exactly one active site exists it is preselected, so the user does not have
                 // to pick it.
-                var isOnlyOne = activeObjects.Count == 1;
-                SelectedInspectObject = isOnlyOne ? _availableInspectObjects.First(o => !o.IsEmpty) : InspectObjectItemSelectorModel.Empty;
+                SelectedInspectObject = activeObjects.Count == 1 ? _availableInspectObjects.First(o => !o.IsEmpty) : InspectObjectItemSelectorModel.Empty;
             }
 
             CollectionHelper.Set(_availableInspectObjects, BindablePickerRow.SetIndexForDuplicates(_availableInspectObjects).ToList());
