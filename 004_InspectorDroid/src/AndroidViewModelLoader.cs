@@ -44,8 +44,8 @@ namespace Inspector.Droid
                 // checklist's audit id, and the recursive Load sets the field.
                 if (_currentProrcessingAuditViewModel == null)
                 {
-                    var currentprocessedkCheckList = Mvx.Resolve<IEntityService>().Get<Inspector.Core.Entities.ProcessedCheckList>(checkListId);
-                    Load(typeof(ProrcessingAuditViewModel), new MvxBundle(new Dictionary<string, string> { { "processedAuditId", currentprocessedkCheckList.ProcessedAuditId.ToString() } }), null);
+                    var processedCheckList = Mvx.Resolve<IEntityService>().Get<Inspector.Core.Entities.ProcessedCheckList>(checkListId);
+                    Load(typeof(ProrcessingAuditViewModel), new MvxBundle(new Dictionary<string, string> { { "processedAuditId", processedCheckList.ProcessedAuditId.ToString() } }), null);
                 }
 
                 // Single throws unless the audit holds exactly one checklist with this id.
