@@ -33,8 +33,8 @@ namespace Inspector.Droid
                 if (parameterValues == null && savedState == null) throw new InvalidOperationException("parameterValues or savedState must be not null");
 
                 String checkListIdString = String.Empty;
-                if (parameterValues != null) parameterValues.Data.TryGetValue("CurrentProrcessingCheckListViewModelId", out checkListIdString);
-                if (savedState != null) savedState.Data.TryGetValue("CurrentProrcessingCheckListViewModelId", out checkListIdString);
+                if (parameterValues != null) parameterValues.Data.TryGetValue(ProrcessingCheckListViewModel.CurrentProrcessingCheckListViewModelId, out checkListIdString);
+                if (savedState != null) savedState.Data.TryGetValue(ProrcessingCheckListViewModel.CurrentProrcessingCheckListViewModelId, out checkListIdString);
 
                 // A missing or empty id fails here. Guid.Parse below throws on a malformed one.
                 if (checkListIdString.IsNullOrEmpty()) throw new InvalidOperationException("checkListIdString still empty");

@@ -117,7 +117,7 @@ namespace Inspector.Droid.Views
 			// The fragment's view model receives the checklist Id as a string under this key.
 			var bundle = new Dictionary<string, string>()
 			{
-				{"CurrentProrcessingCheckListViewModelId",ViewModel.CurrentCheckList.ProcessedCheckList.Id.ToString()}
+				{ProrcessingCheckListViewModel.CurrentProrcessingCheckListViewModelId,ViewModel.CurrentCheckList.ProcessedCheckList.Id.ToString()}
 			};
 
 			var request = new MvxViewModelRequest(typeof(ProrcessingCheckListViewModel), new MvxBundle(bundle), null, MvxRequestedBy.UserAction);
