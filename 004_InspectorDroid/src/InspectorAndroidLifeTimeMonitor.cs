@@ -19,12 +19,12 @@ namespace Inspector.Droid
             if (activityMVx == null)
                 return;
 
-            var context = activityMVx.ViewModel as BaseViewModel;
+            var viewModel = activityMVx.ViewModel as BaseViewModel;
 
-			if (context == null)
+			if (viewModel == null)
                 return;
 
-            context.ViewPaused();
+            viewModel.ViewPaused();
         }
 
 		public override void OnResume(Activity activity)
@@ -36,12 +36,12 @@ namespace Inspector.Droid
             if (activityMVx == null)
                 return;
 
-            var context = activityMVx.ViewModel as BaseViewModel;
+            var viewModel = activityMVx.ViewModel as BaseViewModel;
 
-			if (context == null)
+			if (viewModel == null)
                 return;
 
-            context.ViewResume();
+            viewModel.ViewResume();
         }
 
 		public override void OnDestroy(Activity activity)
@@ -54,12 +54,12 @@ namespace Inspector.Droid
             if (activityMVx == null)
                 return;
 
-            var context = activityMVx.ViewModel as BaseViewModel;
+            var viewModel = activityMVx.ViewModel as BaseViewModel;
 
-			if (context == null)
+			if (viewModel == null)
                 return;
 
-            context.ViewDestroyed();
+            viewModel.ViewDestroyed();
         }
 	}
 }
