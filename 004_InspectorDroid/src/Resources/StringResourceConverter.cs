@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Resources;
 using MvvmCross.Platform.Converters;
-using RenewableFreeform = Inspector.Core.Resources;
+using CoreResources = Inspector.Core.Resources;
 
 namespace Inspector.Droid.Resources
 {
@@ -12,8 +12,8 @@ namespace Inspector.Droid.Resources
     /// </summary>
     public sealed class StringResourceConverter : IMvxValueConverter
     {
-        private static readonly ResourceManager Manager = RenewableFreeform.ResourceManager;
-        private static readonly CultureInfo Culture = RenewableFreeform.Culture;
+        private static readonly ResourceManager Manager = CoreResources.ResourceManager;
+        private static readonly CultureInfo Culture = CoreResources.Culture;
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
