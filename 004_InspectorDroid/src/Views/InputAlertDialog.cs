@@ -71,20 +71,20 @@ namespace Inspector.Droid.Views
 			// The callback gets true with the text for OK and false with the text for cancel.
 			if (okButton != null)
 			{
-				builder.SetPositiveButton(okButton, (EventHandler<DialogClickEventArgs>)((sender, args) =>
+				builder.SetPositiveButton(okButton, (sender, args) =>
 				{
 					this.Dismiss();
 					onSelectAction?.Invoke(new KeyValuePair<bool, string>(true, input.Text));
-				}));
+				});
 			}
 
 			if (cancelButton != null)
 			{
-				builder.SetNegativeButton(cancelButton, (EventHandler<DialogClickEventArgs>)((sender, args) =>
+				builder.SetNegativeButton(cancelButton, (sender, args) =>
 				{
 					this.Dismiss();
 					onSelectAction?.Invoke(new KeyValuePair<bool, string>(false, input.Text));
-				}));
+				});
 			}
 
 			return builder.Create();

@@ -51,22 +51,22 @@ namespace Inspector.Droid.Views
 
 			if(okButton != null)
 			{
-				builder.SetPositiveButton(okButton, (EventHandler<DialogClickEventArgs>)((sender, args) =>
+				builder.SetPositiveButton(okButton, (sender, args) =>
 				{
 					// The dialog is dismissed first. Then the callback gets true for OK and false
 					// for cancel, and a null callback is skipped.
 					this.Dismiss();
 					onSelectAction?.Invoke(true);
-				}));
+				});
 			}
 
 			if (cancelButton != null)
 			{
-				builder.SetNegativeButton(cancelButton, (EventHandler<DialogClickEventArgs>)((sender, args) =>
+				builder.SetNegativeButton(cancelButton, (sender, args) =>
 				{
 					this.Dismiss();
 					onSelectAction?.Invoke(false);
-				}));
+				});
 			}
 
 			return builder.Create();

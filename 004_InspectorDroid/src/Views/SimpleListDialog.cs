@@ -51,7 +51,7 @@ namespace Inspector.Droid.Views
 				builder.SetTitle(title);
 			}
 
-			builder.SetItems(items.Values.ToArray(), (EventHandler<DialogClickEventArgs>)((sender, args) =>
+			builder.SetItems(items.Values.ToArray(), (sender, args) =>
 			{
 				// An out-of-range position closes the dialog without calling onSelected.
 				if (args.Which >= items.Count || args.Which < 0)
@@ -64,7 +64,7 @@ namespace Inspector.Droid.Views
 				// onSelected is called without a null check, so callers must supply one.
 				onSelected.Invoke(index);
 				this.Dismiss();
-			}));
+			});
 
 			return builder.Create();
 		}
