@@ -34,8 +34,8 @@ namespace Inspector.Droid.Views
 			// min rate to 1–100.
 			SupportActionBar.Title = Inspector.Core.Resources.Check;
 
-			((TextView)FindViewById<EditText>(Resource.Id.etvRateMax)).SetFilters(new [] { new InputFilterMinMax(0, 100) });				
-			((TextView)FindViewById<EditText>(Resource.Id.etvRateMin)).SetFilters(new [] { new InputFilterMinMax(1, 100) });
+			FindViewById<EditText>(Resource.Id.etvRateMax).SetFilters(new [] { new InputFilterMinMax(0, 100) });				
+			FindViewById<EditText>(Resource.Id.etvRateMin).SetFilters(new [] { new InputFilterMinMax(1, 100) });
 		}
 
 		public override bool OnOptionsItemSelected(IMenuItem item)
