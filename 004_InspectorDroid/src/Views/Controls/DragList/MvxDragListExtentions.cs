@@ -61,7 +61,7 @@ namespace Inspector.Droid.Views.Controls.DragList
                 clickedView.Draw(canvas);
                 // The Background setter maps to setBackground, which exists from API 16; older
                 // versions need the deprecated method.
-                if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.JellyBean)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
                 {
                     dragView.Background = new BitmapDrawable(clickedView.Resources, bitmap);
                 }
