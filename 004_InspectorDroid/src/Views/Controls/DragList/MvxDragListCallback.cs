@@ -34,11 +34,11 @@ namespace Inspector.Droid.Views.Controls.DragList
         /// <summary>
         ///     Called once when an item starts being dragged to determine if it is dragable.
         /// </summary>
-        /// <param name="p0">The item position.</param>
+        /// <param name="position">The item position.</param>
         /// <returns>
         ///     A value indicating if the item will be draggable or not.
         /// </returns>
-        public bool CanDragItemAtPosition(int p0)
+        public bool CanDragItemAtPosition(int position)
         {
             // With no predicate set, every item can be dragged.
             if (context.CanDragItemAtPosition == null)
@@ -46,17 +46,17 @@ namespace Inspector.Droid.Views.Controls.DragList
                 return true;
             }
 
-            return context.CanDragItemAtPosition(p0);
+            return context.CanDragItemAtPosition(position);
         }
 
         /// <summary>
         ///     Called when an item can no longer be dropped at its current position when for instance the list is scrolling.
         /// </summary>
-        /// <param name="p0">The item position.</param>
+        /// <param name="position">The item position.</param>
         /// <returns>
         ///     Value indicating if the item can be dropped on.
         /// </returns>
-        public bool CanDropItemAtPosition(int p0)
+        public bool CanDropItemAtPosition(int position)
         {
             // With no predicate set, every position accepts a drop.
             if (context.CanDropItemAtPosition == null)
@@ -64,7 +64,7 @@ namespace Inspector.Droid.Views.Controls.DragList
                 return true;
             }
 
-            return context.CanDropItemAtPosition(p0);
+            return context.CanDropItemAtPosition(position);
         }
     }
 }

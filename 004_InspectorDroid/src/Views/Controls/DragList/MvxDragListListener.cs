@@ -48,10 +48,10 @@ namespace Inspector.Droid.Views.Controls.DragList
         /// <summary>
         ///     Called when an item is being dragged.
         /// </summary>
-        /// <param name="p0">The item position.</param>
-        /// <param name="p1">X-axis position of the item relative the view dragged to</param>
-        /// <param name="p2">Y-axis position of the item relative the view dragged to</param>
-        public void OnItemDragging(int p0, float p1, float p2)
+        /// <param name="position">The item position.</param>
+        /// <param name="x">X-axis position of the item relative the view dragged to</param>
+        /// <param name="y">Y-axis position of the item relative the view dragged to</param>
+        public void OnItemDragging(int position, float x, float y)
         {
         }
 

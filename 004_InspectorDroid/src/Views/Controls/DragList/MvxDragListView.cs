@@ -25,11 +25,11 @@ namespace Inspector.Droid.Views.Controls.DragList
         /// <summary>
         ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
         /// </summary>
-        /// <param name="p0">P0.</param>
-        /// <param name="p1">P1.</param>
-        /// <param name="p2">P2.</param>
-        public MvxDragListView(Context p0, IAttributeSet p1, int p2)
-            : base(p0, p1, p2)
+        /// <param name="context">Android context.</param>
+        /// <param name="attrs">Layout attributes.</param>
+        /// <param name="defStyleAttr">Default style attribute.</param>
+        public MvxDragListView(Context context, IAttributeSet attrs, int defStyleAttr)
+            : base(context, attrs, defStyleAttr)
         {
             // Init runs after the base constructor, so the context and callbacks are in place
             // before any binding sets commands.
@@ -39,10 +39,10 @@ namespace Inspector.Droid.Views.Controls.DragList
         /// <summary>
         ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
         /// </summary>
-        /// <param name="p0">P0.</param>
-        /// <param name="p1">P1.</param>
-        public MvxDragListView(Context p0, IAttributeSet p1)
-            : base(p0, p1)
+        /// <param name="context">Android context.</param>
+        /// <param name="attrs">Layout attributes.</param>
+        public MvxDragListView(Context context, IAttributeSet attrs)
+            : base(context, attrs)
         {
             Init();
         }
@@ -50,9 +50,9 @@ namespace Inspector.Droid.Views.Controls.DragList
         /// <summary>
         ///     Initializes a new instance of <see cref="MvxDragListView"/> class.
         /// </summary>
-        /// <param name="p0">P0.</param>
-        public MvxDragListView(Context p0)
-            : base(p0)
+        /// <param name="context">Android context.</param>
+        public MvxDragListView(Context context)
+            : base(context)
         {
             Init();
         }
