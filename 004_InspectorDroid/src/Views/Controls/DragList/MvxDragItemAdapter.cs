@@ -119,8 +119,8 @@ namespace Inspector.Droid.Views.Controls.DragList
         {
             // Every item's runtime type has to be registered in ItemsTemplateId, or this throws;
             // the template id also serves as the view type.
-            var result = GetItem(position);
-            return ItemsTemplateId[result.GetType()];
+            var item = GetItem(position);
+            return ItemsTemplateId[item.GetType()];
         }
 
         /// <summary>
