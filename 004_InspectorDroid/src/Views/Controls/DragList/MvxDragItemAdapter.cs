@@ -13,7 +13,7 @@ using MvvmCross.Platform.WeakSubscription;
 namespace Inspector.Droid.Views.Controls.DragList
 {
     /// <summary>
-    ///     MvxCross <see cref="Com.Gartarex.Draglistview.DragItemAdapter"/> implementation.
+    ///     MvvmCross <see cref="Com.Gartarex.Draglistview.DragItemAdapter"/> implementation.
     /// </summary>
     /// <typeparam name="T">Items view model type.</typeparam>
     public class MvxDragItemAdapter<T> : Com.Gartarex.Draglistview.DragItemAdapter

@@ -3,7 +3,7 @@ using Java.Lang;
 namespace Inspector.Droid.Views.Controls.DragList
 {
     /// <summary>
-    ///     MvxCross implementation of the <see cref="Com.Gartarex.Draglistview.DragListView.IDragListCallback"/>.
+    ///     MvvmCross implementation of the <see cref="Com.Gartarex.Draglistview.DragListView.IDragListCallback"/>.
     /// </summary>
     public class MvxDragListCallback : Object, Com.Gartarex.Draglistview.DragListView.IDragListCallback
     {

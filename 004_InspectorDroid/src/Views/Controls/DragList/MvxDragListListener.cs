@@ -5,7 +5,7 @@ using Java.Lang;
 namespace Inspector.Droid.Views.Controls.DragList
 {
     /// <summary>
-    ///     MvxCross implementation of the <see cref="Com.Gartarex.Draglistview.DragListView.IDragListListener"/>.
+    ///     MvvmCross implementation of the <see cref="Com.Gartarex.Draglistview.DragListView.IDragListListener"/>.
     /// </summary>
     public class MvxDragListListener : Object, Com.Gartarex.Draglistview.DragListView.IDragListListener
     {

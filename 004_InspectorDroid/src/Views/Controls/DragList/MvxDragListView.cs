@@ -6,7 +6,7 @@ using Android.Util;
 namespace Inspector.Droid.Views.Controls.DragList
 {
     /// <summary>
-    ///     MvxCross <see cref="DragListView"/> implementation.
+    ///     MvvmCross <see cref="DragListView"/> implementation.
     /// </summary>
     [UsedImplicitly]
     public class MvxDragListView : DragListView
