@@ -13,7 +13,7 @@ using MvvmCross.Platform.WeakSubscription;
 namespace Inspector.Droid.Views.Controls.DragList
 {
     /// <summary>
-    ///     MvxCross <see cref="Com.Gartarex.Draglistview.DragItemAdapter"/> implementation.
+    ///     MvvmCross <see cref="Com.Gartarex.Draglistview.DragItemAdapter"/> implementation.
     /// </summary>
     /// <typeparam name="T">Items view model type.</typeparam>
     public class MvxDragItemAdapter<T> : Com.Gartarex.Draglistview.DragItemAdapter
@@ -119,8 +119,8 @@ namespace Inspector.Droid.Views.Controls.DragList
         {
             // Every item's runtime type has to be registered in ItemsTemplateId, or this throws;
             // the template id also serves as the view type.
-            var result = GetItem(position);
-            return ItemsTemplateId[result.GetType()];
+            var item = GetItem(position);
+            return ItemsTemplateId[item.GetType()];
         }
 
         /// <summary>
