@@ -1,4 +1,4 @@
-// Stand-in for the Java side of the drag-and-drop list library that 001_ComGartarexDraglistview binds
+// Stand-in for the Java side of the drag-and-drop list library that Com.Gartarex.Draglistview binds
 // (com.gartarex.draglistview): a DragListView holds a DragItemRecyclerView child that shows its adapter, and a
 // host can drag an item from one position to another, which asks the callback, moves the item in the adapter and
 // tells the listener, as a finger drag would.
