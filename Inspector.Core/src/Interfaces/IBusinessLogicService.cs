@@ -5,7 +5,7 @@ using JetBrains.Annotations;
 
 namespace Inspector.Core.Interfaces
 {
-    // Fa de of all BL functions for UI
+    // Facade of all BL functions for UI
     // Все функции должны активироваться из потока UI
     public interface IBusinessLogicService
     {
